@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Boss flame bullet whose trigger override does nothing, so contact runs no base hit logic.
+/// </summary>
+public class BossFlame_CS : EnemyBullet_CS
+{
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    protected override void OnTriggerEnter2D(Collider2D other)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public enum BuildScene
+{
+    CarSelect,
+    GameLevel,
+    LoadingScene
+}

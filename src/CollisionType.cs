@@ -1,0 +1,7 @@
+public enum CollisionType
+{
+    Violet,
+    Red,
+    Green,
+    Missile
+}

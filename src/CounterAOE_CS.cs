@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class CounterAOE_CS : ItemModule_CS {
+    [SerializeField]
+    private float timeBetweenCounters;
+    private float elapsedTime;
+
+    public ItemModule_CS item;
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        // Counts down without limit; any value at or below zero means the counter is ready.
+        elapsedTime -= Time.deltaTime;
+	}
+
+    public override void playerDamageTaken() {
+	// The explosion plays on every hit; only the AOE waits for the cooldown.
+	Explosion_CS go = ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash);
+	go.transform.position = transform.position;
+
+	if (elapsedTime <= 0) {
+	    elapsedTime = timeBetweenCounters;
+	    item.LaunchAOE(go.transform.position,playerIdx);
+	}
+    }
+
+    public override void SetPlayer(int n) {
+	playerIdx = n;
+	item.SetPlayer(n);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class EMP_GranadeLauncher_CS : Weapon_CS
+{
+
+	[SerializeField] ItemModule_CS baseShot;
+
+    protected override void Start()
+    {
+        baseShot.SetPlayer(_playerIdx);
+        base.Start();
+    }
+
+    public override void Fire()
+	{
+		if (_rateCooldown > _weaponRate)
+		{
+
+			if (!gameObject.CompareTag("DroneWeapon"))
+			{
+				player.PlayerShoot();
+			}
+			baseShot.LaunchBaseShot(this, false);
+			_rateCooldown = 0f;
+			SoundManager_cs.Instance.BigShot();
+
+			if (_muzzleFlash != null)
+				_muzzleFlash.gameObject.SetActive(true);
+		}
+	}
+}

@@ -1,0 +1,4 @@
+public enum EnemySize
+{
+    Big, Medium, Small, Hazard
+}

@@ -1,0 +1,9 @@
+public enum ExplosionType
+{
+    SmallEnemyExplosion,
+    MediumEnemyExplosion,
+    BigEnemyExplosion,
+    SmallGreen,
+    MediumGreen,
+    BigExplosionNoFlash
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour
+{
+	float deltaTime = 0.0f;
+
+	void Update()
+	{
+		// Exponential moving average with weight 0.1, so the readout smooths out spikes. Unscaled
+		// time keeps it correct while the game is paused or slowed.
+		deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
+	}
+
+	void OnGUI()
+	{
+		int w = Screen.width, h = Screen.height;
+
+		GUIStyle style = new GUIStyle();
+
+		// Text height is 2% of the screen height; for example, 1080 pixels gives 21 with integer
+		// division.
+		Rect rect = new Rect(0, 0, w, h * 2 / 100);
+		style.alignment = TextAnchor.UpperLeft;
+		style.fontSize = h * 2 / 100;
+		style.normal.textColor = new Color (0.0f, 0.0f, 0.5f, 1.0f);
+		float msec = deltaTime * 1000.0f;
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+        GUI.Label(rect, text, style);
+	}
+}

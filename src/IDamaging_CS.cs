@@ -1,0 +1,4 @@
+public interface IDamaging_CS
+{
+    float GetDamage();
+}

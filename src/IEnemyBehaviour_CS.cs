@@ -1,0 +1,4 @@
+public interface IEnemyBehaviour_CS {
+    void Move();
+    void Stop();
+}

@@ -1,0 +1,8 @@
+namespace MK.Glow
+{
+    public enum GlowType
+    {
+        Selective,
+        Fullscreen,
+    }
+}

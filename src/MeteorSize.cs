@@ -1,0 +1,4 @@
+public enum MeteorSize
+{
+    Small, Medium, Big
+}

@@ -1,0 +1,4 @@
+public enum MeteorWaveType
+{
+    TopRain, BottomRain, Random
+}

@@ -1,0 +1,7 @@
+public enum WaveType
+{
+    Small,
+    Medium,
+    Big,
+    Hazard
+}

@@ -1,0 +1,4 @@
+public enum WeaponType
+{
+    Gun, PrecisionGun, CrossGun, RoteatingGun, Shotgun3Way
+}

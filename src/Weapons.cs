@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct Weapons
+{
+    public string name;
+    public Weapon_CS[] weapon;
+}
