@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-[Serializable]public enum WaveType {A, B, C, D, E, F, G}
 
 public abstract class Base_Wave_CS : MonoBehaviour 
 {

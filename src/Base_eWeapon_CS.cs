@@ -77,6 +77,8 @@ public abstract class Base_eWeapon_CS : MonoBehaviour
 
     public abstract void Fire(Action<EnemyBullet_CS> setFunc);
 
+    public void Fire() { Fire(null); }
+
     public virtual void Stop()
     { }
 }

@@ -17,6 +17,9 @@ public class BossFlame_CS : EnemyBullet_CS
 
     }
 
+    // A fixed flame area switched on and off by its boss, so there is nothing to launch.
+    public override void Shoot() { }
+
     protected override void OnTriggerEnter2D(Collider2D other)
     {
     }

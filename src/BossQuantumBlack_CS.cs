@@ -631,7 +631,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		// These bullets are instantiated rather than pooled, and each is destroyed after 10 s.
 		EnemyBullet_CS enemyBullet_CS = Object.Instantiate(rotatingBullet, b.transform.position, b.transform.rotation);
 		Object.Destroy(enemyBullet_CS.gameObject, 10f);
-		enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(value: true);
+		enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
 		enemyBullet_CS.Shoot();
 		// Dictionary.Add throws if the same bullet is added twice.
 		_newBulletsContainer.Add(enemyBullet_CS, container);
@@ -651,7 +651,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		{
 			EnemyBullet_CS enemyBullet_CS = Object.Instantiate(postAtomicBullet, b.transform.position, Quaternion.AngleAxis(90 * i, new Vector3(0f, 0f, 1f)));
 			Object.Destroy(enemyBullet_CS.gameObject, 10f);
-			enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(value: true);
+			enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
 			enemyBullet_CS.Shoot();
 			_newBulletsContainer.Add(enemyBullet_CS, container);
 			enemyBullet_CS.transform.SetParent(container);
@@ -665,6 +665,6 @@ public class BossQuantumBlack_CS : Boss_CS
 
 	private void Set_A3_SinBullet(EnemyBullet_CS b)
 	{
-		b.GetComponent<Sinusoide_eBullet_CS>().SetInverse(value: true);
+		b.GetComponent<Sinusoide_eBullet_CS>().SetInverse(inverse: true);
 	}
 }

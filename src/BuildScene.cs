@@ -2,5 +2,6 @@ public enum BuildScene
 {
     CarSelect,
     GameLevel,
-    LoadingScene
+    LoadingScene,
+    MainMenu = CarSelect, MainScene = CarSelect
 }

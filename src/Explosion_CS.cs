@@ -23,7 +23,7 @@ public class Explosion_CS : MonoBehaviour {
         // Rotation accumulates across reuses, which still gives a random angle.
         transform.Rotate(0, 0, Random.Range(0, 360f));
 
-        if (Type == ExplosionType.Small)
+        if (Type == ExplosionType.SmallEnemyExplosion)
         {
             SoundManager_cs.Instance.ExplosionSmall();
         }
@@ -36,7 +36,7 @@ public class Explosion_CS : MonoBehaviour {
             // Uses the clip count of layer 0 as the delay in seconds, not a clip duration.
             Invoke("EndExplosion", _animator.GetCurrentAnimatorClipInfo(0).Length);
         }
-        if (_type != ExplosionType.Small && _type != ExplosionType.SmallGreen)
+        if (_type != ExplosionType.SmallEnemyExplosion && _type != ExplosionType.SmallGreen)
         {
             CameraShakeAndEffects_CS.Instance.SmallShake();
         }

@@ -66,6 +66,8 @@ public class SpawnFromPoints_Wave_CS : MonoBehaviour, IWaveBehaviour_CS
         _enemyPrefab = enemy;
     }
 
+    public void SpawnEnemies() { SpawnEnemies(_enemyPrefab, null); }
+
     public void SpawnEnemies(SetEnemy setFunc)
     {
         SpawnEnemies(_enemyPrefab, setFunc);

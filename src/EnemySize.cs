@@ -1,4 +1,0 @@
-public enum EnemySize
-{
-    Big, Medium, Small, Hazard
-}

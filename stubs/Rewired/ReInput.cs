@@ -1,0 +1,8 @@
+namespace Rewired
+{
+    public static class ReInput
+    {
+        public static void Reset() { }
+        public static void EndFrame() { }
+    }
+}
