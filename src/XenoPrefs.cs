@@ -435,7 +435,8 @@ public static class XenoPrefs
         // Plain text is never longer than the cipher text, so this buffer is large enough; only
         // ByteCount bytes are decoded.
         byte[] tempToOrigin = new byte[roundBytes.Length];
-        int ByteCount = cryptoStream.Read(tempToOrigin, 0, tempToOrigin.Length);
+        int ByteCount = 0, read;
+        while ((read = cryptoStream.Read(tempToOrigin, ByteCount, tempToOrigin.Length - ByteCount)) > 0) ByteCount += read;
         memoryStream.Close();
         cryptoStream.Close();
         return Encoding.UTF8.GetString(tempToOrigin, 0, ByteCount);

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class SaveTests
+{
+    [Fact]
+    public void ValuesSurviveSaveAndReloadFromTheEncryptedFile()
+    {
+        string old = Directory.GetCurrentDirectory();
+        string dir = Directory.CreateTempSubdirectory("save").FullName;
+        Directory.SetCurrentDirectory(dir);
+        try
+        {
+            XenoPrefs.ReLoad();
+            MyPlayerPrefs_CS.SetInt("Money", 1234);
+            MyPlayerPrefs_CS.SetFloat("MusicVolume", 0.25f);
+            MyPlayerPrefs_CS.SetString("Chip0", "a fairly long chip name that spans several cipher blocks");
+            MyPlayerPrefs_CS.Save();
+
+            string file = Path.Combine(XenoSaver.GetPath(), XenoSaver.GetFilename());
+            Assert.DoesNotContain("Money", File.ReadAllText(file));
+
+            XenoPrefs.ReLoad();
+            Assert.Equal(1234, MyPlayerPrefs_CS.GetInt("Money"));
+            Assert.Equal(0.25f, MyPlayerPrefs_CS.GetFloat("MusicVolume"));
+            Assert.Equal("a fairly long chip name that spans several cipher blocks", MyPlayerPrefs_CS.GetString("Chip0"));
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(old);
+        }
+    }
+}
