@@ -71,6 +71,13 @@ namespace UnityEngine.SceneManagement
             throw new ArgumentException("Scene '" + name + "' is not in the build.");
         }
 
+        public static int sceneCount => _loaded.Count;
+
+        public static Scene GetSceneAt(int index)
+        {
+            return Make(_loaded[index]);
+        }
+
         public static Scene GetActiveScene()
         {
             return Make(_active);

@@ -1,0 +1,104 @@
+// The start: plays the Unity player's part. Registers the scenes and the Resources content, loads scene 0,
+// runs frames at a fixed 1/60 s and reads the input script (a file, or standard input).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Boot();
+        using (TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In)
+        {
+            RunScript(input);
+        }
+        return 0;
+    }
+
+    /// <summary>A new start of the player: the scenes and Resources registered, scene 0 loaded.</summary>
+    public static void Boot()
+    {
+        EngineHost.Reset();
+        Content.Register();
+        EngineHost.RegisterScene((int)BuildScene.CarSelect, "Menu", MenuScene.Build);
+        EngineHost.RegisterScene((int)BuildScene.GameLevel, "GameLevel", LevelScene.Build);
+        EngineHost.RegisterScene((int)BuildScene.LoadingScene, "LoadingScene", LoadingScene.Build);
+        EngineHost.LoadScene(0);
+    }
+
+    public static void RunScript(TextReader input)
+    {
+        string line;
+        while (!EngineHost.quitRequested && (line = input.ReadLine()) != null)
+        {
+            int hash = line.IndexOf('#');
+            if (hash >= 0) line = line.Substring(0, hash);
+            string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            Command(words);
+        }
+    }
+
+    public static void Command(params string[] words)
+    {
+        int player = 0;
+        if (words[0] == "p2")
+        {
+            player = 1;
+            words = words.Skip(1).ToArray();
+        }
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "wait": EngineHost.Run(Number(arg)); break;
+            case "frames": for (int i = 0; i < (int)Number(arg) && !EngineHost.quitRequested; i++) EngineHost.Step(); break;
+            case "press": InputScript.Press(player, arg); break;
+            case "hold": InputScript.Hold(player, arg); break;
+            case "release": InputScript.Release(player, arg); break;
+            case "axis": InputScript.Axis(player, arg, Number(words[2])); break;
+            case "joystick": InputScript.Joystick(arg == "on"); break;
+            case "select": EventSystem.current.SetSelectedGameObject(GameObject.Find(arg)); break;
+            case "show": Show(); break;
+            case "quit": Application.Quit(); break;
+            default: Console.WriteLine("unknown command: " + string.Join(" ", words)); break;
+        }
+    }
+
+    private static float Number(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Prints the loaded scenes, the selected object, every active Text, money, level, health and enemies.</summary>
+    public static void Show()
+    {
+        Console.WriteLine("-- show at " + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + " s");
+        Console.WriteLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
+        GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+        Console.WriteLine("selected: " + (selected != null ? selected.name : "none"));
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
+        {
+            if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("text " + text.name + ": " + text.text.Replace("\n", " | "));
+        }
+        if (GameManager_cs.Instance != null)
+        {
+            Console.WriteLine("money: " + GameManager_cs.Instance.dataManager.GetMoney() + ", level: " + GameManager_cs.Instance.currentLevel);
+        }
+        if (LevelManager_CS.Instance != null)
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                Player_CS p = LevelManager_CS.Instance.GetPlayer(i);
+                if (p != null && p.gameObject.activeInHierarchy) Console.WriteLine("player " + (i + 1) + " health: " + (p.GetHealthPercentage() * 100f).ToString("0", CultureInfo.InvariantCulture) + "%");
+            }
+            Console.WriteLine("enemies: " + UnityEngine.Object.FindObjectsOfType<Base_Enemy_CS>().Length);
+        }
+    }
+}
