@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class LevelScene
+{
+    public static void Build()
+    {
+    }
+}
