@@ -32,7 +32,7 @@ namespace UnityEngine
             EngineHost.BuildQuiet(() =>
             {
                 clone = CloneTree(source, map);
-                foreach (KeyValuePair<object, object> pair in map)
+                foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map))
                 {
                     if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
                 }

@@ -52,6 +52,10 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public string sortingLayerName = "Default";
+        private Material _material;
+        public Material sharedMaterial { get { return _material; } set { _material = value; } }
+        public Material material { get { return _material = Material.InstanceFor(_material, this); } set { _material = value; } }
+        public int sortingLayerID { get { return SortingLayer.NameToID(sortingLayerName); } set { sortingLayerName = SortingLayer.IDToName(value); } }
 
         public bool isVisible => _visible;
 
