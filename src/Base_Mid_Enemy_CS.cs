@@ -29,7 +29,7 @@ public abstract class Base_Mid_Enemy_CS : Base_Enemy_CS
     /// Any non-zero index selects the second weapon; nothing fires while the renderer is off
     /// screen.
     /// </summary>
-    public virtual void Shoot(int weapon, Action<EnemyBullet_CS> setFunc)
+    public virtual void Shoot(int weapon, Action<EnemyBullet_CS> setFunc = null)
     {
         if (_renderer.isVisible)
         {

@@ -114,10 +114,29 @@ namespace UnityEngine
             return Vector2.Distance(closest, point) <= radius;
         }
 
-        public float Distance(Collider2D other)
+        public ColliderDistance2D Distance(Collider2D other)
         {
-            return Vector2.Distance(center, other.center);
+            Vector2 a = ClosestPoint(other.center), b = other.ClosestPoint(center);
+            return new ColliderDistance2D { pointA = a, pointB = b, distance = Vector2.Distance(a, b) };
         }
+
+        public Vector2 ClosestPoint(Vector2 position)
+        {
+            if (this is CircleCollider2D c)
+            {
+                Vector2 d = position - center;
+                return d.magnitude <= c.WorldRadius ? position : center + d.normalized * c.WorldRadius;
+            }
+            Bounds b = bounds;
+            return new Vector2(Mathf.Clamp(position.x, b.min.x, b.max.x), Mathf.Clamp(position.y, b.min.y, b.max.y));
+        }
+    }
+
+    public struct ColliderDistance2D
+    {
+        public Vector2 pointA;
+        public Vector2 pointB;
+        public float distance;
     }
 
     public class CircleCollider2D : Collider2D
