@@ -21,6 +21,15 @@ public static class Content
     public static Tutorial_big_Wave_CS TutorialCargoWave;
     public static Weapon_CS CargoWeapon;
     public static GameObject BlackParadox;
+    public static Explosion_CS[] Explosions;   // by ExplosionType
+    public static Collision_CS[] Collisions;   // by CollisionType
+    public static PlayerExplosion_CS PlayerExplosion;
+    public static GameObject PowerupTakeEffect, Missile, Clouds, KinetikLines, ShootingStar;
+    public static GameObject[] Backgrounds;
+    public static Chip_CS Chip;
+    public static CollectiblePowerUp_CS CollectiblePowerUp;
+    public static Transform Warning;
+    public static Credits_CS Credits;
 
     public const int EnemyLayer = 9, PlayerLayer = 10, PlayerBulletLayer = 11, EnemyBulletLayer = 12;
 
@@ -29,6 +38,7 @@ public static class Content
 
     public static void Register()
     {
+        _spriteMaterial = null;
         PowerupData = ScriptableObject.CreateInstance<PowerupData_CS>();
         MeteorsData = ScriptableObject.CreateInstance<MeteorsData_CS>();
         WavesData = ScriptableObject.CreateInstance<WavesData_CS>();
@@ -50,7 +60,10 @@ public static class Content
             foreach (string color in new[] { "blue", "violet" })
             {
                 GameObject shield = Prefab(size + "EnemyShield_" + color);
-                Body(shield, "Enemy", EnemyLayer, size == "Small" ? 0.7f : 1.2f, false);
+                shield.tag = "Enemy";
+                shield.layer = EnemyLayer;
+                shield.Add<CircleCollider2D>("radius", size == "Small" ? 0.7f : 1.2f, "isTrigger", true);
+                Sprite(shield);
                 FlashColor_CS flash = shield.Add<FlashColor_CS>("_maxValue", 0.4f, "_flashTime", 0.1f);
                 shield.Add<EnemyShield_CS>("_isSmall", size == "Small", "_flashColor", flash);
                 EngineHost.RegisterResource("Shield/" + shield.name, shield);
@@ -68,6 +81,7 @@ public static class Content
         Bosses = new GameObject[7];
         GameObject reaper = Reaper();
         for (int level = 0; level < Bosses.Length; level++) Bosses[level] = reaper;
+        LevelAssets();
     }
 
     // ---- parts
@@ -84,10 +98,20 @@ public static class Content
     /// <summary>A child with a blank sprite: what the code looks up as the object's renderer.</summary>
     public static SpriteRenderer Gfx(GameObject parent, string name = "Sprite")
     {
-        SpriteRenderer r = Obj(name, parent).Add<SpriteRenderer>();
-        r.sprite = Asset<Sprite>(name);
+        return Sprite(Obj(name, parent), name);
+    }
+
+    /// <summary>A blank sprite on the object itself, with the default sprite material as every sprite has.</summary>
+    public static SpriteRenderer Sprite(GameObject go, string name = null)
+    {
+        SpriteRenderer r = go.Add<SpriteRenderer>();
+        r.sprite = Asset<Sprite>(name ?? go.name);
+        r.sharedMaterial = SpriteMaterial;
         return r;
     }
+
+    private static Material _spriteMaterial;
+    public static Material SpriteMaterial => _spriteMaterial != null ? _spriteMaterial : (_spriteMaterial = Asset<Material>("Sprites-Default"));
 
     /// <summary>Tag, layer, a trigger circle and a rigidbody without gravity (kinematic bodies ignore forces).</summary>
     public static Rigidbody2D Body(GameObject go, string tag, int layer, float radius, bool kinematic)
@@ -125,9 +149,9 @@ public static class Content
         shell.Add<Rigidbody2D>("gravityScale", 1f);
         Shell = shell.Add<Shell_CS>();
 
-        Projectile_CS baseShot = Projectile<BaseProjectile_CS>("BaseProjectile", 5f, 18f);
+        Projectile_CS baseShot = Projectile<BaseProjectile_CS>("BaseProjectile", 10f, 18f);
         BaseWeapon_CS baseGun = PlayerGun<BaseWeapon_CS>("BaseGun", "Base gun", "Standard issue blaster", baseShot, 0.1f, MuzzleFlashType.Small);
-        MachineGun_CS machineGun = PlayerGun<MachineGun_CS>("MachineGun", "Machine gun", "Fast and inaccurate", Projectile<BaseProjectile_CS>("MachineGunProjectile", 4f, 20f), 0.07f, MuzzleFlashType.Medium);
+        MachineGun_CS machineGun = PlayerGun<MachineGun_CS>("MachineGun", "Machine gun", "Fast and inaccurate", Projectile<BaseProjectile_CS>("MachineGunProjectile", 7f, 20f), 0.07f, MuzzleFlashType.Medium);
         machineGun.Set("_maxInaccuracy", 6f);
         CargoWeapon = machineGun;
 
@@ -176,7 +200,7 @@ public static class Content
     public static T PlayerGun<T>(string name, string label, string description, Projectile_CS projectile, float rate, MuzzleFlashType flash) where T : Weapon_CS
     {
         GameObject go = Prefab(name);
-        go.Add<SpriteRenderer>().sprite = Asset<Sprite>(name);
+        Sprite(go);
         Transform shellSpawn = Child(go, "ShellSpawn", Vector3.zero);
         T gun = go.Add<T>("_projectile", projectile, "spawnPoint", Child(go, "SpawnPoint", new Vector3(0.6f, 0, 0)), "name", label,
             "description", description, "_muzzleFlashType", flash, "_muzzleFlashSpawn", Child(go, "MuzzleFlashSpawn", new Vector3(0.6f, 0, 0)),
@@ -250,6 +274,15 @@ public static class Content
             "_groupInterval", groupInterval, "_enemiesInGroup", enemiesInGroup, "_enemiesInterval", enemiesInterval, "_randomizePos", new Vector2(0, 0.5f));
     }
 
+    /// <summary>The big carrier: a gun, and smaller enemies it lets out, moving from point to point on screen.</summary>
+    private static H1_big_Enemy Carrier(string name, Base_eWeapon_CS gun, EnemyBullet_CS bullet, Base_Enemy_CS carried, bool anywhere)
+    {
+        H1_big_Enemy h1 = Enemy<H1_big_Enemy>(name, 240f, EnemySize.Big, 1.2f, gun, bullet, "_enemyToSpawn", carried, "_spawns", 3, "_spawnInterval", 0.5f);
+        h1.Set("_enemiesSpawn", Child(h1.gameObject, "EnemiesSpawn", new Vector3(0, -1f, 0)), "_smoke", Obj("Smoke", h1.gameObject).Add<ParticleSystem>());
+        h1.gameObject.Add<RandomOnScreen_Enemy_CS>("_baseVelocity", 2f, "_alternate", anywhere, "xRange", new Vector2(0.6f, 0.75f), "yRange", new Vector2(0.45f, 0.55f));
+        return h1;
+    }
+
     private static void Waves()
     {
         Linear_eBullet_CS small = Bullet("SmallBullet", BulletType_E.b_small_e_small, 6f);
@@ -258,18 +291,18 @@ public static class Content
         Gun_eWeapon_CS gun = EnemyWeapon<Gun_eWeapon_CS>("Gun");
         MachineGun_eWeapon_CS machineGun = EnemyWeapon<MachineGun_eWeapon_CS>("MachineGun", "_shoot_N_Bullets", 4, "_shootInterval", 0.15f, "_randomAngle", 5f);
 
-        B2_Enemy b2 = Enemy<B2_Enemy>("B2_Enemy", 10f, EnemySize.Small, 0.5f, gun, small);
+        B2_Enemy b2 = Enemy<B2_Enemy>("B2_Enemy", 20f, EnemySize.Small, 0.5f, gun, small);
         b2.gameObject.Add<RandomY_Enemy_CS>("_velocity", 2.5f, "_Y_Velocity", 3f, "_Y_Range", 2f);
-        A2_Enemy a2 = Enemy<A2_Enemy>("A2_Enemy", 8f, EnemySize.Small, 0.5f, gun, small);
+        A2_Enemy a2 = Enemy<A2_Enemy>("A2_Enemy", 16f, EnemySize.Small, 0.5f, gun, small);
         a2.gameObject.Add<Coward_Enemy_CS>("_endPositionView", 0.75f, "_duration", 2f, "_delay", 2f, "_randomX", 0.1f, "_randomY", 1f);
-        B1_mid_Enemy b1 = Enemy<B1_mid_Enemy>("B1_mid_Enemy", 40f, EnemySize.Medium, 0.8f, machineGun, medium, "_weapon2Prefab", machineGun, "_bullet2Prefab", small);
+        B1_mid_Enemy b1 = Enemy<B1_mid_Enemy>("B1_mid_Enemy", 80f, EnemySize.Medium, 0.8f, machineGun, medium, "_weapon2Prefab", machineGun, "_bullet2Prefab", small);
         b1.gameObject.Add<RandomY_Enemy_CS>("_velocity", 1.5f, "_Y_Velocity", 3f, "_Y_Range", 2f);
-        H1_big_Enemy h1 = Enemy<H1_big_Enemy>("H1_big_Enemy", 120f, EnemySize.Big, 1.2f, gun, big, "_enemyToSpawn", b2, "_spawns", 3, "_spawnInterval", 0.5f);
-        h1.Set("_enemiesSpawn", Child(h1.gameObject, "EnemiesSpawn", new Vector3(0, -1f, 0)), "_smoke", Obj("Smoke", h1.gameObject).Add<ParticleSystem>());
-        h1.gameObject.Add<RandomOnScreen_Enemy_CS>("_baseVelocity", 2f, "_alternate", true);
-        H2_mid_Enemy h2 = Enemy<H2_mid_Enemy>("H2_mid_Enemy", 50f, EnemySize.Medium, 0.8f, gun, medium, "_enemyToSpawn", b2, "_spawns", 2, "_spawnInterval", 0.5f);
+        H1_big_Enemy h1 = Carrier("H1_big_Enemy", gun, big, b2, true);
+        // The tutorial's cargo keeps to the right half, level with the ship's start, so the first shots find it.
+        H1_big_Enemy tutorialCargo = Carrier("H1_big_TutorialEnemy", gun, big, b2, false).Set("_isCargo", true);
+        H2_mid_Enemy h2 = Enemy<H2_mid_Enemy>("H2_mid_Enemy", 100f, EnemySize.Medium, 0.8f, gun, medium, "_enemyToSpawn", b2, "_spawns", 2, "_spawnInterval", 0.5f);
         h2.Set("_enemySpawnPoint", Child(h2.gameObject, "EnemySpawn", new Vector3(0, -0.8f, 0)), "_smoke", Obj("Smoke", h2.gameObject).Add<ParticleSystem>());
-        H_A_CS hazard = Enemy<H_A_CS>("H_A_Enemy", 6f, EnemySize.Hazard, 0.4f, gun, small);
+        H_A_CS hazard = Enemy<H_A_CS>("H_A_Enemy", 12f, EnemySize.Hazard, 0.4f, gun, small);
         hazard.gameObject.Add<Linear_Enemy_CS>("_direction", new Vector3(-3f, 0, 0));
 
         foreach (int level in WaveLevels)
@@ -297,9 +330,8 @@ public static class Content
 
         TutorialWave = Wave<Tutorial_Wave_CS>(null, "Tutorial_Wave", WaveType.Small, 0, 8f, b2, new Vector2(1f, 2f), "_shootRandom", new Vector2(2f, 3f));
         FromPoints(TutorialWave, 1, 0f, 3, 0.6f, 1.5f, -1.5f);
-        TutorialCargoWave = Wave<Tutorial_big_Wave_CS>(null, "Tutorial_big_Wave", WaveType.Big, 0, 15f, h1, new Vector2(1f, 2f), "_randShotInterval", new Vector2(2f, 3f));
+        TutorialCargoWave = Wave<Tutorial_big_Wave_CS>(null, "Tutorial_big_Wave", WaveType.Big, 0, 15f, tutorialCargo, new Vector2(1f, 2f), "_randShotInterval", new Vector2(2f, 3f));
         FromPoints(TutorialCargoWave, 1, 0f, 1, 0f, 0f);
-        TutorialCargoWave.SetCargo(true);
 
         WavesData._waves = Resources.LoadAll<Base_Wave_CS>("Waves");
     }
@@ -374,7 +406,7 @@ public static class Content
         go.transform.position = new Vector3(12f, 0, 0);
         SpriteRenderer body = Gfx(go, "Body");
         body.transform.localScale = new Vector3(3f, 4f, 1f);
-        Linear_eBullet_CS bullet = Bullet("ReaperBullet", BulletType_E.b_small_e_big, 7f);
+        Linear_eBullet_CS bullet = Bullet("ReaperBullet", BulletType_E.b_small_e_small, 7f);
         Base_eWeapon_CS[] guns = new Base_eWeapon_CS[5];
         SpriteRenderer[] sprites = new SpriteRenderer[5];
         for (int i = 0; i < 5; i++)
@@ -385,7 +417,7 @@ public static class Content
             Transform muzzle = Child(mount.gameObject, "Muzzle", Vector3.zero);
             guns[i] = i == 2 || i == 3
                 ? (Base_eWeapon_CS)muzzle.gameObject.Add<Gun_eWeapon_CS>("_bullet", bullet, "_muzzleFlahType", MuzzleFlashType.Big)
-                : muzzle.gameObject.Add<MachineGun_eWeapon_CS>("_bullet", bullet, "_muzzleFlahType", MuzzleFlashType.Medium, "_shoot_N_Bullets", 6, "_shootInterval", 0.12f, "_randomAngle", 8f);
+                : muzzle.gameObject.Add<MachineGun_eWeapon_CS>("_bullet", bullet, "_muzzleFlahType", MuzzleFlashType.Medium, "_shoot_N_Bullets", 3, "_shootInterval", 0.15f, "_randomAngle", 12f);
             if (i == 4) muzzle.gameObject.Add<RoteatingGunShadow_CS>("_startAngle", -30f, "_angleToRotate", 60f, "_timeOfRotation", 0.5f, "_loops", 2);
         }
         GameObject flame = Obj("FlameArea", go);
@@ -395,8 +427,110 @@ public static class Content
         flame.Add<BoxCollider2D>("size", new Vector2(1.5f, 4f), "isTrigger", true);
         flame.Add<BossFlame_CS>("type", BulletType_E.b_big_e_big);
         flame.SetActive(false);
-        go.Add<BossReaper_CS>("maxHp", 400f, "coins", 500, "mainRenderer", body, "weapons", guns, "weaponsSprites", sprites,
+        go.Add<BossReaper_CS>("maxHp", 300f, "coins", 500, "mainRenderer", body, "weapons", guns, "weaponsSprites", sprites,
             "flameArea", flame, "flameParticle", Obj("FlameParticles", go).Add<ParticleSystem>());
         return go;
+    }
+
+    // ---- the assets the level scene points at
+
+    public static Text Label(GameObject parent, string name, string text)
+    {
+        Text t = Obj(name, parent, true).Add<Text>();
+        t.text = text;
+        return t;
+    }
+
+    public static Image Picture(GameObject parent, string name, bool active = true)
+    {
+        Image image = Obj(name, parent, true).Add<Image>();
+        image.sprite = Asset<Sprite>(name);
+        image.gameObject.SetActive(active);
+        return image;
+    }
+
+    private static void LevelAssets()
+    {
+        Explosions = new Explosion_CS[6];
+        foreach (ExplosionType type in System.Enum.GetValues(typeof(ExplosionType)))
+        {
+            GameObject go = Prefab(type.ToString());
+            Gfx(go);
+            go.Add<Animator>();
+            Explosions[(int)type] = go.Add<Explosion_CS>("_type", type);
+        }
+        Collisions = new Collision_CS[4];
+        foreach (CollisionType type in System.Enum.GetValues(typeof(CollisionType)))
+        {
+            GameObject go = Prefab("Collision" + type);
+            Gfx(go);
+            Collisions[(int)type] = go.Add<Collision_CS>("_type", type);
+        }
+
+        GameObject explosion = Prefab("PlayerExplosion");
+        PlayerExplosion = explosion.Add<PlayerExplosion_CS>("_slowExplosion", Gfx(explosion, "Slow").gameObject, "_explosionsAnimations", Blasts(explosion, 4),
+            "_smallExplosion", Gfx(explosion, "Small").gameObject, "_frontalExplosions", new[] { Gfx(explosion, "Front0").gameObject, Gfx(explosion, "Front1").gameObject });
+        PowerupTakeEffect = Effect("PowerupTakeEffect");
+        PowerupTakeEffect.Add<Autodestroy_CS>("time", 1f);
+        Chip = Prefab("Chip").Add<Chip_CS>();
+        Missile = Projectile<BaseProjectile_CS>("Missile", 5f, 10f).gameObject;
+
+        GameObject pickup = Prefab("CollectiblePowerUp");
+        Body(pickup, "Powerup", 0, 0.6f, true);
+        GameObject top = Obj("Texts", pickup, true), bottom = Obj("TextsBottom", pickup, true), buttons = Obj("Buttons", pickup, true);
+        CollectiblePowerUp = pickup.Add<CollectiblePowerUp_CS>("anim", pickup.Add<Animator>(),
+            "animations", new[] { Asset<RuntimeAnimatorController>("Weapon"), Asset<RuntimeAnimatorController>("Item"), Asset<RuntimeAnimatorController>("Drone") },
+            "textTransform", top.transform, "textTransformBottom", bottom.transform, "nameTexts", Label(top, "Name", ""), "descriptionTexts", Label(top, "Description", ""),
+            "nameTextsBottom", Label(bottom, "Name", ""), "descriptionTextsBottom", Label(bottom, "Description", ""),
+            "particle", Obj("Particles", pickup).Add<ParticleSystem>(), "particleBottom", Obj("ParticlesBottom", pickup).Add<ParticleSystem>(),
+            "_renderer", Gfx(pickup), "_rendererBottom", Gfx(pickup, "SpriteBottom"),
+            "_buttonController", Picture(buttons, "JoypadButton").transform, "_buttonKeyboard", Picture(buttons, "KeyboardButton").transform,
+            "_powerupTakeEffectPrefab", PowerupTakeEffect);
+
+        GameObject warning = Prefab("Warning");
+        Sprite(warning);
+        Warning = warning.transform;
+
+        Backgrounds = new GameObject[3];
+        for (int i = 0; i < Backgrounds.Length; i++)
+        {
+            Backgrounds[i] = Prefab("Background" + i);
+            Sprite(Backgrounds[i]);
+        }
+        Clouds = Prefab("Clouds");
+        Gfx(Clouds);
+        Clouds.Add<Rigidbody2D>("gravityScale", 0f);
+        Clouds.Add<BackgroundItem_CS>("speedRange", new Vector2(2f, 3f));
+        KinetikLines = Prefab("KinetikLines");
+        Gfx(KinetikLines);
+        KinetikLines.Add<Autodestroy_CS>("time", 0.4f);
+        ShootingStar = Prefab("ShootingStar");
+        Gfx(ShootingStar);
+        ShootingStar.Add<ShootingStarDestroyer_CS>();
+        ShootingStar.Add<Autodestroy_CS>("time", 1f);
+
+        GameObject credits = Prefab("Credits");
+        credits.Add<Canvas>();
+        credits.Add<Animator>().enabled = false;
+        GameObject content = Obj("Content", credits, true);
+        content.SetActive(false);
+        GameObject line = Obj("BottomText", content, true);
+        RectTransform[] members = new RectTransform[3];
+        for (int i = 0; i < members.Length; i++)
+        {
+            members[i] = (RectTransform)Obj("Members" + i, content, true).transform;
+            Label(members[i].gameObject, "Names", "TEAM " + (i + 1));
+            members[i].gameObject.SetActive(false);
+        }
+        RectTransform[] lines = new RectTransform[3];
+        string[] texts = { "THANKS FOR PLAYING", "SEE YOU", "THE END" };
+        for (int i = 0; i < lines.Length; i++)
+        {
+            lines[i] = (RectTransform)Label(line, "Line" + i, texts[i]).transform;
+            lines[i].gameObject.SetActive(false);
+        }
+        Credits = credits.Add<Credits_CS>("_content", content, "_bottomText", line.transform, "_first", lines[0], "_second", lines[1], "_third", lines[2],
+            "_membersGroups", members, "_pressButton", Label(content, "PressButton", "PRESS PAUSE TO SKIP"), "_meteorWave", MeteorWaves[0],
+            "_explosion", Resources.Load<BossExplosion_CS>("Explosions/BossExplosion"));
     }
 }

@@ -19,8 +19,8 @@ public static class LevelScene
         mainCamera.transform.position = new Vector3(0, 0, -10);
         mainCamera.Add<Camera>("orthographic", true, "orthographicSize", 5f);
         PostProcessVolume volume = Obj("PostProcessVolume", mainCamera).Add<PostProcessVolume>();
-        volume.profile = Asset<PostProcessProfile>("LevelProfile");
-        volume.profile.AddSettings<DepthOfField>();
+        volume.profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+        volume.profile.settings.Add(ScriptableObject.CreateInstance<DepthOfField>());
         mainCamera.Add<CameraShakeAndEffects_CS>("_duration_small", 0.2f, "_shakeMin_small", 0.02f, "_shakeMax_small", 0.05f,
             "_duration_medium", 0.3f, "_shakeMin_medium", 0.05f, "_shakeMax_medium", 0.1f,
             "_duration_big", 0.4f, "_shakeMin_big", 0.1f, "_shakeMax_big", 0.2f, "_volume", volume);
@@ -34,20 +34,14 @@ public static class LevelScene
         pools.Add<ProjectilePooling_CS>();
         pools.Add<MeteorsPooling_CS>();
         pools.Add<ExplosionsPooling_CS>(
-            "_smallEnemyExplosionPref", Explosion("SmallEnemyExplosion", ExplosionType.SmallEnemyExplosion),
-            "_mediumEnemyExplosionPref", Explosion("MediumEnemyExplosion", ExplosionType.MediumEnemyExplosion),
-            "_bigEnemyExplosionPref", Explosion("BigEnemyExplosion", ExplosionType.BigEnemyExplosion),
-            "_smallExplosionGreenPref", Explosion("SmallExplosionGreen", ExplosionType.SmallGreen),
-            "_mediumGreenExplosionPref", Explosion("MediumExplosionGreen", ExplosionType.MediumGreen),
-            "_bigEnemyExplosionNoFlashPref", Explosion("BigExplosionNoFlash", ExplosionType.BigExplosionNoFlash),
-            "_collisionVioletPref", Collision(CollisionType.Violet), "_collisionRedPref", Collision(CollisionType.Red),
-            "_collisionGreenPref", Collision(CollisionType.Green), "_collisionMissilePref", Collision(CollisionType.Missile));
+            "_smallEnemyExplosionPref", Explosions[(int)ExplosionType.SmallEnemyExplosion], "_mediumEnemyExplosionPref", Explosions[(int)ExplosionType.MediumEnemyExplosion],
+            "_bigEnemyExplosionPref", Explosions[(int)ExplosionType.BigEnemyExplosion], "_smallExplosionGreenPref", Explosions[(int)ExplosionType.SmallGreen],
+            "_mediumGreenExplosionPref", Explosions[(int)ExplosionType.MediumGreen], "_bigEnemyExplosionNoFlashPref", Explosions[(int)ExplosionType.BigExplosionNoFlash],
+            "_collisionVioletPref", Collisions[(int)CollisionType.Violet], "_collisionRedPref", Collisions[(int)CollisionType.Red],
+            "_collisionGreenPref", Collisions[(int)CollisionType.Green], "_collisionMissilePref", Collisions[(int)CollisionType.Missile]);
 
         RewiredManager_CS rewired = Obj("RewiredManager").Add<RewiredManager_CS>();
-        PlayerExplosion_CS explosion = PlayerExplosion();
-        GameObject takeEffect = Effect("PowerupTakeEffect");
-        takeEffect.Add<Autodestroy_CS>("time", 1f);
-        Player_CS[] players = { Player(0, explosion, takeEffect), Player(1, explosion, takeEffect) };
+        Player_CS[] players = { Player(0), Player(1) };
         Player_CS fake = Obj("PlayerFake").Add<Player_CS>("idx", 0, "_gameData", GameData);
         fake.gameObject.SetActive(false);
 
@@ -68,11 +62,13 @@ public static class LevelScene
         TutorialManager_CS tutorial = Tutorial(hud);
 
         GameObject powerups = Obj("Powerups");
-        PowerupSpawner_CS spawner = Obj("PowerupSpawner").Add<PowerupSpawner_CS>("pref", CollectiblePowerUp(takeEffect), "targetParent", powerups.transform);
-        Background();
-        Obj("WarningsSystem").Add<WarningsSystem_CS>("_warningPrefab", Warning());
+        PowerupSpawner_CS spawner = Obj("PowerupSpawner").Add<PowerupSpawner_CS>("pref", CollectiblePowerUp, "targetParent", powerups.transform);
+        Obj("Background").Add<BackgroundManager_CS>("bgPrefabs", Backgrounds, "cloudsPref", Clouds, "cloudsRandomY", new Vector2(-3f, 3f),
+            "kinetikLines", KinetikLines, "shootingStar", ShootingStar, "_backgroundFlashMaterial", Asset<Material>("BackgroundFlash"),
+            "_flashColors", new[] { Color.red, Color.white }, "cameraBg", Gfx(Obj("CameraBackground"), "Sky"), "bodiesRandomInterval", new Vector2(10f, 20f));
+        Obj("WarningsSystem").Add<WarningsSystem_CS>("_warningPrefab", Warning);
 
-        managerObject.Add<LevelManager_CS>("_gameOverPanel", gameOver, "_wavesController", waves, "_playerFake", fake, "_credits", Credits(),
+        managerObject.Add<LevelManager_CS>("_gameOverPanel", gameOver, "_wavesController", waves, "_playerFake", fake, "_credits", Credits,
             "_tutorial", tutorial, "_demoEnd", demoEnd, "rewiredManager", rewired, "players", players, "powerupSpawner", spawner, "pauseMan", pause);
     }
 
@@ -83,21 +79,6 @@ public static class LevelScene
         GameObject go = Obj(name, (Transform)null, true);
         go.Add<Canvas>();
         return go;
-    }
-
-    private static Text Label(GameObject parent, string name, string text)
-    {
-        Text t = Obj(name, parent, true).Add<Text>();
-        t.text = text;
-        return t;
-    }
-
-    private static Image Picture(GameObject parent, string name, bool active = true)
-    {
-        Image image = Obj(name, parent, true).Add<Image>();
-        image.sprite = Asset<Sprite>(name);
-        image.gameObject.SetActive(active);
-        return image;
     }
 
     /// <summary>A panel that starts hidden: its canvas group transparent and not interactable.</summary>
@@ -114,7 +95,7 @@ public static class LevelScene
         System.Action select = null, System.Action deselect = null, System.Action cancel = null)
     {
         GameObject go = Obj(name, parent, true);
-        Label(go, "Label", label);
+        Label(go, name + "Label", label);
         Picture(Obj("ArrowHolder", go, true), "Arrow", false);
         Button button = go.Add<Button>();
         if (click != null) button.onClick.AddListener(click);
@@ -228,33 +209,9 @@ public static class LevelScene
         return Obj("Tutorial").Add<TutorialManager_CS>("_gui", gui, "_wave", TutorialWave, "_cargoWave", TutorialCargoWave, "_cargoWeapon", CargoWeapon);
     }
 
-    // ---- prefabs of the scene
-
-    private static Explosion_CS Explosion(string name, ExplosionType type)
-    {
-        GameObject go = Prefab(name);
-        Gfx(go).gameObject.Add<Animator>();
-        go.Add<Animator>();
-        return go.Add<Explosion_CS>("_type", type);
-    }
-
-    private static Collision_CS Collision(CollisionType type)
-    {
-        GameObject go = Prefab("Collision" + type);
-        Gfx(go);
-        return go.Add<Collision_CS>("_type", type);
-    }
-
-    private static PlayerExplosion_CS PlayerExplosion()
-    {
-        GameObject go = Prefab("PlayerExplosion");
-        return go.Add<PlayerExplosion_CS>("_slowExplosion", Gfx(go, "Slow").gameObject, "_explosionsAnimations", Blasts(go, 4),
-            "_smallExplosion", Gfx(go, "Small").gameObject, "_frontalExplosions", new[] { Gfx(go, "Front0").gameObject, Gfx(go, "Front1").gameObject });
-    }
-
     /// <summary>A player ship: trigger body, sprites for the hull, shield and low health, the heal and paradox
     /// effects, and the base stats with the base gun from the game data.</summary>
-    private static Player_CS Player(int idx, PlayerExplosion_CS explosion, GameObject takeEffect)
+    private static Player_CS Player(int idx)
     {
         GameObject go = Obj("Player" + (idx + 1));
         Body(go, "Player", PlayerLayer, 0.4f, true);
@@ -269,94 +226,14 @@ public static class LevelScene
         Label(keyboard, "Keys", "");
         buttons.Add<BlackParadoxButtons_CS>("_xboxButtons", Obj("Joypad", buttons), "_keyboardButtons", keyboard);
         GameObject charged = Obj("ParadoxCharged", go);
-        charged.Add<SpriteRenderer>();
+        Sprite(charged);
         Obj("Particles", charged).Add<ParticleSystem>();
-        GameObject chip = Prefab("Chip");
-        chip.Add<Chip_CS>();
         return go.Add<Player_CS>("baseHealth", 40f, "baseAttack", 1f, "baseSpeed", 10f, "baseAttackSpeed", 1f, "_lerpMovement", 10f,
             "spawnPoint", Child(go, "SpawnPoint", new Vector3(0.6f, 0, 0)), "idx", idx, "_gameData", GameData, "items", new List<Item_CS>(),
-            "shieldSprite", shield, "_explosion", explosion, "_healEffect", heal.GetComponent<PlayerHealtEffect_CS>(), "_powerupTakeEffectPrefab", takeEffect,
+            "shieldSprite", shield, "_explosion", PlayerExplosion, "_healEffect", heal.GetComponent<PlayerHealtEffect_CS>(), "_powerupTakeEffectPrefab", PowerupTakeEffect,
             "_bp_buttons", buttons.GetComponent<BlackParadoxButtons_CS>(), "playerFlashMaterial", Asset<Material>("PlayerFlash"), "body", body,
-            "chipPref", chip.GetComponent<Chip_CS>(), "missilePrefab", Projectile<BaseProjectile_CS>("Missile", 5f, 10f).gameObject,
+            "chipPref", Chip, "missilePrefab", Missile,
             "blackParadoxPref", BlackParadox, "lowHealthRenderer", lowHealth, "_blackParadoxChargedEffect", charged.Add<BlackParadoxChargedEffect_CS>());
-    }
-
-    /// <summary>The pickup a cargo or a boss leaves: a trigger tagged Powerup with name and description labels above
-    /// and below, and the collect button hints.</summary>
-    private static CollectiblePowerUp_CS CollectiblePowerUp(GameObject takeEffect)
-    {
-        GameObject go = Prefab("CollectiblePowerUp");
-        Body(go, "Powerup", 0, 0.6f, true);
-        GameObject top = Obj("Texts", go, true), bottom = Obj("TextsBottom", go, true);
-        GameObject buttons = Obj("Buttons", go, true);
-        return go.Add<CollectiblePowerUp_CS>("anim", go.Add<Animator>(),
-            "animations", new[] { Asset<RuntimeAnimatorController>("Weapon"), Asset<RuntimeAnimatorController>("Item"), Asset<RuntimeAnimatorController>("Drone") },
-            "textTransform", top.transform, "textTransformBottom", bottom.transform, "nameTexts", Label(top, "Name", ""), "descriptionTexts", Label(top, "Description", ""),
-            "nameTextsBottom", Label(bottom, "Name", ""), "descriptionTextsBottom", Label(bottom, "Description", ""),
-            "particle", Obj("Particles", go).Add<ParticleSystem>(), "particleBottom", Obj("ParticlesBottom", go).Add<ParticleSystem>(),
-            "_renderer", Gfx(go), "_rendererBottom", Gfx(go, "SpriteBottom"),
-            "_buttonController", Picture(buttons, "JoypadButton").transform, "_buttonKeyboard", Picture(buttons, "KeyboardButton").transform,
-            "_powerupTakeEffectPrefab", takeEffect);
-    }
-
-    private static Transform Warning()
-    {
-        GameObject go = Prefab("Warning");
-        go.Add<SpriteRenderer>();
-        return go.transform;
-    }
-
-    private static void Background()
-    {
-        GameObject[] backgrounds = new GameObject[3];
-        for (int i = 0; i < backgrounds.Length; i++)
-        {
-            backgrounds[i] = Prefab("Background" + i);
-            backgrounds[i].Add<SpriteRenderer>();
-        }
-        GameObject clouds = Prefab("Clouds");
-        Gfx(clouds);
-        clouds.Add<Rigidbody2D>("gravityScale", 0f);
-        clouds.Add<BackgroundItem_CS>("speedRange", new Vector2(2f, 3f));
-        GameObject kinetik = Prefab("KinetikLines");
-        Gfx(kinetik);
-        kinetik.Add<Autodestroy_CS>("time", 0.4f);
-        GameObject star = Prefab("ShootingStar");
-        Gfx(star);
-        star.Add<ShootingStarDestroyer_CS>();
-        star.Add<Autodestroy_CS>("time", 1f);
-        Obj("Background").Add<BackgroundManager_CS>("bgPrefabs", backgrounds, "cloudsPref", clouds, "cloudsRandomY", new Vector2(-3f, 3f),
-            "kinetikLines", kinetik, "shootingStar", star, "_backgroundFlashMaterial", Asset<Material>("BackgroundFlash"),
-            "_flashColors", new[] { Color.red, Color.white }, "cameraBg", Gfx(Obj("CameraBackground"), "Sky"), "bodiesRandomInterval", new Vector2(10f, 20f));
-    }
-
-    /// <summary>The credits after the last boss (behind the demo gate): names, texts, a meteor wave and blasts.</summary>
-    private static Credits_CS Credits()
-    {
-        GameObject go = Prefab("Credits");
-        go.Add<Canvas>();
-        go.Add<Animator>().enabled = false;
-        GameObject content = Obj("Content", go, true);
-        content.SetActive(false);
-        GameObject bottom = Obj("BottomText", content, true);
-        RectTransform[] members = new RectTransform[3];
-        for (int i = 0; i < members.Length; i++)
-        {
-            members[i] = (RectTransform)Obj("Members" + i, content, true).transform;
-            Label(members[i].gameObject, "Names", "TEAM " + (i + 1));
-            members[i].gameObject.SetActive(false);
-        }
-        return go.Add<Credits_CS>("_content", content, "_bottomText", bottom.transform, "_first", Line(bottom, "First", "THANKS FOR PLAYING"),
-            "_second", Line(bottom, "Second", "SEE YOU"), "_third", Line(bottom, "Third", "THE END"), "_membersGroups", members,
-            "_pressButton", Label(content, "PressButton", "PRESS PAUSE TO SKIP"), "_meteorWave", MeteorWaves[0],
-            "_explosion", Resources.Load<BossExplosion_CS>("Explosions/BossExplosion"));
-    }
-
-    private static RectTransform Line(GameObject parent, string name, string text)
-    {
-        Text label = Label(parent, name, text);
-        label.gameObject.SetActive(false);
-        return (RectTransform)label.transform;
     }
 }
 

@@ -203,8 +203,8 @@ public abstract class Projectile_CS : MonoBehaviour
         CancelInvoke("DestroyProjectile");
         // Restores the collider and sprite on the first child that has them, so a shot that was
         // hidden on hit comes back visible from the pool.
-        gameObject.GetComponentInChildren<Collider2D>().enabled = true;
-        gameObject.GetComponentInChildren<SpriteRenderer>().enabled = true;
+        gameObject.GetComponentInChildren<Collider2D>(true).enabled = true;
+        gameObject.GetComponentInChildren<SpriteRenderer>(true).enabled = true;
         _isCheatShell = false;
         // Runs on every disable, including the return to the pool, so any shot pooled while
         // visible leaves a collision effect.

@@ -103,7 +103,21 @@ namespace UnityEngine
                 if (_waitingFor != null && Waiting()) return;
                 _waitingFor = null;
                 IEnumerator top = _stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try
+                {
+                    more = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    // As in Unity: the exception is logged and the coroutine ends.
+                    Stop();
+                    Debug.LogError(e.GetType().Name + " in coroutine of " + _owner.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                    if (EngineHost.ThrowErrors) throw;
+                    return;
+                }
+                if (_done) return; // it stopped itself (its object was switched off or destroyed)
+                if (!more)
                 {
                     _stack.Pop();
                     if (_stack.Count == 0) Stop();

@@ -170,8 +170,13 @@ namespace UnityEngine
             if (obj._destroyed) return;
             if (obj is GameObject go)
             {
+                Disable(go);
                 foreach (Transform child in go.transform._children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go._components.ToArray()) DestroyComponent(c);
+                foreach (Component c in go._components.ToArray())
+                {
+                    if (!(c is Transform)) DestroyComponent(c);
+                }
+                DestroyComponent(go.transform);
                 go._destroyed = true;
                 go.transform._parent?._children.Remove(go.transform);
                 _objects.Remove(go);
@@ -191,6 +196,19 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, a hierarchy being destroyed first gets OnDisable everywhere, while all its parts are there.
+        private static void Disable(GameObject go)
+        {
+            foreach (Component c in go._components.ToArray())
+            {
+                if (!(c is MonoBehaviour mb) || !mb._onEnabled || mb._destroyed) continue;
+                mb._onEnabled = false;
+                Send(mb, "OnDisable", null, false);
+                mb.StopRunning();
+            }
+            foreach (Transform child in go.transform._children.ToArray()) Disable(child.gameObject);
+        }
+
         private static void DestroyComponent(Component c)
         {
             if (c._destroyed) return;
@@ -208,12 +226,12 @@ namespace UnityEngine
             DG.Tweening.TweenRunner.KillTarget(c);
         }
 
-        /// <summary>Unloads every object of a scene, or of all scenes but what is kept across loads.</summary>
+        /// <summary>Unloads every object of a scene, or of all scenes but what is kept across loads; prefabs are assets, in no scene.</summary>
         internal static void UnloadObjects(int? scene)
         {
             foreach (GameObject go in _objects.ToArray())
             {
-                if (go._destroyed || go.transform._parent != null) continue;
+                if (go._destroyed || go.transform._parent != null || go._prefab) continue;
                 if (scene == null ? go._dontDestroy : go._scene != scene || go._dontDestroy) continue;
                 DestroyNow(go);
             }
