@@ -30,6 +30,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, resource and timer: a new start of the player.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in _objects)
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components) c._destroyed = true;
+            }
             _objects.Clear();
             _coroutines.Clear();
             _destroyQueue.Clear();
