@@ -412,7 +412,8 @@ public static class Content
         for (int i = 0; i < 5; i++)
         {
             sprites[i] = Gfx(go, "GunSprite" + i);
-            Transform mount = Child(go, "Gun" + i, new Vector3(-1.5f, 1.6f - 0.8f * i, 0), 180f);
+            // The top and bottom machine guns spray outwards, 25 degrees off the boss's line.
+            Transform mount = Child(go, "Gun" + i, new Vector3(-1.5f, new[] { 1.6f, -1.6f, 0.8f, -0.8f, 0f }[i], 0), i == 0 ? 155f : i == 1 ? 205f : 180f);
             if (i == 4) mount.tag = "Enemy_Cannon";
             Transform muzzle = Child(mount.gameObject, "Muzzle", Vector3.zero);
             guns[i] = i == 2 || i == 3
@@ -425,7 +426,7 @@ public static class Content
         flame.tag = "EnemyBullet";
         flame.layer = EnemyBulletLayer;
         flame.Add<BoxCollider2D>("size", new Vector2(1.5f, 4f), "isTrigger", true);
-        flame.Add<BossFlame_CS>("type", BulletType_E.b_big_e_big);
+        flame.Add<BossFlame_CS>("type", BulletType_E.b_big_e_small);
         flame.SetActive(false);
         go.Add<BossReaper_CS>("maxHp", 300f, "coins", 500, "mainRenderer", body, "weapons", guns, "weaponsSprites", sprites,
             "flameArea", flame, "flameParticle", Obj("FlameParticles", go).Add<ParticleSystem>());

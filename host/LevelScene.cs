@@ -221,7 +221,7 @@ public static class LevelScene
         lowHealth.gameObject.SetActive(false);
         GameObject heal = Obj("HealEffect", go);
         heal.Add<PlayerHealtEffect_CS>("_particles", Obj("Particles", heal).Add<ParticleSystem>(), "_smoke", Obj("Smoke", heal).Add<ParticleSystem>(), "_shineSprite", Gfx(heal, "Shine"));
-        GameObject buttons = Obj("ParadoxButtons", go);
+        GameObject buttons = Obj("BlackParadoxButtons", go);
         GameObject keyboard = Obj("Keyboard", buttons);
         Label(keyboard, "Keys", "");
         buttons.Add<BlackParadoxButtons_CS>("_xboxButtons", Obj("Joypad", buttons), "_keyboardButtons", keyboard);

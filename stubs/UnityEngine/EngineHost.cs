@@ -242,12 +242,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Application.Quit: every object is destroyed, so OnDestroy runs, and the loop stops.</summary>
+        /// <summary>Application.Quit: every object (not the prefabs, which are assets) is destroyed, so OnDestroy runs, and the loop stops.</summary>
         internal static void Quit()
         {
             foreach (GameObject go in _objects.ToArray())
             {
-                if (go.transform._parent == null) DestroyNow(go);
+                if (go.transform._parent == null && !go._prefab) DestroyNow(go);
             }
             quitRequested = true;
         }
