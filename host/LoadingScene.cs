@@ -13,7 +13,7 @@ public static class LoadingScene
         cam.Add<Camera>();
         cam.SetActive(false);
 
-        GameObject canvas = Obj("LoadingCanvas", null, true);
+        GameObject canvas = Obj("LoadingCanvas", (GameObject)null, true);
         canvas.Add<Canvas>();
 
         GameObject warp = Obj("Warp", canvas, true);

@@ -1,6 +1,5 @@
 // Scene 0 "Menu": the boot object, the persistent services and the title menu (buttons, monitor with garage and
 // options, game mode panel), as the Unity scene holds them, with blank placeholder art and sound.
-using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -27,21 +26,19 @@ public static class MenuScene
             "EncryptionPassword", "123456", "AutoAndroidPath", true);
 
         GameObject gm = Obj("GameManager");
-        GameManager_cs game = gm.Add<GameManager_cs>("currentLevel", 2);
+        GameManager_cs game = gm.Add<GameManager_cs>();
         game.Set("dataManager", gm.Add<DataManager_CS>("wavesData", Content.WavesData, "powerupData", Content.PowerupData, "meteorsData", Content.MeteorsData),
             "powerupManager", gm.Add<PowerupManager_CS>());
 
-        GameObject gui = Obj("GUI_Manager", null, true);
+        GameObject gui = Obj("GUI_Manager", (GameObject)null, true);
         gui.Add<Canvas>();
         Image fade = Obj("Fade", gui, true).Add<Image>();
         fade.color = new Color(0, 0, 0, 0);
-        fade.raycastTarget = false;
         gui.Add<GUI_Manager_CS>("_eventSystem", Obj("EventSystem", gui).Add<EventSystem>(), "_fade", fade);
 
         GameObject sound = Obj("SoundManager");
         GameObject music = Obj("Music", sound);
         AudioSource musicSource = music.Add<AudioSource>();
-        musicSource.playOnAwake = false;
         AudioLowPassFilter lowPass = music.Add<AudioLowPassFilter>();
         lowPass.cutoffFrequency = 15000;
         lowPass.enabled = false;
@@ -60,7 +57,7 @@ public static class MenuScene
 
     static AudioClip Clip(string name, float seconds = 1f)
     {
-        return Asset<AudioClip>(name).Set("length", seconds);
+        return Asset<AudioClip>(name).Set("_length", seconds);
     }
 
     /// <summary>Every clip slot of the sound manager still empty gets a placeholder named after it (two for a list).</summary>
@@ -78,7 +75,7 @@ public static class MenuScene
 
     static void Menu()
     {
-        GameObject canvas = Obj("MenuCanvas", null, true);
+        GameObject canvas = Obj("MenuCanvas", (GameObject)null, true);
         canvas.Add<Canvas>();
         GameObject root = Obj("MainMenu", canvas, true);
 
@@ -94,7 +91,7 @@ public static class MenuScene
         logo.gameObject.Add<Image>().sprite = Asset<Sprite>("Logo");
         Animator logoAnimator = logo.gameObject.Add<Animator>();
         logoAnimator.enabled = false;
-        LaunchMenuAnimation_CS launch = root.Add<LaunchMenuAnimation_CS>("_topGridRend", Grid("TopGrid", root), "_bottomGridRend", Grid("BottomGrid", root),
+        root.Add<LaunchMenuAnimation_CS>("_topGridRend", Grid("TopGrid", root), "_bottomGridRend", Grid("BottomGrid", root),
             "_triangleInner", stars, "_triangle", triangle.transform, "_paradox", paradox.transform, "_paradoxGlow", glow,
             "_blackParadox", black, "_orangeParadox", orange, "_logoAnimator", logoAnimator, "_triangleNoGlow", Asset<Sprite>("TriangleNoGlow"),
             "_gridVelocity", 5f);
@@ -105,20 +102,20 @@ public static class MenuScene
         buttons.Add<CanvasGroup>();
         GameObject copyright = Label("Copyright", buttons, "© Black Paradox").gameObject;
         copyright.SetActive(false);
-        MainMenuButton_CS play = MainButton(buttons, "Play", 0, menu, menu.OnPlayButtonClick, "OnPlayButtonSelect", "OnPlayButtonDeselect");
-        MainMenuButton_CS garage = MainButton(buttons, "Garage", -700, menu, menu.OnGarageButtonClick, "OnGarageButtonSelect", "OnGarageButtonDeselect");
-        MainMenuButton_CS options = MainButton(buttons, "Options", -350, menu, menu.OnOptionsButtonClick, "OnOptionButtonSelect", "OnOptionButtonDeselect");
-        MainMenuButton_CS fullGame = MainButton(buttons, "FullGame", 350, menu, menu.OnFullGameClick, "OnFullGameButtonSelect", "OnFullGameButtonDeselect");
-        MainMenuButton_CS exit = MainButton(buttons, "Exit", 700, menu, menu.OnExitButtonClick, "OnExitButtonSelect", "OnExitButtonDeselect");
-        MainMenuButtons_Anim_CS buttonsAnim = buttons.Add<MainMenuButtons_Anim_CS>("_showButtonAfter", 0f, "_copyright", copyright);
+        MainMenuButton_CS play = MainButton(buttons, "Play", 0, menu.OnPlayButtonClick, menu.OnPlayButtonSelect, menu.OnPlayButtonDeselect);
+        MainMenuButton_CS garage = MainButton(buttons, "Garage", -700, menu.OnGarageButtonClick, menu.OnGarageButtonSelect, menu.OnGarageButtonDeselect);
+        MainMenuButton_CS options = MainButton(buttons, "Options", -350, menu.OnOptionsButtonClick, menu.OnOptionButtonSelect, menu.OnOptionButtonDeselect);
+        MainMenuButton_CS fullGame = MainButton(buttons, "FullGame", 350, menu.OnFullGameClick, menu.OnFullGameButtonSelect, menu.OnFullGameButtonDeselect);
+        MainMenuButton_CS exit = MainButton(buttons, "Exit", 700, menu.OnExitButtonClick, menu.OnExitButtonSelect, menu.OnExitButtonDeselect);
+        MainMenuButtons_Anim_CS buttonsAnim = buttons.Add<MainMenuButtons_Anim_CS>("_copyright", copyright);
 
         // Game mode panel: it wires Solo and Co-op clicks itself
         GameObject modePanel = Group("GameModePanel", root);
         Button solo = TextButton("Solo", modePanel, "SOLO");
         Button coop = TextButton("Coop", modePanel, "CO-OP");
         GameModePanel_CS gameMode = modePanel.Add<GameModePanel_CS>("_mainMenu", menu, "_soloButton", solo);
-        Hooks(solo.gameObject, gameMode, null, null, "OnCancel");
-        Hooks(coop.gameObject, gameMode, null, null, "OnCancel");
+        Hooks(solo.gameObject, null, null, gameMode.OnCancel);
+        Hooks(coop.gameObject, null, null, gameMode.OnCancel);
 
         // Monitor with the garage and the options
         GameObject monitor = Panel("Monitor", root, new Vector2(0, -1200));
@@ -137,7 +134,7 @@ public static class MenuScene
             "defaultSelected", play.GetComponent<Button>());
     }
 
-    static MainMenuButton_CS MainButton(GameObject parent, string name, float x, MainMenu_CS menu, UnityAction click, string select, string deselect)
+    static MainMenuButton_CS MainButton(GameObject parent, string name, float x, UnityAction click, UnityAction select, UnityAction deselect)
     {
         GameObject go = Obj(name, parent, true);
         go.transform.localPosition = new Vector3(x, 132, 0);
@@ -146,7 +143,7 @@ public static class MenuScene
         Text text = Label(name + "Text", go, name.ToUpperInvariant());
         text.fontSize = 65;
         button.onClick.AddListener(click);
-        Hooks(go, menu, select, deselect, null);
+        Hooks(go, select, deselect, null);
         return go.Add<MainMenuButton_CS>("_selected", Asset<Sprite>(name + "Selected"), "_deselected", Asset<Sprite>(name + "Deselected"));
     }
 
@@ -177,7 +174,7 @@ public static class MenuScene
         slider.maxValue = 1;
         slider.value = 1;
         go.Add<SliderMove>();
-        Hooks(go, options, "OnSliderSelect", "OnSliderDeselect", "OnCancel", idx);
+        Hooks(go, () => options.OnSliderSelect(idx), () => options.OnSliderDeselect(idx), options.OnCancel);
         return slider;
     }
 
@@ -186,7 +183,7 @@ public static class MenuScene
         GameObject go = Obj(name, parent, true);
         Toggle toggle = go.Add<Toggle>();
         Label(name + "Text", go, label);
-        Hooks(go, options, "OnRumbleSelect", "OnRumbleDeselect", "OnCancel", idx);
+        Hooks(go, () => options.OnRumbleSelect(idx), () => options.OnRumbleDeselect(idx), options.OnCancel);
         return toggle;
     }
 
@@ -215,7 +212,7 @@ public static class MenuScene
         SlotsManager_CS slots = slotsGo.Add<SlotsManager_CS>();
         shop.Set("_stats", shopStats, "chipPref", MarketChipPrefab(), "spawnpoints",
             new[] { Panel("ShopSpawn0", shopGo, new Vector2(-150, 0)).transform, Panel("ShopSpawn1", shopGo, new Vector2(150, 0)).transform },
-            "moneyText", Label("ShopMoneyText", shopGo, "0"), "slots", slots);
+            "moneyText", money, "slots", slots);
 
         // The six chip slots, the first two always unlocked
         GameObject slotChip = ChipPrefab("SlotChip");
@@ -231,8 +228,8 @@ public static class MenuScene
         yes.onClick.AddListener(slots.HideConfirmPanel);
         yes.onClick.AddListener(garage.BuyChipAndAssignToSlot);
         no.onClick.AddListener(slots.OnConfirmPanelCancel);
-        Hooks(yes.gameObject, slots, null, null, "OnConfirmPanelCancel");
-        Hooks(no.gameObject, slots, null, null, "OnConfirmPanelCancel");
+        Hooks(yes.gameObject, null, null, slots.OnConfirmPanelCancel);
+        Hooks(no.gameObject, null, null, slots.OnConfirmPanelCancel);
 
         SlotsChipStats_CS slotStats = Stats<SlotsChipStats_CS>("SlotChipStats", screen);
         Text alt = Label("SlotStatsHint", slotStats.gameObject, "");
@@ -266,7 +263,6 @@ public static class MenuScene
     static GameObject ChipPrefab(string name)
     {
         GameObject go = Prefab(name);
-        go.transform.SetParent(null);
         Image preview = Obj("Preview", go, true).Add<Image>();
         go.Add<UIChip_CS>("preview", preview, "spriteType", new[] { Asset<Sprite>("RepairChip"), Asset<Sprite>("ShieldChip"),
             Asset<Sprite>("DodgeChip"), Asset<Sprite>("TripleChip"), Asset<Sprite>("MissileChip"), Asset<Sprite>("RearChip") });
@@ -288,7 +284,7 @@ public static class MenuScene
         MarketSlot_CS market = go.Add<MarketSlot_CS>("_whiteImage", cursor.sprite, "_redImage", Asset<Sprite>("CursorRed"),
             "_cursor", cursor, "_priceText", price, "_nameText", chipName, "_levelText", level);
         button.onClick.AddListener(market.OnClick);
-        Hooks(go, market, "OnSelect", "OnDeselect", "OnCancel");
+        Hooks(go, market.OnSelect, market.OnDeselect, market.OnCancel);
         return go;
     }
 
@@ -305,7 +301,6 @@ public static class MenuScene
     static Image Bar(string name, GameObject parent)
     {
         Image bar = Obj(name, parent, true).Add<Image>();
-        bar.type = Image.Type.Filled;
         bar.fillAmount = 0;
         return bar;
     }
@@ -348,14 +343,17 @@ public static class MenuScene
 
     static Renderer Grid(string name, GameObject parent)
     {
-        MeshRenderer grid = Obj(name, parent).Add<MeshRenderer>();
+        SpriteRenderer grid = Obj(name, parent).Add<SpriteRenderer>();
         grid.material = Asset<Material>(name);
         return grid;
     }
 
-    /// <summary>Select, deselect and cancel wired as the Inspector's event hooks: the target's methods by name.</summary>
-    static void Hooks(GameObject go, MonoBehaviour target, string select, string deselect, string cancel, int argument = 0)
+    /// <summary>Select, deselect and cancel wired as in the Inspector.</summary>
+    static void Hooks(GameObject go, UnityAction select, UnityAction deselect, UnityAction cancel)
     {
-        go.Add<UIEventHooks>("target", target, "onSelect", select, "onDeselect", deselect, "onCancel", cancel, "argument", argument);
+        UIEventHooks hooks = go.Add<UIEventHooks>();
+        if (select != null) hooks.onSelect.AddListener(select);
+        if (deselect != null) hooks.onDeselect.AddListener(deselect);
+        if (cancel != null) hooks.onCancel.AddListener(cancel);
     }
 }

@@ -76,7 +76,18 @@ public static class Program
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Prints the loaded scenes, the selected object, every active Text, money, level, health and enemies.</summary>
+    // A text under a transparent canvas group (a closed panel) is not on screen.
+    private static bool Hidden(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha == 0f) return true;
+        }
+        return false;
+    }
+
+    /// <summary>Prints the loaded scenes, the selected object, every active Text (not under a transparent canvas group), money, level, health and enemies.</summary>
     public static void Show()
     {
         Console.WriteLine("-- show at " + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + " s");
@@ -85,11 +96,12 @@ public static class Program
         Console.WriteLine("selected: " + (selected != null ? selected.name : "none"));
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (!string.IsNullOrEmpty(text.text)) Console.WriteLine("text " + text.name + ": " + text.text.Replace("\n", " | "));
+            if (!string.IsNullOrEmpty(text.text) && !Hidden(text.transform)) Console.WriteLine("text " + text.name + ": " + text.text.Replace("\n", " | "));
         }
         if (GameManager_cs.Instance != null)
         {
             Console.WriteLine("money: " + GameManager_cs.Instance.dataManager.GetMoney() + ", level: " + GameManager_cs.Instance.currentLevel);
+            if (SoundManager_cs.Instance != null) Console.WriteLine("options: music " + SoundManager_cs.Instance.GetMusicVolume().ToString("0.##", CultureInfo.InvariantCulture) + ", effects " + SoundManager_cs.Instance.GetEffectsVolume().ToString("0.##", CultureInfo.InvariantCulture) + ", rumble " + (GameManager_cs.Instance.dataManager.CanRumble ? "on" : "off"));
         }
         if (LevelManager_CS.Instance != null)
         {

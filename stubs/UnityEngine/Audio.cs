@@ -61,8 +61,12 @@ namespace UnityEngine
             _paused = false;
         }
 
+        // Nothing is heard: the clip is only kept.
+        public AudioClip lastOneShot { get; private set; }
+
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
+            lastOneShot = clip;
         }
     }
 

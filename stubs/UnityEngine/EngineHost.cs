@@ -353,13 +353,14 @@ namespace UnityEngine
             Message("LateUpdate");
             DG.Tweening.TweenRunner.Update(Time.deltaTime, Time.unscaledDeltaTime);
             Renderer.UpdateVisibility();
+            // Loads first, so that what a newly loaded scene destroys in its Awake is gone before its Start.
+            SceneManager.ProcessLoads();
             foreach (KeyValuePair<Object, float> d in _destroyQueue.ToArray())
             {
                 if (d.Value > Time.time) continue;
                 _destroyQueue.Remove(d);
                 DestroyNow(d.Key);
             }
-            SceneManager.ProcessLoads();
             Rewired.ReInput.EndFrame();
         }
 
