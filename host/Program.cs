@@ -101,6 +101,7 @@ public static class Program
         if (GameManager_cs.Instance != null)
         {
             Console.WriteLine("money: " + GameManager_cs.Instance.dataManager.GetMoney() + ", level: " + GameManager_cs.Instance.currentLevel);
+            if (SoundManager_cs.Instance != null) Console.WriteLine("options: music " + SoundManager_cs.Instance.GetMusicVolume().ToString("0.##", CultureInfo.InvariantCulture) + ", effects " + SoundManager_cs.Instance.GetEffectsVolume().ToString("0.##", CultureInfo.InvariantCulture) + ", rumble " + (GameManager_cs.Instance.dataManager.CanRumble ? "on" : "off"));
         }
         if (LevelManager_CS.Instance != null)
         {
