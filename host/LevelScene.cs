@@ -3,6 +3,7 @@
 // manager is made first, so that its Awake and Start run before every other script's.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using static Builder;
@@ -91,15 +92,19 @@ public static class LevelScene
 
     /// <summary>A button with its label (child 0) and an arrow holder (child 1, arrow inactive), what the
     /// Inspector's On Click and event triggers would call.</summary>
-    private static Button Button(GameObject parent, string name, string label, UnityEngine.Events.UnityAction click,
-        System.Action select = null, System.Action deselect = null, System.Action cancel = null)
+    private static Button Button(GameObject parent, string name, string label, UnityAction click,
+        UnityAction select = null, UnityAction deselect = null, UnityAction cancel = null)
     {
         GameObject go = Obj(name, parent, true);
         Label(go, name + "Label", label);
         Picture(Obj("ArrowHolder", go, true), "Arrow", false);
         Button button = go.Add<Button>();
         if (click != null) button.onClick.AddListener(click);
-        if (select != null || deselect != null || cancel != null) go.Add<LevelUiEvents>("select", select, "deselect", deselect, "cancel", cancel);
+        if (select == null && deselect == null && cancel == null) return button;
+        UIEventHooks hooks = go.Add<UIEventHooks>();
+        if (select != null) hooks.onSelect.AddListener(select);
+        if (deselect != null) hooks.onDeselect.AddListener(deselect);
+        if (cancel != null) hooks.onCancel.AddListener(cancel);
         return button;
     }
 
@@ -235,15 +240,4 @@ public static class LevelScene
             "chipPref", Chip, "missilePrefab", Missile,
             "blackParadoxPref", BlackParadox, "lowHealthRenderer", lowHealth, "_blackParadoxChargedEffect", charged.Add<BlackParadoxChargedEffect_CS>());
     }
-}
-
-/// <summary>The Inspector's event triggers on a UI object: what runs when the EventSystem selects, deselects or
-/// cancels on it.</summary>
-public class LevelUiEvents : MonoBehaviour, UnityEngine.EventSystems.ISelectHandler, UnityEngine.EventSystems.IDeselectHandler, UnityEngine.EventSystems.ICancelHandler
-{
-    public System.Action select, deselect, cancel;
-
-    public void OnSelect(UnityEngine.EventSystems.BaseEventData eventData) { select?.Invoke(); }
-    public void OnDeselect(UnityEngine.EventSystems.BaseEventData eventData) { deselect?.Invoke(); }
-    public void OnCancel(UnityEngine.EventSystems.BaseEventData eventData) { cancel?.Invoke(); }
 }

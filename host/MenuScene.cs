@@ -60,14 +60,14 @@ public static class MenuScene
         return Asset<AudioClip>(name).Set("_length", seconds);
     }
 
-    /// <summary>Every clip slot of the sound manager still empty gets a placeholder named after it (two for a list).</summary>
+    /// <summary>Every clip slot of the sound manager still empty gets a placeholder named after it (three for a list: ExplosionBig3 plays the third big explosion).</summary>
     static void FillClips(SoundManager_cs sm)
     {
         foreach (FieldInfo f in typeof(SoundManager_cs).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
         {
             if (f.GetValue(sm) != null) continue;
             if (f.FieldType == typeof(AudioClip)) f.SetValue(sm, Clip(f.Name));
-            else if (f.FieldType == typeof(AudioClip[])) f.SetValue(sm, new[] { Clip(f.Name + "1"), Clip(f.Name + "2") });
+            else if (f.FieldType == typeof(AudioClip[])) f.SetValue(sm, new[] { Clip(f.Name + "1"), Clip(f.Name + "2"), Clip(f.Name + "3") });
         }
     }
 
