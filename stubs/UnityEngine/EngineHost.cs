@@ -291,7 +291,7 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException.GetType().Name + " in " + mb.GetType().Name + "." + name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
-                if (ThrowErrors) throw e.InnerException;
+                if (ThrowErrors) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 return;
             }
             if (result is IEnumerator routine && mb.gameObject.activeInHierarchy) mb.StartCoroutine(routine);
