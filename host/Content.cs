@@ -82,6 +82,7 @@ public static class Content
         GameObject reaper = Reaper();
         for (int level = 0; level < Bosses.Length; level++) Bosses[level] = reaper;
         LevelAssets();
+        Variety.Register();
     }
 
     // ---- parts

@@ -152,6 +152,7 @@ namespace UnityEngine
         {
             for (Transform t = _transform; t != null; t = t.parent)
             {
+                if (!t.gameObject.activeInHierarchy) continue;  // as in Unity: only active objects' components
                 T c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;
             }

@@ -1,0 +1,11 @@
+// The level's variety (issue 9): the waves, enemies, weapons and bullets, the player's weapons and the bosses,
+// each as a prefab in the Resources or data asset where the game's code looks for it.
+public static class Variety
+{
+    public static void Register()
+    {
+        VarietyWaves.Register();
+        VarietyWeapons.Register();
+        VarietyBosses.Register();
+    }
+}
