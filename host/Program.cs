@@ -108,9 +108,12 @@ public static class Program
             for (int i = 0; i < 2; i++)
             {
                 Player_CS p = LevelManager_CS.Instance.GetPlayer(i);
-                if (p != null && p.gameObject.activeInHierarchy) Console.WriteLine("player " + (i + 1) + " health: " + (p.GetHealthPercentage() * 100f).ToString("0", CultureInfo.InvariantCulture) + "%");
+                if (p != null && p.gameObject.activeInHierarchy) Console.WriteLine("player " + (i + 1) + " health: " + (p.GetHealthPercentage() * 100f).ToString("0", CultureInfo.InvariantCulture) + "%"
+                    + ", paradox: " + (p.GetParadoxPercentage() * 100f).ToString("0", CultureInfo.InvariantCulture) + "%");
             }
-            Console.WriteLine("enemies: " + UnityEngine.Object.FindObjectsOfType<Base_Enemy_CS>().Length);
+            Base_Enemy_CS[] enemies = UnityEngine.Object.FindObjectsOfType<Base_Enemy_CS>();
+            Console.WriteLine("enemies: " + enemies.Length + (enemies.Length > 0 ? " (" + string.Join(", ", enemies.GroupBy(e => e.name.Replace("(Clone)", "")).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))) + ")" : ""));
+            foreach (Boss_CS boss in UnityEngine.Object.FindObjectsOfType<Boss_CS>()) Console.WriteLine("boss " + boss.name.Replace("(Clone)", "") + ": " + (boss.getHpPercentage() * 100f).ToString("0", CultureInfo.InvariantCulture) + "%");
         }
     }
 }

@@ -9,7 +9,7 @@ using static VarietyKit;
 public static class VarietyWaves
 {
     const string Small = "Waves/Small/Old", Medium = "Waves/Medium/Old", Big = "Waves/Big/Old", Hazards = "Waves/Hazards";
-    static readonly Vector2 Soon = new Vector2(0.8f, 1.6f), Often = new Vector2(1.2f, 2.2f);
+    static readonly Vector2 Soon = new Vector2(1f, 2f), Often = new Vector2(2f, 3.5f);
 
     // Bullets, weapons and enemies the bosses reuse.
     public static Linear_eBullet_CS SmallShot, MediumShot, BigShot;
@@ -272,7 +272,7 @@ public static class VarietyWaves
         FromRight(W<Roll_RandomSin_Wave_CS>(Small, WaveType.Small, 3, rollSin), 3, 1f, 2, 0.5f);
 
         Hazard();
-        Walls(precise);
+        Walls();
         Composite();
         Boss();
         // Waves that call SpawnEnemies without a prefab leave it to their spawner, which gets the wave's enemy.
@@ -300,7 +300,7 @@ public static class VarietyWaves
         for (int i = 0; i < n; i++)
         {
             float a = i * 360f / n;
-            Transform t = Child(main.gameObject, "Tower" + i, Quaternion.Euler(0, 0, a) * Vector3.right * 1.2f, a);
+            Transform t = Child(main.gameObject, owner.name + "_Tower" + i, Quaternion.Euler(0, 0, a) * Vector3.right * 1.2f, a);
             GameObject go = t.gameObject;
             Rigidbody2D rb = Body(go, "Enemy", EnemyLayer, 0.35f, true);
             SpriteRenderer r = Gfx(go);
@@ -341,9 +341,9 @@ public static class VarietyWaves
     }
 
     /// <summary>W_A: a wall of bricks with tower cannons built into the wave, scrolling left together.</summary>
-    static void Walls(PrecisionGun_eWeapon_CS precise)
+    static void Walls()
     {
-        W_A_Wave_CS wa = W<W_A_Wave_CS>(Big, WaveType.Big, 2, null, "_speed", 1.5f, "_shootRandom", new Vector2(0.5f, 1f));
+        W_A_Wave_CS wa = W<W_A_Wave_CS>(Big, WaveType.Big, 2, null, "_speed", 1.5f, "_shootRandom", new Vector2(1f, 2f));
         GameObject bricks = Obj("Bricks", wa.gameObject);
         bricks.transform.localPosition = new Vector3(12f, 0, 0);
         for (int i = 0; i < 5; i++) Gfx(bricks, "Brick" + i).transform.localPosition = new Vector3(0, i * 2f - 4f, 0);
@@ -351,12 +351,12 @@ public static class VarietyWaves
         for (int i = 0; i < towers.Length; i++)
         {
             // The towers are enemies inside the wave's prefab, so they are built here rather than as prefabs.
-            GameObject go = Obj("Tower" + i, wa.gameObject);
+            GameObject go = Obj("W_A_Tower" + i, wa.gameObject);
             go.transform.localPosition = new Vector3(11.5f, i * 3f - 3f, 0);
             Rigidbody2D rb = Body(go, "Enemy", EnemyLayer, 0.5f, true);
             SpriteRenderer r = Gfx(go);
             r.gameObject.Add<EnemyOnBecomeInvisible_CS>();
-            towers[i] = go.Add<W_A_TowerCannon_CS>("_life", 25f, "_enemySize", EnemySize.Small, "_weaponPrefab", i == 1 ? (Base_eWeapon_CS)EWeapon<CrossGuns_eWeapon_CS>("V_TowerCross", FollowMine, "_bulletPrefab", FollowMine) : precise,
+            towers[i] = go.Add<W_A_TowerCannon_CS>("_life", 25f, "_enemySize", EnemySize.Small, "_weaponPrefab", i == 1 ? (Base_eWeapon_CS)EWeapon<CrossGuns_eWeapon_CS>("V_TowerCross", FollowMine, "_bulletPrefab", FollowMine) : Gun,
                 "_bulletPrefab", SmallShot, "_rb", rb, "_renderer", r, "_spawnpoint", Child(go, "Spawnpoint", new Vector3(-0.5f, 0, 0), 180f), "_shieldSpawn", Child(go, "ShieldSpawn", Vector3.zero));
         }
         wa.Set("_enemies", towers, "_bricks", bricks.Add<W_Bricks_Movement_CS>());

@@ -16,6 +16,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, float>> _destroyQueue = new List<KeyValuePair<Object, float>>();
+        private static readonly HashSet<GameObject> _dying = new HashSet<GameObject>();
         private static readonly Dictionary<(Type, string), MethodInfo[]> _methods = new Dictionary<(Type, string), MethodInfo[]>();
         private static int _building;
         private static float _fixedTime;
@@ -139,6 +140,10 @@ namespace UnityEngine
         internal static void Refresh(GameObject go)
         {
             if (_building > 0 || go._destroyed) return;
+            for (Transform t = go.transform; t != null && _dying.Count > 0; t = t._parent)
+            {
+                if (_dying.Contains(t.gameObject)) return;
+            }
             bool live = IsLive(go);
             foreach (Component c in go._components.ToArray())
             {
@@ -175,12 +180,16 @@ namespace UnityEngine
             if (obj._destroyed) return;
             if (obj is GameObject go)
             {
+                // As in Unity, what OnDisable switches on or off wakes nothing in a hierarchy on its way out,
+                // and the object's own OnDestroy still finds its children.
+                _dying.Add(go);
                 Disable(go);
-                foreach (Transform child in go.transform._children.ToArray()) DestroyNow(child.gameObject);
                 foreach (Component c in go._components.ToArray())
                 {
                     if (!(c is Transform)) DestroyComponent(c);
                 }
+                foreach (Transform child in go.transform._children.ToArray()) DestroyNow(child.gameObject);
+                _dying.Remove(go);
                 DestroyComponent(go.transform);
                 go._destroyed = true;
                 go.transform._parent?._children.Remove(go.transform);
