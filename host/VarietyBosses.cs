@@ -166,7 +166,7 @@ public static class VarietyBosses
         skull.Add<WraithSkullBullet_CS>("type", BulletType_E.b_big_e_big);
         MachineGun_eWeapon_CS a1 = Spray(lateral, "LateralMachineGun", 0.5f, -0.2f, SmallShot, 6);
         a1.gameObject.Add<RoteatingGun_CS>("_angleToRotate", 30f, "_timeOfRotation", 0.4f, "_loops", 2, "_lookPlayer", true);
-        MachineGun_eWeapon_CS lateralGun = Spray(lateral, "LateralGun", 0.5f, 0.2f, Shell("V_WraithLateral", SmallShot, 6f), 6);
+        MachineGun_eWeapon_CS lateralGun = Spray(lateral, "LateralGun", 0.5f, 0.2f, Shell("V_WraithLateral", SmallShot, 15f), 6);
         lateralGun.gameObject.Add<RoteatingGun_CS>("_angleToRotate", 20f, "_timeOfRotation", 0.3f, "_loops", 2);
         MachineGun_eWeapon_CS frontMg = Spray(front, "FrontMachineGun", 0.5f, 0f, SmallShot, 6);
         frontMg.gameObject.Add<Wraith_RoteatingGun_CS>("_angleToRotate", 30f, "_timeOfRotation", 0.6f, "_loops", 2);
