@@ -163,13 +163,7 @@ public static class Content
         GameObject item = Prefab("HullPlating");
         StatsItem_CS stats = item.Add<StatsItem_CS>("stats", new[] { Stats.Health }, "statsIncrease", new[] { 0.25f });
         Item_CS hull = item.Add<Item_CS>("modules", new ItemModule_CS[] { stats }, "name", "Hull plating", "description", "+25% health");
-        PowerupData.powerups = new PowerUp[3];
-        PowerupData.helpers = new PowerUp[3];
-        for (int tier = 0; tier < 3; tier++)
-        {
-            PowerupData.powerups[tier] = new PowerUp { name = "Tier" + tier, powerup = new Item_CS[] { hull } };
-            PowerupData.helpers[tier] = new PowerUp { name = "Tier" + tier, powerup = new Item_CS[0] };
-        }
+        Items.Register(hull);
         PowerupData.collectibles = new[] { Collectible("RepairKit"), Collectible("ParadoxBattery") };
 
         BlackParadox = Prefab("BlackParadox");

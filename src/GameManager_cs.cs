@@ -124,7 +124,7 @@ public class GameManager_cs : MonoBehaviour
         _loadinScene = false;
         _gameCompleted = false;
         GUI_Manager_CS.Instance.EventSystem.enabled = true;
-        currentLevel = 2;
+        if (current != BuildScene.GameLevel) currentLevel = 2;
     }
 
     /// <summary>
