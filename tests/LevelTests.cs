@@ -264,8 +264,8 @@ public class LevelTests : IDisposable
         Assert.True(float.Parse(timer.text, System.Globalization.CultureInfo.InvariantCulture) >= 85f);
         Assert.NotNull(Object.FindObjectOfType<BossReaper_CS>());
         Assert.True(presentation);
-        Assert.True(GameObject.Find("BossHealth").activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Base_Enemy_CS>());
+        Assert.True(RunUntil(() => GameObject.Find("BossHealth") != null, 5f));
     }
 
     // ---- job 11

@@ -37,6 +37,7 @@ namespace UnityEngine
                 foreach (Component c in go._components) c._destroyed = true;
             }
             _objects.Clear();
+            Object._nextId = 0;
             _coroutines.Clear();
             _destroyQueue.Clear();
             _building = 0;

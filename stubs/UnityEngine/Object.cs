@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        private static int _nextId;
+        internal static int _nextId;
         private int _id = ++_nextId;
         private string _name;
         internal bool _destroyed;
