@@ -10,58 +10,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Job 18, behind the demo gate: the tests call LevelManager_CS.BossDefeated themselves (nothing in the program does).
-public class GateTests : IDisposable
+public class GateTests : LevelTestBase
 {
-    private readonly string _oldDirectory;
-    private readonly List<string> _output = new List<string>();
-
-    public GateTests()
-    {
-        _oldDirectory = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("gate").FullName);
-        XenoPrefs.ReLoad();
-        EngineHost.ThrowErrors = true;
-        EngineHost.Output = _output.Add;
-        UnityEngine.Random.InitState(7);
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Output = Console.WriteLine;
-        Directory.SetCurrentDirectory(_oldDirectory);
-    }
-
-    // ---- helpers (the boot as in LevelTests)
-
-    /// <summary>A new start, the level loaded from the menu's services, its waves and enemies cleared.</summary>
-    private static LevelManager_CS QuietLevel(bool coop = false)
-    {
-        Program.Boot();
-        GameManager_cs.Instance.dataManager.SetFirstTutorialDone();
-        GameManager_cs.Instance.SetPlayer2Active(coop);
-        GameManager_cs.Instance.LoadSceneWithLoadingScreen(BuildScene.GameLevel);
-        Assert.True(RunUntil(() => LevelManager_CS.Instance != null, 10f));
-        EngineHost.Run(3.2f);
-        Object.FindObjectOfType<WavesController_CS>().Stop();
-        foreach (Base_Wave_CS w in Object.FindObjectsOfType<Base_Wave_CS>()) Object.Destroy(w.gameObject);
-        foreach (Base_Enemy_CS e in Object.FindObjectsOfType<Base_Enemy_CS>()) Object.Destroy(e.gameObject);
-        foreach (EnemyBullet_CS b in Object.FindObjectsOfType<EnemyBullet_CS>()) Object.Destroy(b.gameObject);
-        EngineHost.Run(0.2f);
-        return LevelManager_CS.Instance;
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Step();
-        return done();
-    }
-
-    private static void Press(string action, int player = 0)
-    {
-        InputScript.Press(player, action);
-        EngineHost.Step();
-    }
-
     private static IEnumerable<Item_CS> AllItems => Content.PowerupData.powerups.Concat(Content.PowerupData.helpers).SelectMany(t => t.powerup);
 
     private static CollectiblePowerUp_CS[] Pickups => Object.FindObjectsOfType<CollectiblePowerUp_CS>();
@@ -74,16 +24,6 @@ public class GateTests : IDisposable
         player.AddItem(item);
         EngineHost.Step();
         return item;
-    }
-
-    private static Base_Enemy_CS SmallEnemyPrefab => (Base_Enemy_CS)Resources.Load<B2_Wave_CS>("Waves/Small/Old").Get("_enemyPrefab");
-
-    /// <summary>A small enemy standing still at a point (as a wave sets it up, without its moves).</summary>
-    private static Base_Enemy_CS PlaceEnemy(Vector3 position)
-    {
-        Base_Enemy_CS enemy = Object.Instantiate(SmallEnemyPrefab, position, Quaternion.identity);
-        enemy.Init();
-        return enemy;
     }
 
     /// <summary>An enemy bullet from the pool left still at a point for two frames.</summary>

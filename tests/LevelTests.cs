@@ -12,74 +12,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The level (scene 1) as the host builds it, started from the menu's services.
-public class LevelTests : IDisposable
+public class LevelTests : LevelTestBase
 {
-    private readonly string _oldDirectory;
-    private readonly List<string> _output = new List<string>();
-
-    public LevelTests()
-    {
-        _oldDirectory = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("level").FullName);
-        XenoPrefs.ReLoad();
-        EngineHost.ThrowErrors = true;
-        EngineHost.Output = _output.Add;
-        UnityEngine.Random.InitState(7);
-    }
-
-    public void Dispose()
-    {
-        EngineHost.Output = Console.WriteLine;
-        Directory.SetCurrentDirectory(_oldDirectory);
-    }
-
-    // ---- helpers
-
-    /// <summary>A new start, then the level loaded straight from the menu's services, the players in place.</summary>
-    private static LevelManager_CS StartLevel(bool coop = false, bool tutorialDone = true)
-    {
-        Program.Boot();
-        if (tutorialDone) GameManager_cs.Instance.dataManager.SetFirstTutorialDone();
-        GameManager_cs.Instance.SetPlayer2Active(coop);
-        GameManager_cs.Instance.LoadSceneWithLoadingScreen(BuildScene.GameLevel);
-        Assert.True(RunUntil(() => LevelManager_CS.Instance != null, 10f));
-        EngineHost.Run(3.2f);
-        return LevelManager_CS.Instance;
-    }
-
-    /// <summary>The level with no waves: what a test places is all there is.</summary>
-    private static LevelManager_CS QuietLevel(bool coop = false)
-    {
-        LevelManager_CS level = StartLevel(coop);
-        Object.FindObjectOfType<WavesController_CS>().Stop();
-        foreach (Base_Wave_CS w in Object.FindObjectsOfType<Base_Wave_CS>()) Object.Destroy(w.gameObject);
-        foreach (MeteorWave_CS w in Object.FindObjectsOfType<MeteorWave_CS>()) Object.Destroy(w.gameObject);
-        foreach (Base_Enemy_CS e in Object.FindObjectsOfType<Base_Enemy_CS>()) Object.Destroy(e.gameObject);
-        foreach (Meteor_CS m in Object.FindObjectsOfType<Meteor_CS>()) Object.Destroy(m.gameObject);
-        foreach (EnemyBullet_CS b in Object.FindObjectsOfType<EnemyBullet_CS>()) Object.Destroy(b.gameObject);
-        EngineHost.Run(1.4f); // and any invulnerability from a hit is over
-        Assert.Empty(Object.FindObjectsOfType<EnemyBullet_CS>());
-        return level;
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.Step();
-        return done();
-    }
-
-    private static Base_Enemy_CS SmallEnemyPrefab => (Base_Enemy_CS)Resources.Load<B2_Wave_CS>("Waves/Small/Old").Get("_enemyPrefab");
-
-    private static EnemyBullet_CS SmallBulletPrefab => (EnemyBullet_CS)SmallEnemyPrefab.Get("_bulletPrefab");
-
-    /// <summary>A small enemy placed (and set up as a wave would) at a point.</summary>
-    private static Base_Enemy_CS PlaceEnemy(Vector3 position)
-    {
-        Base_Enemy_CS enemy = Object.Instantiate(SmallEnemyPrefab, position, Quaternion.identity);
-        enemy.Init();
-        return enemy;
-    }
-
     /// <summary>An enemy bullet taken from the pool and left still on the player.</summary>
     private static void BulletOn(Player_CS player)
     {
@@ -102,12 +36,6 @@ public class LevelTests : IDisposable
     }
 
     private static string Selected => EventSystem.current?.currentSelectedGameObject?.name;
-
-    private static void Press(string action, int player = 0)
-    {
-        InputScript.Press(player, action);
-        EngineHost.Step();
-    }
 
     /// <summary>Down to its last point of health, then a bullet.</summary>
     private static void Kill(Player_CS player)
