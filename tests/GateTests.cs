@@ -173,7 +173,7 @@ public class GateTests : LevelTestBase
         float sum = multipliers().Sum();
         DataManager_CS data = GameManager_cs.Instance.dataManager;
         int killed = data.GetKilledEnemies();
-        while (data.GetKilledEnemies() < killed + 39) PlaceEnemy(new Vector3(4f, 3f, 0)).DecreaseLife(100f, 0); // (a shielded one lives)
+        while (data.GetKilledEnemies() < killed + 39) PlaceEnemy(new Vector3(4f, 3f, 0)).DecreaseLife(100f, 0);
         Assert.Equal(sum, multipliers().Sum(), 4);
         while (data.GetKilledEnemies() < killed + 40) PlaceEnemy(new Vector3(4f, 3f, 0)).DecreaseLife(100f, 0);
         Assert.Equal(sum + 0.02f, multipliers().Sum(), 4);

@@ -67,11 +67,15 @@ public abstract class LevelTestBase : IDisposable
 
     protected static EnemyBullet_CS SmallBulletPrefab => (EnemyBullet_CS)SmallEnemyPrefab.Get("_bulletPrefab");
 
-    /// <summary>A small enemy placed (and set up as a wave would) at a point.</summary>
-    protected static Base_Enemy_CS PlaceEnemy(Vector3 position)
+    /// <summary>A small enemy placed (and set up as a wave would) at a point. Init gives a shield by chance (1% a level),
+    /// so the level is set for it: 99 for a shield for sure, -1 for none, then put back.</summary>
+    protected static Base_Enemy_CS PlaceEnemy(Vector3 position, bool shielded = false)
     {
         Base_Enemy_CS enemy = Object.Instantiate(SmallEnemyPrefab, position, Quaternion.identity);
+        int level = GameManager_cs.Instance.currentLevel;
+        GameManager_cs.Instance.currentLevel = shielded ? 99 : -1;
         enemy.Init();
+        GameManager_cs.Instance.currentLevel = level;
         return enemy;
     }
 

@@ -236,9 +236,7 @@ public class LevelTests : LevelTestBase
     public void Job11_AShieldedEnemyTakesNoDamageUntilItsShieldBreaks()
     {
         LevelManager_CS level = QuietLevel();
-        GameManager_cs.Instance.currentLevel = 99; // 1% a level: a shield for sure
-        Base_Enemy_CS enemy = PlaceEnemy(new Vector3(3f, 0, 0));
-        GameManager_cs.Instance.currentLevel = 2;
+        Base_Enemy_CS enemy = PlaceEnemy(new Vector3(3f, 0, 0), shielded: true);
         EnemyShield_CS shield = enemy.GetComponentInChildren<EnemyShield_CS>();
         Assert.NotNull(shield);
         Assert.Equal(enemy.Life / 2, shield.Life);
