@@ -215,6 +215,7 @@ public class WavesController_CS : MonoBehaviour
                 // time.
                 yield return new WaitForSeconds(1);
                 elapsedTime++;
+                _timer.text = elapsedTime.ToString("0.00");
                 Debug.Log("Wave lev 1" + _wavesByLevel[1].Count);
                 continue;
             }

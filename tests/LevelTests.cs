@@ -162,6 +162,7 @@ public class LevelTests : LevelTestBase
         HashSet<string> waves = new HashSet<string>();
         HashSet<int> levels = new HashSet<int>();
         Dictionary<Base_Enemy_CS, Vector3> firstSeen = new Dictionary<Base_Enemy_CS, Vector3>();
+        Dictionary<Base_Enemy_CS, int> seenAt = new Dictionary<Base_Enemy_CS, int>();
         bool moved = false, fired = false, meteors = false, hazard = false, cargo = false;
         Text timer = GameObject.Find("Timer").GetComponent<Text>();
         bool presentation = false;
@@ -177,8 +178,11 @@ public class LevelTests : LevelTestBase
             }
             foreach (Base_Enemy_CS e in Object.FindObjectsOfType<Base_Enemy_CS>())
             {
-                if (!firstSeen.ContainsKey(e)) firstSeen[e] = e.transform.position;
+                if (!firstSeen.ContainsKey(e)) { firstSeen[e] = e.transform.position; seenAt[e] = second; }
                 else moved |= Vector3.Distance(firstSeen[e], e.transform.position) > 1f;
+                // The ship doesn't shoot, so the player's part is played here: an enemy still there after 20 s is shot down,
+                // or waves that stay until killed would hold the level's clock (it runs only while fewer than three waves are on).
+                if (second - seenAt[e] >= 20) e.DecreaseLife(1000f, 0);
             }
             fired |= Object.FindObjectsOfType<EnemyBullet_CS>().Length > 0;
             meteors |= Object.FindObjectsOfType<Meteor_CS>().Length > 0;
