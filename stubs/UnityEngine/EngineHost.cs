@@ -149,7 +149,7 @@ namespace UnityEngine
             foreach (Component c in go._components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb._destroyed) continue;
-                if (live && !mb._awoken && go.activeInHierarchy)
+                if (live && !mb._awoken)
                 {
                     mb._awoken = true;
                     Send(mb, "Awake", null, false);
@@ -164,7 +164,6 @@ namespace UnityEngine
                 {
                     mb._onEnabled = false;
                     Send(mb, "OnDisable", null, false);
-                    if (!live) mb.StopRunning();
                 }
                 if (!live && mb._awoken) mb.StopRunning();
             }

@@ -108,10 +108,7 @@ namespace UnityEngine
 
         internal bool Touches(Vector2 point, float radius)
         {
-            Bounds b = bounds;
-            Vector2 closest = new Vector2(Mathf.Clamp(point.x, b.min.x, b.max.x), Mathf.Clamp(point.y, b.min.y, b.max.y));
-            if (this is CircleCollider2D c) return Vector2.Distance(center, point) <= c.WorldRadius + radius;
-            return Vector2.Distance(closest, point) <= radius;
+            return Vector2.Distance(ClosestPoint(point), point) <= radius;
         }
 
         public ColliderDistance2D Distance(Collider2D other)
