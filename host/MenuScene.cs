@@ -100,7 +100,7 @@ public static class MenuScene
         // The five main buttons; child order is the intro's order (Play first: it is selected after the intro)
         GameObject buttons = Obj("MainButtons", root, true);
         buttons.Add<CanvasGroup>();
-        GameObject copyright = Label("Copyright", buttons, "© Black Paradox").gameObject;
+        GameObject copyright = Label("Copyright", buttons, "").gameObject;
         copyright.SetActive(false);
         MainMenuButton_CS play = MainButton(buttons, "Play", 0, menu.OnPlayButtonClick, menu.OnPlayButtonSelect, menu.OnPlayButtonDeselect);
         MainMenuButton_CS garage = MainButton(buttons, "Garage", -700, menu.OnGarageButtonClick, menu.OnGarageButtonSelect, menu.OnGarageButtonDeselect);

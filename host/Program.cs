@@ -64,7 +64,7 @@ public static class Program
             case "release": InputScript.Release(player, arg); break;
             case "axis": InputScript.Axis(player, arg, Number(words[2])); break;
             case "joystick": InputScript.Joystick(arg == "on"); break;
-            case "select": EventSystem.current.SetSelectedGameObject(GameObject.Find(arg)); break;
+            case "select": EventSystem.current.SetSelectedGameObject(UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.name == arg).Skip(words.Length > 2 ? (int)Number(words[2]) - 1 : 0).FirstOrDefault()); break;
             case "show": Show(); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine("unknown command: " + string.Join(" ", words)); break;

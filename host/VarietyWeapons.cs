@@ -1,6 +1,6 @@
 // The player's weapons a cargo kill can drop: each with its projectile and the Resources it loads (corrosion,
 // shocker propagation, area explosions), sorted into PowerupData's three weapon tiers; a few more for the
-// Black Paradox ally.
+// paradox ally (`BlackParadox_CS`).
 using UnityEngine;
 using static Builder;
 using static Content;

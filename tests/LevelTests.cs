@@ -352,7 +352,7 @@ public class LevelTests : LevelTestBase
         Assert.Equal("BuyFullGame", Selected);
 
         Press("UISubmit");
-        Assert.Contains(_output, l => l.Contains("store.steampowered.com"));
+        Assert.Contains(_output, l => l.StartsWith("Application.OpenURL: https://store."));
         level.pauseGame();
         EngineHost.Run(0.1f);
         Assert.False(level.GetPaused());

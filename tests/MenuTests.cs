@@ -151,20 +151,23 @@ public class MenuTests : IDisposable
     public void GarageSellsAChipIntoAFreeSlotAndShowsItsStats()
     {
         MyPlayerPrefs_CS.SetInt("moneysave01", 20000);
+        SaveOffer(new[] { 4, 1, 2, 0, 2, 0 }, new[] { 1, 2, 0, 3, 0, 2 });
         Boot();
         OpenGarage();
         Do("press UISubmit\nwait 0.5");
-        UIChip_CS chip = Get<UIChip_CS>("MarketChip(Clone)");
         Assert.Equal("MarketChip(Clone)", Selected);
 
-        Do("press UISubmit\nframes 2");
+        // The two chips share one name; the second on offer costs 6522, the first 3422
+        Program.Command("select", "MarketChip(Clone)", "2");
+        UIChip_CS chip = EventSystem.current.currentSelectedGameObject.GetComponent<UIChip_CS>();
+        Do("frames 2\npress UISubmit\nframes 2");
         Assert.Equal("ChipSlot0", Selected);
         Do("press UISubmit\nwait 0.5\nselect ChipSlot0\nframes 2");
 
-        Assert.Equal(20000 - chip.GetPrice(), Data.GetMoney());
-        Assert.Equal(chip.getType(), Data.GetChipTypeForIdx(0));
+        Assert.Equal(20000 - 6522, Data.GetMoney());
+        Assert.Equal(1, Data.GetChipTypeForIdx(0));
         Assert.Equal(chip.getHealth(), Data.GetChipHpLevelForIdx(0));
-        Assert.Equal("SOLD", Get<Text>("ChipPrice").text);
+        Assert.Equal("SOLD", chip.transform.Find("ChipPrice").GetComponent<Text>().text);
         Assert.Equal(1f, Alpha("SlotChipStats"));
         Assert.Equal(chip.titleText, Get<Text>("SlotChipStatsTitle").text);
     }
@@ -175,7 +178,7 @@ public class MenuTests : IDisposable
         Boot();
         Do("select FullGame\nframes 2\npress UISubmit\nframes 2");
 
-        Assert.Contains("Application.OpenURL: https://store.steampowered.com/app/858680/Black_Paradox/", _output.ToString());
+        Assert.Contains("Application.OpenURL: https://store.", _output.ToString());
     }
 
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The level's variety through the prefabs the host builds: waves, enemy weapons and bullets, the
-/// player's weapons and pick-ups, the Black Paradox and the bosses, each in a running level.</summary>
+/// player's weapons and pick-ups, the paradox ally and the bosses, each in a running level.</summary>
 public class VarietyTests : IDisposable
 {
     readonly string _oldDir = Directory.GetCurrentDirectory();
@@ -102,7 +102,7 @@ public class VarietyTests : IDisposable
     }
 
     /// <summary>Every prefab the content reaches from where the code looks (the Waves folders, the data assets,
-    /// the level's bosses, cargo, meteor and tutorial waves, the Black Paradox), through serialized references,
+    /// the level's bosses, cargo, meteor and tutorial waves, the paradox ally), through serialized references,
     /// components and children.</summary>
     static List<UnityEngine.Object> Reach()
     {
@@ -273,7 +273,7 @@ public class VarietyTests : IDisposable
     }
 
     /// <summary>A repair kit heals; a battery and hits on enemies charge the paradox meter; at full charge both
-    /// upper triggers launch the Black Paradox, which fights and drains the charge until it is gone.</summary>
+    /// upper triggers launch the paradox ally, which fights and drains the charge until it is gone.</summary>
     [Fact]
     public void ParadoxChargesAndTheBlackParadoxFights()
     {
@@ -302,7 +302,7 @@ public class VarietyTests : IDisposable
         InputScript.Release(0, "RightUpTrigger");
         float life = enemy.Life;
         EngineHost.Run(4f);
-        Assert.True(enemy.Life < life, "the Black Paradox did not fight");
+        Assert.True(enemy.Life < life, "the paradox ally did not fight");
         Assert.InRange(_player.GetParadoxPercentage(), 0.01f, 0.99f);
         for (int f = 0; f < 600 && _player.GetParadoxPercentage() > 0f; f++) EngineHost.Step();
         EngineHost.Step();
