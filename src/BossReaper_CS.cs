@@ -68,7 +68,7 @@ public class BossReaper_CS : Boss_CS
 		body = GetComponent<Rigidbody2D>();
 		InvokeRepeating("NewRandomPos", 0f, 2.6f);
 		// Roulette repeats every 2.1 s while guns are firing; a body attack cancels the repeat and
-		// later reschedules it once.
+		// starts it again when the attack ends.
 		InvokeRepeating("AttackRoulette", 2.1f, 2.1f);
 		CustomAnalytics_CS.Instance.BossReached("Reaper");
 	}
@@ -244,7 +244,7 @@ public class BossReaper_CS : Boss_CS
 	public void EndAttackFlame()
 	{
 		attacking = false;
-		Invoke("AttackRoulette", Random.Range(1f, 3f));
+		InvokeRepeating("AttackRoulette", Random.Range(1f, 3f), 2.1f);
 	}
 
 	public void AttackCharge()
@@ -267,7 +267,7 @@ public class BossReaper_CS : Boss_CS
 		homingCharge = false;
 		body.velocity = Vector2.zero;
 		attacking = false;
-		Invoke("AttackRoulette", Random.Range(1f, 3f));
+		InvokeRepeating("AttackRoulette", Random.Range(1f, 3f), 2.1f);
 	}
 
 	public override void DecreaseLife(float damage, int idx)

@@ -64,8 +64,8 @@ public class BossUIHP_CS : MonoBehaviour {
 			hp = boss.GetComponent<BossReaper_CS> ().getHpPercentage(); 
 		}
 
-		// Zero health hides the whole bar instead of clearing ticks.
-		if(hp != 0){
+		// Zero or negative health hides the whole bar instead of clearing ticks.
+		if(hp > 0){
 			foreach(GameObject tick in BossHpTicks){
 				if (hp > counter ) {
 					if (!tick.gameObject.activeInHierarchy) {

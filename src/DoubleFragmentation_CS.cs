@@ -38,6 +38,7 @@ public class DoubleFragmentation_CS : EnemyBullet_CS
     float _fragmentsVelocity_2 = 5;
     [SerializeField]
     float _fragLife2 = 3;
+    int _pendingFragments;
 
     public void SetFirstFrag(Vector3 fallVelocity, float fragmentationTime, int fragments, int shoots, float shootsInterval, float fragmentsPower, float fragmentsVelocity)
     {
@@ -80,6 +81,7 @@ public class DoubleFragmentation_CS : EnemyBullet_CS
             // gap.
             float angle = 360 / _fragments_1;
             var randomAngle = Random.Range(0, 360);
+            _pendingFragments = _shoots_1 * _fragments_1;
             for (int s = 0; s < _shoots_1; s++)
             {
                 for (int a = 0; a < _fragments_1; a++)
@@ -99,8 +101,8 @@ public class DoubleFragmentation_CS : EnemyBullet_CS
     }
 
     /// <summary>
-    /// Runs on the parent's coroutine, so destroying this object stops any Explode2 still waiting
-    /// for other fragments.
+    /// Runs on the parent's coroutine, so this object is destroyed only when the last fragment's
+    /// second stage has ended.
     /// </summary>
     IEnumerator Explode2(EnemyBullet_CS bullet)
     {
@@ -129,6 +131,9 @@ public class DoubleFragmentation_CS : EnemyBullet_CS
         }
         // Destroys only the component; the fragment's GameObject stays.
         Destroy(bullet);
-        Destroy(gameObject);
+        if (--_pendingFragments == 0)
+        {
+            Destroy(gameObject);
+        }
     }
 }

@@ -117,7 +117,9 @@ public abstract class EnemyBullet_CS : MonoBehaviour
             c.transform.position = transform.position;
             if (GetDirection() != Vector3.zero)
             {
-                c.transform.rotation.SetLookRotation(-GetDirection());
+                Quaternion rotation = c.transform.rotation;
+                rotation.SetLookRotation(-GetDirection());
+                c.transform.rotation = rotation;
             }
             if (gameObject.activeSelf)
             {

@@ -84,7 +84,7 @@ public class FollowMine_CS : EnemyBullet_CS, IDestructible_CS
     }
 
     /// <summary>
-    /// Resets state so a pooled mine reactivates unexploded and at full life.
+    /// Resets state so a pooled mine reactivates unexploded, unseen, not following and at full life.
     /// </summary>
     private void OnDisable()
     {
@@ -92,6 +92,12 @@ public class FollowMine_CS : EnemyBullet_CS, IDestructible_CS
         _exploded = false;
         _explosion.SetActive(false);
         _actualLife = _life;
+        _activated = false;
+        if (_following)
+        {
+            SoundManager_cs.Instance.ProximityMineStop();
+        }
+        _following = false;
     }
 
     public void Follow(Transform target)

@@ -65,15 +65,15 @@ public class FragMachinegun_eBullet_CS : EnemyBullet_CS
             var _bullet = Instantiate(_linearBullet);
             _bullet.transform.position = transform.position;
             // Mathf.Atan2 returns radians, while Quaternion.Euler takes degrees.
-            _bullet.transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_direction.y, _direction.x));
+            _bullet.transform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(_direction.y, _direction.x) * Mathf.Rad2Deg);
             _bullet.SetVelocity(_direction);
             _bullet.Shoot();
             if (_mirror)
             {
                 var _mirrorBullet = Instantiate(_linearBullet);
                 _mirrorBullet.transform.position = transform.position;
-                // Mirror shot flies opposite to the main one.
-                _mirrorBullet.transform.rotation = Quaternion.Inverse(_bullet.transform.rotation);
+                // Mirror shot flies opposite to the main one, turned half a circle from it.
+                _mirrorBullet.transform.rotation = Quaternion.Euler(0, 0, 180) * _bullet.transform.rotation;
                 _mirrorBullet.SetVelocity(-_direction);
                 _mirrorBullet.Shoot();
             }

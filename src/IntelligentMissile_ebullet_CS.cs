@@ -77,7 +77,7 @@ public class IntelligentMissile_eBullet_CS : EnemyBullet_CS, IDestructible_CS
                 // Angular velocity is clamped to plus or minus 20 so the added torque makes a
                 // bounded spin and not endless acceleration.
                 _rb.angularVelocity = Mathf.Clamp(_rb.angularVelocity, -20, 20);
-                _rb.AddTorque(angle > 0 ? (50) : -50 * Time.deltaTime);
+                _rb.AddTorque((angle > 0 ? 50 : -50) * Time.deltaTime);
             }
             else
             {
@@ -95,7 +95,7 @@ public class IntelligentMissile_eBullet_CS : EnemyBullet_CS, IDestructible_CS
                 // so a higher precision turns faster.
                 transform.right = Vector2.Lerp(transform.right, directionTarget, Time.deltaTime * _precision);
                 // velocitĂ  si adatta
-                _rb.velocity = Vector3.ClampMagnitude(_rb.velocity.normalized, _maxSpeed);
+                _rb.velocity = Vector3.ClampMagnitude(_rb.velocity, _maxSpeed);
                 //acceleratore
                 _rb.AddForce(transform.right * _accelleration);
 

@@ -84,6 +84,8 @@ public class Mine_CS : EnemyBullet_CS, IDestructible_CS
         _renderer.enabled = true;
         _actualLife = _life;
         _explosion.SetActive(false);
+        _activated = false;
+        _playerIX = 0;
     }
 
     private void Update()

@@ -35,9 +35,12 @@ public class RoteatingGunMaxAngle_CS : MonoBehaviour {
         _shooting = true;
         if (OnStartFiring != null)
             OnStartFiring();
-        // Throws if no player is returned.
         Player_CS p = LevelManager_CS.Instance.GetNearestPlayer(transform.position);
-        Vector3 dir = p.transform.position - transform.position;
+        if (p != null) {
+            Vector3 dir = p.transform.position - transform.position;
+        }
+        // Update does the aiming, so nothing is left to wait for: the shot ends here.
+        StopFiring();
     }
     void StopFiring() {
         _shooting = false;

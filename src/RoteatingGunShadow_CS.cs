@@ -64,6 +64,10 @@ public class RoteatingGunShadow_CS : MonoBehaviour {
                 return;
             });
         }
+        else
+        {
+            StopFiring();
+        }
     }
 
     /// <summary>

@@ -62,6 +62,10 @@ public class RoteatingGun_CS : MonoBehaviour {
             // the negative, relative to the current angle.
             _cannon.DORotate(new Vector3(0f, 0f, distance.y > 0 ? _angleToRotate : -_angleToRotate), _timeOfRotation).SetRelative().SetLoops(_loops, LoopType.Yoyo).OnComplete(StopFiring).SetEase(Ease.Linear);
         }
+        else
+        {
+            StopFiring();
+        }
     }
 
     private void StopFiring ()

@@ -459,7 +459,7 @@ public class Wraith_CS : Boss_CS
                 _laterGunBullets[i].Clear();
             }
 
-            foreach (Base_eWeapon_CS item in machineguns)
+            foreach (Base_eWeapon_CS item in _lateralBulletsContainer.GetComponentsInChildren<MachineGun_eWeapon_CS>())
             {
                 Destroy(item.gameObject);
             }

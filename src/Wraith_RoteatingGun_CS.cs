@@ -43,6 +43,8 @@ public class Wraith_RoteatingGun_CS : MonoBehaviour
         {
             OnStartFiring();
         }
+        // A return to rest still running is completed first, so the sweep starts from the rest pose.
+        _cannon.DOKill(true);
         // First swing goes +angle relative, so the yoyo that follows starts from one edge and
         // sweeps a full 2×angle arc at the same speed (double angle over double time).
         _cannon.DOLocalRotate(new Vector3(0,0, _angleToRotate), _timeOfRotation).SetRelative(true)

@@ -358,6 +358,23 @@ public class LevelTests : LevelTestBase
         Assert.False(level.GetPaused());
     }
 
+    /// <summary>With its last gun shot down the body attacks while the other guns still fire; after a body attack
+    /// the roulette runs on: guns fire or the body attacks again, time after time.</summary>
+    [Fact]
+    public void Job15_TheBossKeepsAttackingAfterABodyAttack()
+    {
+        LevelManager_CS level = QuietLevel();
+        BossReaper_CS boss = Boss(level);
+        ((float[])boss.Get("weaponsHealth"))[4] = 0f;
+        Func<bool> busy = () => (int)boss.Get("attackingWeapons") > 0 || (bool)boss.Get("attacking");
+        Assert.True(RunUntil(() => (bool)boss.Get("attacking"), 30f));
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.True(RunUntil(() => !busy(), 20f));
+            Assert.True(RunUntil(busy, 6f), "the boss stopped attacking");
+        }
+    }
+
     [Fact]
     public void Job15_CancelOnTheDemoEndGoesBackToTheMenu()
     {

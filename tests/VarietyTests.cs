@@ -160,7 +160,7 @@ public class VarietyTests : IDisposable
         foreach (Base_eWeapon_CS prefab in reached.OfType<Base_eWeapon_CS>().Where(w => w.transform.parent == null && w.GetComponent<RoteatingGun_CS>() == null && w.Get("_bullet") != null).GroupBy(w => w.GetType()).Select(g => g.First()))
         {
             Fresh();
-            // From behind: the wall of bullets' frag shots fly right whichever way their gun faces.
+            // From behind: the wall of bullets' frag shots fly both ways along a line whichever way their gun faces.
             Base_eWeapon_CS weapon = UnityEngine.Object.Instantiate(prefab, at - new Vector3(2.5f, 0, 0), Quaternion.identity);
             weapon.Set((EnemyBullet_CS)prefab.Get("_bullet"), EnemySize.Small);
             EngineHost.Step();
@@ -190,6 +190,79 @@ public class VarietyTests : IDisposable
             Assert.True(_player.GetHealthPercentage() < 1f, prefab.name + " (" + prefab.GetType().Name + ") did not hurt the player");
             ClearBullets();
         }
+    }
+
+    /// <summary>A homing missile speeds up to its top speed; a frag machine gun's spray flies both ways along its
+    /// line, each shot facing where it flies; a double frag's later ring of fragments splits too.</summary>
+    [Fact]
+    public void EnemyBulletsKeepTheirSpeedAimAndSplits()
+    {
+        IntelligentMissile_eBullet_CS missile = UnityEngine.Object.Instantiate(VarietyWaves.HomingMissile, new Vector3(6f, 3f, 0), Quaternion.Euler(0, 0, 180f));
+        missile.Shoot();
+        EngineHost.Run(0.8f);
+        Assert.InRange(missile.GetComponent<Rigidbody2D>().velocity.magnitude, 4f, 5.2f);
+        UnityEngine.Object.Destroy(missile.gameObject);
+
+        FragMachinegun_eBullet_CS wall = UnityEngine.Object.Instantiate(Reach().OfType<FragMachinegun_eBullet_CS>().First(), new Vector3(6f, 3f, 0), Quaternion.identity);
+        wall.SetFragTime(0.2f);
+        wall.Shoot();
+        EngineHost.Run(0.8f);
+        Rigidbody2D[] spray = Live<Linear_eBullet_CS>().Select(b => b.GetComponent<Rigidbody2D>()).ToArray();
+        Assert.Contains(spray, b => b.velocity.x < 0);
+        Assert.Contains(spray, b => b.velocity.x > 0);
+        Assert.All(spray, b => Assert.True(Vector2.Angle(b.transform.right, b.velocity) < 1f));
+        ClearBullets();
+
+        // Two rings of four fragments half a second apart, each fragment splitting into four a second later.
+        DoubleFragmentation_CS frag = UnityEngine.Object.Instantiate(VarietyWaves.DoubleFrag, new Vector3(5f, 2f, 0), Quaternion.identity);
+        frag.SetFirstFrag(Vector3.zero, 0.25f, 4, 2, 0.5f, 5f, 1f);
+        frag.Shoot();
+        EngineHost.Run(1.9f);
+        Assert.Equal(32, Live<Linear_eBullet_CS>().Count(b => b.GetComponent<Rigidbody2D>().velocity.magnitude > 4f));
+        EngineHost.Run(0.3f);
+        Assert.True(frag == null);
+        ClearBullets();
+    }
+
+    /// <summary>A mine that was seen and then left the screen goes back to the pool; taken again and put off
+    /// screen, as waves spawn them, it waits there for the screen to reach it.</summary>
+    [Fact]
+    public void PooledMinesWaitOffScreenAgain()
+    {
+        foreach (EnemyBullet_CS prefab in new EnemyBullet_CS[] { VarietyWaves.Mine, VarietyWaves.FollowMine })
+        {
+            EnemyBullet_CS mine = BulletsPooling_CS.GetBullet(prefab);
+            mine.transform.position = new Vector3(4f, 3f, 0);
+            mine.Shoot();
+            EngineHost.Run(0.2f);
+            mine.transform.position = new Vector3(30f, 3f, 0);
+            EngineHost.Run(0.2f);
+            Assert.False(mine.gameObject.activeSelf, prefab.name + " was not recycled off screen");
+            Assert.Same(mine, BulletsPooling_CS.GetBullet(prefab));
+            mine.transform.position = new Vector3(12f, 3f, 0);
+            mine.Shoot();
+            EngineHost.Run(0.5f);
+            Assert.True(mine.gameObject.activeSelf, prefab.name + " reused off screen was recycled at once");
+            Assert.Equal(new Vector3(12f, 3f, 0), mine.transform.position);
+        }
+    }
+
+    /// <summary>The warlock's turning machine gun starts and ends each shot, so it fires again.</summary>
+    [Fact]
+    public void TheWarlocksTurningGunFiresAgain()
+    {
+        GameObject boss = UnityEngine.Object.Instantiate(Content.Bosses.First(b => b.GetComponentInChildren<Warlock_CS>() != null));
+        RoteatingGunMaxAngle_CS gun = boss.GetComponentInChildren<RoteatingGunMaxAngle_CS>();
+        int starts = 0, stops = 0;
+        gun.OnStartFiring += () => starts++;
+        gun.OnStopFiring += () => stops++;
+        gun.Fire();
+        EngineHost.Step();
+        gun.Fire();
+        Assert.Equal(2, starts);
+        Assert.Equal(2, stops);
+        Assert.False(gun.Shooting);
+        UnityEngine.Object.Destroy(boss);
     }
 
     /// <summary>An enemy that stands still where the player's shots reach it, with plenty of life.</summary>
