@@ -44,7 +44,7 @@ public class Accelleration_Enemy_CS : MonoBehaviour, IEnemyBehaviour_CS
     public void Stop()
     {
         _moving = false;
-        _enemy.GetRenderer().DOKill();
+        _enemy.GetRenderer().transform.DOKill();
     }
     private void Update()
     {

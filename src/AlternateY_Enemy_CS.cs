@@ -26,8 +26,7 @@ public class AlternateY_Enemy_CS : MonoBehaviour
         _camera = Camera.main;
         // Picks the first band at random; after that the bands alternate.
         _moveTop = UnityEngine.Random.value > 0.5 ? true : false;
-        // The jitter range comes from _randomizeY_Velocity, not _randomizeVelocity.
-        _randomVelocity = _velocity + (UnityEngine.Random.Range(-_randomizeY_Velocity, _randomizeY_Velocity));
+        _randomVelocity = _velocity + (UnityEngine.Random.Range(-_randomizeVelocity, _randomizeVelocity));
         _moving = true;
         MoveToY(GetNextY(_moveTop));
     }

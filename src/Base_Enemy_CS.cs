@@ -125,8 +125,8 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
     /// </summary>
     public void DecreaseLife(float damage, int idx)
     {
-        // Damage is ignored entirely while a shield exists.
-        if (_shield != null)
+        // Damage is ignored entirely while a shield exists, and once the enemy is dead.
+        if (_shield != null || _dead)
             return;
         if (idx >= 0)
         {

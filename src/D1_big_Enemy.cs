@@ -66,8 +66,8 @@ public class D1_big_Enemy : Base_Mid_Enemy_CS {
         b.transform.SetParent(transform);
         _bullets.Add(b);
         // Moves the shell one unit along its facing direction over one second, then counts it as
-        // in place.
-        b.transform.DOLocalMove(b.transform.right, 1).SetRelative().OnComplete(() =>
+        // in place; a shell taken on the way (back to the pool) counts too, so the volley still ends.
+        b.transform.DOLocalMove(b.transform.right, 1).SetRelative().OnKill(() =>
          {
              _bulletsOnPosition++;
              CheckIfExplode();
@@ -75,7 +75,8 @@ public class D1_big_Enemy : Base_Mid_Enemy_CS {
     }
     private void ExplodeBullets() {
         foreach (EnemyBullet_CS b in _bullets) {
-            if(b != null) {
+            // Shells taken back by the pool are no longer this enemy's.
+            if(b != null && b.transform.parent == transform) {
                 FragShot_eBullet_CS frag = b.GetComponent<FragShot_eBullet_CS>();
                 frag.ExplodeDelayed(0f);
             }

@@ -42,7 +42,7 @@ public class D1_big_Wave_CS : Base_Wave_CS
     private IEnumerator FireRoutine(Base_Mid_Enemy_CS enemy)
     {
         yield return new WaitForSeconds(UnityEngine.Random.Range(_firstShotAtTime.x, _firstShotAtTime.y));
-        D1_big_Enemy d1Big = enemy.GetComponent<D1_big_Enemy>();
+        D1_big_Enemy d1Big = enemy != null ? enemy.GetComponent<D1_big_Enemy>() : null;
         while (true)
         {
             if (enemy != null)

@@ -33,7 +33,7 @@ public class E1_big_Wave_CS : Base_Wave_CS
     private IEnumerator Shoot(Base_Mid_Enemy_CS enemy)
     {
         yield return new WaitForSeconds(UnityEngine.Random.Range(_firstShotAtTime.x, _firstShotAtTime.y));
-        E1_big_Enemy e1 = enemy.GetComponent<E1_big_Enemy>();
+        E1_big_Enemy e1 = enemy != null ? enemy.GetComponent<E1_big_Enemy>() : null;
         while (true)
         {
             if (enemy == null)

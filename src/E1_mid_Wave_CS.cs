@@ -51,7 +51,7 @@ public class E1_mid_Wave_CS : Base_Wave_CS
         yield return new WaitForSeconds(_pause);
         if(enemy != null)
         {
-            yield return new WaitWhile(()=>enemy.GetComponent<E1_mid_Enemy>().Shooting);
+            yield return new WaitWhile(()=>enemy != null && enemy.GetComponent<E1_mid_Enemy>().Shooting);
         }
        // The enemy can be destroyed during either wait, so it is checked again before the exit
        // tween.

@@ -28,7 +28,7 @@ public class G1_big_Wave_CS : Base_Wave_CS
     private IEnumerator Shoot(Base_Mid_Enemy_CS enemy)
     {
         yield return new WaitForSeconds(UnityEngine.Random.Range(_firstShotAtTime.x, _firstShotAtTime.y));
-        G1_big_Enemy g1 = enemy.GetComponent<G1_big_Enemy>();
+        G1_big_Enemy g1 = enemy != null ? enemy.GetComponent<G1_big_Enemy>() : null;
         while (true)
         {
             if (enemy == null)

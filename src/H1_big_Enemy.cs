@@ -34,7 +34,8 @@ public class H1_big_Enemy : Base_Mid_Enemy_CS {
 
     public override void Move() {
         Init();
-        _spawnsPerAttack = _spawns;
+        // A cargo keeps the count SetCargo gave it just before.
+        if (!_isCargo) _spawnsPerAttack = _spawns;
         // Spawned enemies go into a container outside this object, so they live on after it is
         // destroyed.
         _spawnedEnemiesContainer = new GameObject("SpawnedEnemiesContainerH2Mid").transform;

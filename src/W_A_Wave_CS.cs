@@ -39,7 +39,7 @@ public class W_A_Wave_CS : Base_Wave_CS
     }
     public override void Spawn()
     {
-        StartCoroutine(FireRoutine());
+        // The firing loop already runs from Awake, like the rest of this wave built into the prefab.
     }
     IEnumerator FireRoutine()
     {

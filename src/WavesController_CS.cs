@@ -15,7 +15,7 @@ public class WavesController_CS : MonoBehaviour
     [SerializeField] private Text _actualLevel;
     [SerializeField] private Text _choosedLevel;
     [SerializeField] private Text _timer;
-    [SerializeField] int _dices = 3;
+    [SerializeField] int _dices = 6;
     [Header("__")]
     [SerializeField] private GameObject[] _bossesGameObjects;
     [SerializeField] private Base_Wave_CS[] _cargosWaves;
@@ -51,7 +51,7 @@ public class WavesController_CS : MonoBehaviour
 
     private void Awake()
     {
-        // The inspector value counts three extra dice, so 3 becomes zero here.
+        // The inspector value counts three extra dice, so the default 6 rolls three.
         _dices -= 3;
         _bossPresentation = Instantiate(Resources.Load<BossPresentation_CS>("BossPresentation"));
         _bossPresentation.gameObject.SetActive(false);
@@ -436,6 +436,8 @@ public class WavesController_CS : MonoBehaviour
     IEnumerator CargoRoutine()
     {
         yield return new WaitForSeconds(_cargoTime);
+        // From level 4 the cargo waits while a big wave and two medium waves leave it no room.
+        yield return new WaitWhile(() => LevelManager_CS.Instance.GetCurrentLevel() >= 4 && _bigWavesContainer.childCount > 0 && _mediumWavesContainer.childCount >= 2);
         Base_Wave_CS waveToInstantiate = null;
         // Below level 4 only the first cargo wave is used; above, the choice depends on free room
         // for big and medium waves.
@@ -458,7 +460,7 @@ public class WavesController_CS : MonoBehaviour
                 waveToInstantiate = _cargosWaves[1];
             }
         }
-        // If both containers are full nothing is chosen and this instantiation gets null.
+        // The wait above leaves room for one of them, so a wave is always chosen.
         _cargoWave = Instantiate(waveToInstantiate);
         _cargoWave.SetCargo(true);
         _cargoWave.Spawn();

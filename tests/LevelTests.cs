@@ -200,6 +200,58 @@ public class LevelTests : LevelTestBase
         Assert.True(RunUntil(() => GameObject.Find("BossHealth") != null, 5f));
     }
 
+    [Fact]
+    public void Job10_AWavesControllerWithTheDefaultDicePicksWaves()
+    {
+        QuietLevel();
+        WavesController_CS scene = Object.FindObjectOfType<WavesController_CS>();
+        GameObject go = new GameObject("DefaultWaves");
+        go.SetActive(false);
+        WavesController_CS waves = go.AddComponent<WavesController_CS>();
+        foreach (string field in new[] { "_actualLevel", "_choosedLevel", "_timer", "_bossesGameObjects", "_cargosWaves", "_meteorsWaves" }) waves.Set(field, scene.Get(field));
+        go.SetActive(true);
+        waves.StartSpawn();
+        Assert.True(RunUntil(() => (int)waves.Get("_choosed") != -1, 2f));
+    }
+
+    [Fact]
+    public void Job10_FromLevel4TheCargoWaitsWhileABigAndTwoMediumWavesLeaveNoRoom()
+    {
+        QuietLevel();
+        WavesController_CS waves = Object.FindObjectOfType<WavesController_CS>();
+        GameManager_cs.Instance.currentLevel = 4;
+        Transform medium = GameObject.Find("MediumWavesContainer").transform;
+        new GameObject("Big").transform.SetParent(GameObject.Find("BigWavesContainer").transform);
+        new GameObject("Medium1").transform.SetParent(medium);
+        GameObject second = new GameObject("Medium2");
+        second.transform.SetParent(medium);
+        waves.Set("_cargoTime", 0.5f);
+        waves.StartCoroutine("CargoRoutine");
+        EngineHost.Run(2f);
+        Assert.Null(waves.Get("_cargoWave"));
+
+        Object.Destroy(second);
+        Assert.True(RunUntil(() => waves.Get("_cargoWave") != null, 1f));
+        Assert.Same(medium, ((Base_Wave_CS)waves.Get("_cargoWave")).transform.parent);
+    }
+
+    [Fact]
+    public void Job10_ACargoCarrierLetsOutItsLevelPlusOneEnemiesAnAttack()
+    {
+        QuietLevel();
+        GameManager_cs.Instance.currentLevel = 0; // one an attack, where a carrier that is not cargo lets out three
+        Base_Wave_CS wave = Object.Instantiate(Content.CargoWaves[0]);
+        wave.SetCargo(true);
+        wave.Spawn();
+        Assert.True(RunUntil(() => Object.FindObjectOfType<H1_big_Enemy>() != null, 3f));
+        H1_big_Enemy carrier = Object.FindObjectOfType<H1_big_Enemy>();
+        wave.StopAllCoroutines(); // its own attacks are this test's
+        Assert.True(RunUntil(() => carrier.GetRenderer().isVisible, 5f));
+        carrier.Shoot(1, null);
+        EngineHost.Run(2f);
+        Assert.Equal(1, ((Transform)carrier.Get("_spawnedEnemiesContainer")).childCount);
+    }
+
     // ---- job 11
 
     [Fact]

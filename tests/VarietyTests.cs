@@ -101,6 +101,38 @@ public class VarietyTests : IDisposable
         Assert.True(Live<Meteor_CS>().Count(m => Content.MeteorsData.mediumMeteors.Any(p => p.type == m.type)) >= medium + 2);
     }
 
+    /// <summary>W_A: its towers fire from one loop, which Awake starts; Spawn adds none.</summary>
+    [Fact]
+    public void TheWallWaveFiresFromOneLoop()
+    {
+        W_A_Wave_CS wave = UnityEngine.Object.Instantiate(Resources.LoadAll<W_A_Wave_CS>("Waves/Big/Old").First(), new Vector3(-8f, 0, 0), Quaternion.identity);
+        wave.Set("_shootRandom", new Vector2(100f, 100f)); // a loop: the first tower shoots once, then waits
+        wave.Spawn();
+        HashSet<EnemyBullet_CS> shots = new HashSet<EnemyBullet_CS>();
+        for (int f = 0; f < 150; f++)
+        {
+            EngineHost.Step();
+            shots.UnionWith(Live<EnemyBullet_CS>());
+        }
+        Assert.Single(shots);
+    }
+
+    /// <summary>D1 big: its cannon's shells gather and explode together, even when one is taken back by the pool
+    /// (as when it hits the player) on its way.</summary>
+    [Fact]
+    public void TheD1BigShellsExplodeTogetherWhenOneIsTakenOnTheWay()
+    {
+        Base_Enemy_CS prefab = (Base_Enemy_CS)Resources.LoadAll<D1_big_Wave_CS>("Waves/Big/Old").First().Get("_enemyPrefab");
+        D1_big_Enemy d1 = (D1_big_Enemy)UnityEngine.Object.Instantiate(prefab, new Vector3(3f, 2f, 0), Quaternion.identity);
+        d1.Init();
+        d1.Shoot(0, null);
+        EngineHost.Step();
+        List<EnemyBullet_CS> shells = (List<EnemyBullet_CS>)d1.Get("_bullets");
+        shells[0].DisableDelayed(0);
+        EngineHost.Run(2f);
+        Assert.Empty(shells);
+    }
+
     /// <summary>Every prefab the content reaches from where the code looks (the Waves folders, the data assets,
     /// the level's bosses, cargo, meteor and tutorial waves, the paradox ally), through serialized references,
     /// components and children.</summary>
