@@ -70,6 +70,8 @@ public class DartsPunkProjectile_CS : Projectile_CS
     public override void Invisible(bool invisible = true)
     {
         _invisible = invisible;
+        // Coming back on screen cancels a pending return, and only one runs at a time.
+        StopCoroutine("DisableDelayed");
         if (_invisible)
         {
             // When off screen, the dart lingers for 3 seconds before going back to the pool.

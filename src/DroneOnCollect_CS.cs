@@ -18,6 +18,7 @@ public class DroneOnCollect_CS : ItemModule_CS {
     public override void ItemCollected() {
 	// Only one drone is spawned per collection; later calls only re-send the owner to it.
 	if (!collected) {
+	    spawner.SetPlayer(playerIdx);
 	    drone = spawner.SpawnDrone();
 	    collected = true;
 	}

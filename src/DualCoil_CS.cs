@@ -5,7 +5,7 @@ public class DualCoil_CS : Weapon_CS
 	[SerializeField] float openingSpeed;	
 	[SerializeField] Transform _shellSpawn;
 	/// <summary>
-	/// Two beam projectiles are created once per enable, parented to the weapon, and shown or
+	/// Two beam projectiles are created on the first enable, parented to the weapon, and shown or
 	/// hidden instead of spawned per shot.
 	/// </summary>
 	Projectile_CS proj1, proj2;
@@ -14,10 +14,16 @@ public class DualCoil_CS : Weapon_CS
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		proj1 = InstantiateProjectile(spawnPoint.position);
-		proj1.transform.SetParent(transform);
-		proj2 = InstantiateProjectile(spawnPoint.position);
-		proj2.transform.SetParent(transform);
+		if (proj1 == null)
+		{
+			proj1 = InstantiateProjectile(spawnPoint.position);
+			proj1.transform.SetParent(transform);
+			proj2 = InstantiateProjectile(spawnPoint.position);
+			proj2.transform.SetParent(transform);
+			// Hidden until the first shot, as after each release.
+			proj1.gameObject.SetActive(false);
+			proj2.gameObject.SetActive(false);
+		}
 	}
 	protected override void Update()
 	{
@@ -72,7 +78,7 @@ public class DualCoil_CS : Weapon_CS
 			{
 				isFiring = false;
 				CancelInvoke("PlayerShoot");
-
+				SoundManager_cs.Instance.MachinegunStop();
 			}
 		}
 	}
@@ -93,6 +99,9 @@ public class DualCoil_CS : Weapon_CS
 			_inaccuracy += Time.deltaTime * openingSpeed;
 		}
 
+		// The beams were made in OnEnable, before the weapon had its owner, so they take it here.
+		proj1.SetPlayerIndex(_playerIdx);
+		proj2.SetPlayerIndex(_playerIdx);
 		proj1.gameObject.SetActive(true);
 		proj2.gameObject.SetActive(true);
 

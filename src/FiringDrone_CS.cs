@@ -96,9 +96,9 @@ public class FiringDrone_CS : MonoBehaviour
 
                 _angle = Mathf.Atan2(targetRelativeVector.y, targetRelativeVector.x);
                 Vector3 vPos = new Vector3(Mathf.Cos(_angle), Mathf.Sin(_angle), 0) * 1.65f;
-                // The random factor scales the whole world position each frame, so the drone
-                // jitters while it is engaged.
-                transform.position = Vector3.SmoothDamp(transform.position, (player.transform.position + vPos) * UnityEngine.Random.Range(0.2f, 1.8f), ref speed, 1f);
+                // The random factor scales the offset from the player each frame, so the drone
+                // jitters around the player while it is engaged.
+                transform.position = Vector3.SmoothDamp(transform.position, player.transform.position + vPos * UnityEngine.Random.Range(0.2f, 1.8f), ref speed, 1f);
 
                 transform.right = Vector2.Lerp(transform.right, targetRelativeVector, Time.deltaTime * _precision);
 

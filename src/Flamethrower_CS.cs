@@ -37,8 +37,9 @@ public class Flamethrower_CS : Weapon_CS
             }
 
             // The && binds tighter than ||, so this also runs every frame while not primary,
-            // tearing the flame down on a weapon switch.
-            if (me.GetButtonUp("Fire") && IsPrimary && !LevelManager_CS.Instance.GetPaused() || !IsPrimary)
+            // tearing the flame down on a weapon switch. A release made while paused is seen once
+            // the game resumes, since the button is then up while still firing.
+            if (!me.GetButton("Fire") && isFiring && IsPrimary && !LevelManager_CS.Instance.GetPaused() || !IsPrimary)
             {
                 isFiring = false;
                 if (proj != null)

@@ -101,7 +101,7 @@ public class Hedgehog_CS : Weapon_CS
         float rearShot = UnityEngine.Random.Range(0.001f, 1);
         float doubleShot = UnityEngine.Random.Range(0.001f, 1);
         // Offsets are local, so with both rolls passing the ring sits at 0, -60, -120, -180, -240
-        // and -300 degrees, with overlaps from the next two blocks.
+        // and -300 degrees, and the rear and double shots, already in it, are not added.
         if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance() && doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
         {
             HedgehogProjectile_CS proj1 = (HedgehogProjectile_CS)InstantiateProjectile(spawnPoint.transform.position);
@@ -125,14 +125,14 @@ public class Hedgehog_CS : Weapon_CS
             proj5.transform.localRotation = Quaternion.AngleAxis(-300, Vector3.forward);
             _activeProj.Add(proj5);
         }
-        if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
+        else if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
         {
             HedgehogProjectile_CS proj2 = (HedgehogProjectile_CS)InstantiateProjectile(spawnPoint.transform.position);
             proj2.transform.SetParent(gameObject.transform);
             proj2.transform.localRotation = Quaternion.AngleAxis(-180, Vector3.forward);
             _activeProj.Add(proj2);
         }
-        if (doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
+        else if (doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
         {
             HedgehogProjectile_CS proj3 = (HedgehogProjectile_CS)InstantiateProjectile(spawnPoint.transform.position);
             proj3.transform.SetParent(gameObject.transform);

@@ -84,6 +84,10 @@ public class Homing_CS : ItemModule_CS {
             // later search finds one.
             _target = enemy;
         }
+        else
+        {
+            _target = null;
+        }
     }
 
     void FixedUpdate()

@@ -73,11 +73,12 @@ public class KamikazeDrone_CS : MonoBehaviour, IDamaging_CS
 
     public void GoKamikaze()
     {
-        // The count is ignored, so a hit left in slot 0 by an earlier call can still be picked
-        // after that collider is gone.
-        Physics2D.OverlapCircleNonAlloc(transform.position, _radius, _closeEnemies, _mask);
+        // Slot 0 is taken only when this search found something, so a hit left there by an
+        // earlier call is not picked.
+        int count = Physics2D.OverlapCircleNonAlloc(transform.position, _radius, _closeEnemies, _mask);
         chosenEnemy = null;
-        chosenEnemy = _closeEnemies[0];
+        if (count > 0)
+            chosenEnemy = _closeEnemies[0];
         CancelInvoke("GoKamikaze");
     }
 

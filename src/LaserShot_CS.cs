@@ -42,9 +42,9 @@ public class LaserShot_CS : ItemModule_CS {
 
     private void LaserShot(Weapon_CS weapon, Transform spawnPoint, Vector3 direction, float damage, float angle = 0f)
     {
-        // A 0.1 x 0.1 box cast 30 units long; it passes through everything, so every enemy on the
-        // line is hit.
-        int hits = Physics2D.BoxCastNonAlloc(spawnPoint.transform.position, new Vector2(0.1f, 0.1f), angle, direction, _enemyHit, 30f);
+        // A 0.1 x 0.1 box cast 30 units long along the direction turned by angle; it passes
+        // through everything, so every enemy on the line is hit.
+        int hits = Physics2D.BoxCastNonAlloc(spawnPoint.transform.position, new Vector2(0.1f, 0.1f), angle, Quaternion.AngleAxis(angle, Vector3.forward) * direction, _enemyHit, 30f);
 
         for (int i = 0; i < hits; ++i)
         {

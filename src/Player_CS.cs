@@ -135,9 +135,9 @@ public class Player_CS : MonoBehaviour
 		_rb = GetComponent<Rigidbody2D>();
 		if (idx == 0)
 		{
-			// With fewer than two joysticks, the first joystick is given to player 0 so a single
-			// pad still controls the first ship.
-			if(ReInput.controllers.GetControllerCount(ControllerType.Joystick) < 2)
+			// With fewer than two joysticks, the first joystick, when there is one, is given to
+			// player 0 so a single pad still controls the first ship.
+			if(ReInput.controllers.GetControllerCount(ControllerType.Joystick) < 2 && ReInput.controllers.GetJoystick(0) != null)
             {
 				ReInput.players.GetPlayer(idx).controllers.AddController(ReInput.controllers.GetJoystick(0), true);
 			}
@@ -651,6 +651,7 @@ public class Player_CS : MonoBehaviour
 				g.transform.rotation = Quaternion.AngleAxis(angle, g.transform.forward);
 
 
+				g.GetComponent<Projectile_CS>().SetPlayerIndex(idx);
 				g.GetComponent<Projectile_CS>().updateStats(actualAttack * 2);
 				g.GetComponent<Projectile_CS>().Shoot();
 			}
@@ -861,6 +862,7 @@ public class Player_CS : MonoBehaviour
 		// does not duplicate them.
 		if (!IsAlive())
 		{
+			_isAlive = true;
 			OnPlayerDamage += damageEffects;
 			OnItemCollect += calculateStats;
 			OnItemCollect += ItemCollected;
@@ -1094,7 +1096,7 @@ public class Player_CS : MonoBehaviour
 
 	public bool GetControllerConnected()
 	{
-		return _rewiredPlayer.controllers.Joysticks != null ||  _rewiredPlayer.controllers.hasKeyboard;
+		return _rewiredPlayer.controllers.joystickCount > 0 ||  _rewiredPlayer.controllers.hasKeyboard;
 	}
 
 	private void OnControllerChange(int idx, ControllerType type)

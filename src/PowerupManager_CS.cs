@@ -39,6 +39,9 @@ public class PowerupManager_CS : MonoBehaviour
     public void Init()
     {
         bossItems = new List<CollectiblePowerUp_CS>();
+        // The count goes with the list, so items left from a reloaded level do not hold the next
+        // reward open.
+        spawnedAmount = 0;
         // Dictionaries are created only once; later calls keep existing counts and only add
         // missing names with a count of 0.
         if (player1Powerups == null)
@@ -50,66 +53,66 @@ public class PowerupManager_CS : MonoBehaviour
         var powerUpData = GameManager_cs.Instance.dataManager.powerupData;
 
         // Only indices 0 to 2 of powerups, helpers and weapons are read here, so each list needs
-        // at least three entries or this throws.
+        // at least three entries or this throws. Null entries are skipped, as in the loops below.
         foreach (Item_CS key in powerUpData.powerups[0].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.powerups[1].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.powerups[2].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[0].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[1].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[2].powerup)
         {
-            if (!player1Powerups.ContainsKey(key.name))
+            if (key != null && !player1Powerups.ContainsKey(key.name))
             {
                 player1Powerups.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[0].weapon)
         {
-            if (!player1Weapons.ContainsKey(key.name))
+            if (key != null && !player1Weapons.ContainsKey(key.name))
             {
                 player1Weapons.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[1].weapon)
         {
-            if (!player1Weapons.ContainsKey(key.name))
+            if (key != null && !player1Weapons.ContainsKey(key.name))
             {
                 player1Weapons.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[2].weapon)
         {
-            if (!player1Weapons.ContainsKey(key.name))
+            if (key != null && !player1Weapons.ContainsKey(key.name))
             {
                 player1Weapons.Add(key.name, 0);
             }
@@ -130,63 +133,63 @@ public class PowerupManager_CS : MonoBehaviour
 
         foreach (Item_CS key in powerUpData.powerups[0].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.powerups[1].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.powerups[2].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[0].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[1].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Item_CS key in powerUpData.helpers[2].powerup)
         {
-            if (!player2Powerups.ContainsKey(key.name))
+            if (key != null && !player2Powerups.ContainsKey(key.name))
             {
                 player2Powerups.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[0].weapon)
         {
-            if (!player2Weapons.ContainsKey(key.name))
+            if (key != null && !player2Weapons.ContainsKey(key.name))
             {
                 player2Weapons.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[1].weapon)
         {
-            if (!player2Weapons.ContainsKey(key.name))
+            if (key != null && !player2Weapons.ContainsKey(key.name))
             {
                 player2Weapons.Add(key.name, 0);
             }
         }
         foreach (Weapon_CS key in powerUpData.weapons[2].weapon)
         {
-            if (!player2Weapons.ContainsKey(key.name))
+            if (key != null && !player2Weapons.ContainsKey(key.name))
             {
                 player2Weapons.Add(key.name, 0);
             }
@@ -438,6 +441,7 @@ public class PowerupManager_CS : MonoBehaviour
         player2Powerups.Clear();
 
         bossItems.Clear();
+        spawnedAmount = 0;
 
 
         if (storedItems1 != null)

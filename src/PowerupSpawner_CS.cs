@@ -255,8 +255,8 @@ public class PowerupSpawner_CS : MonoBehaviour
         int start = index;
         bool found = false;
 
-        // The index is kept when moving to the next tier, so it must also be valid there; a next
-        // tier shorter than the current one can index out of range.
+        // The index is kept when moving to the next tier, wrapped to that tier's length, and the
+        // lap there starts from it.
         while (!found)
         {
             found = true;
@@ -273,6 +273,8 @@ public class PowerupSpawner_CS : MonoBehaviour
                     step++;
                     if (step == order.Length)
                         found = true;
+                    else
+                        start = index %= data.weapons[order[step]].weapon.Length;
                 }
             }
         }
@@ -316,6 +318,8 @@ public class PowerupSpawner_CS : MonoBehaviour
                         step++;
                         if (step == order.Length)
                             found = true;
+                        else
+                            start = index %= tier(order[step]).Length;
                     }
                 }
 

@@ -49,8 +49,7 @@ public class PrimalRage_CS : ItemModule_CS {
     }
 
     public override void ResetItem() {
-        // Switches the tracked stat to Health, so the accumulated bonus then applies to health
-        // instead of attack.
-        stats[0] = Stats.Health;
+        // Clears the accumulated attack bonus, so a new level starts without it.
+        statsIncrease[0] = 0f;
     }
 }

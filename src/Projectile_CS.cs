@@ -168,6 +168,19 @@ public abstract class Projectile_CS : MonoBehaviour
     public void SetPlayerIndex(int n)
     {
         _playerIdx = n;
+        // GetBullet enables the shot before its owner is set here, so the damage and assisted aim
+        // OnEnable took from the previous owner are taken again from this one.
+        if (!gameObject.CompareTag("DroneBullet"))
+        {
+            updateStats();
+        }
+        if (_IsAssistedAim && _assistedAim != null)
+        {
+            if (LevelManager_CS.Instance.GetPlayer(_playerIdx).GetAssistedAim())
+                _assistedAim.StartHoming(this);
+            else
+                _assistedAim.StopHoming();
+        }
     }
 
     public int GetPlayerIndex()

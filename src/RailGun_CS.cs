@@ -62,11 +62,12 @@ public class RailGun_CS : Weapon_CS
                 SoundManager_cs.Instance.RailgunStart();
             }
         }
-        else
+        else if (!LevelManager_CS.Instance.GetPaused())
         {
             isFiring = false;
-            // Release path. A stored charge fires the main shot, then the rear and double-shot
-            // bonuses. If both rolls succeed, all three bonus sets fire, up to 6 projectiles.
+            // Release path, not taken while paused, so a held charge waits for the game to resume.
+            // A stored charge fires the main shot, then the rear and double-shot bonuses. If both
+            // rolls succeed, all three bonus sets fire, up to 6 projectiles.
             if(_charged)
             {
                 ExplodeShot(0f);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Rewired;
 using UnityEngine;
 
@@ -111,8 +112,8 @@ public class RewiredManager_CS : MonoBehaviour
             return players[idx].controllers.GetLastActiveController().type;
         else if (players[idx].controllers.joystickCount > 0)
             return ControllerType.Joystick;
-        else if (players[idx].controllers.Controllers.GetEnumerator().Current != null)
-            return players[idx].controllers.Controllers.GetEnumerator().Current.type;
+        else if (players[idx].controllers.Controllers.FirstOrDefault() != null)
+            return players[idx].controllers.Controllers.FirstOrDefault().type;
         else
             return ControllerType.Keyboard;
     }

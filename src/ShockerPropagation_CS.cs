@@ -129,13 +129,13 @@ public class ShockerPropagation_CS : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D other)
     {
 
-        // While paused on an enemy, or when touching the intended target, contact does nothing;
-        // FixedUpdate handles arriving at the target.
+        // While paused on an enemy, or when touching the intended target or the enemy it starts
+        // from, contact does nothing; FixedUpdate handles arriving at the target.
         if (_waiting)
         {
             return;
         }
-        if (other.Equals(_targetCollider))
+        if (other.Equals(_targetCollider) || other.Equals(_startCollider))
         {
             return;
         }

@@ -41,4 +41,11 @@ public class WeaponShineController_CS : MonoBehaviour
         // A shine on a weapon going off screen is stopped and reset.
         if (!_renderer.isVisible) StopShine();
     }
+
+    private void OnDestroy()
+    {
+        // The material copy is this weapon's own, so it goes with it.
+        _shinyMaterial.DOKill();
+        Destroy(_shinyMaterial);
+    }
 }

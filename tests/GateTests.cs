@@ -39,6 +39,17 @@ public class GateTests : LevelTestBase
 
     private static float MaxHealth(Player_CS p) => (float)p.Get("maxHealth");
 
+    /// <summary>The player takes the first reward, from clear of them all: a pickup left in the same physics step
+    /// as another is entered clears the prompt.</summary>
+    private static void CollectReward(Player_CS player)
+    {
+        player.transform.position = new Vector3(0, 3f, 0);
+        EngineHost.Run(0.1f);
+        player.transform.position = Pickups[0].transform.position;
+        EngineHost.Run(0.2f);
+        Press("Collect");
+    }
+
     // ---- the reward and the next level
 
     [Theory]
@@ -125,6 +136,66 @@ public class GateTests : LevelTestBase
         Assert.Equal(3, level.GetCurrentLevel());
     }
 
+    [Fact]
+    public void RewardItemsLeftByARestartDoNotHoldTheNextRewardOpen()
+    {
+        LevelManager_CS level = QuietLevel();
+        level.BossDefeated(new Vector3(5f, 0, 0));
+        EngineHost.Run(6f);
+        Assert.Equal(2, Pickups.Length); // none picked: the run restarts
+
+        level.Restart();
+        Assert.True(RunUntil(() => LevelManager_CS.Instance != level && LevelManager_CS.Instance != null, 5f));
+        level = LevelManager_CS.Instance;
+        EngineHost.Run(3.2f);
+        Object.FindObjectOfType<WavesController_CS>().Stop();
+        level.GetPlayer(0).SetInvincible();
+        level.BossDefeated(new Vector3(5f, 0, 0));
+        EngineHost.Run(6f);
+        CollectReward(level.GetPlayer(0));
+        Assert.Equal(3, level.GetCurrentLevel());
+    }
+
+    [Fact]
+    public void APlayerDeadAtTheLevelsEndIsRevivedAliveWithItsHandlersOnce()
+    {
+        LevelManager_CS level = QuietLevel(coop: true);
+        Player_CS second = level.GetPlayer(1);
+        int handlers = second.OnItemCollect.GetInvocationList().Length;
+        second.Set("actualHealth", 1f);
+        BulletAt(second.transform.position);
+        Assert.False(second.IsAlive());
+
+        level.BossDefeated(new Vector3(5f, 0, 0));
+        EngineHost.Run(6f);
+        CollectReward(level.GetPlayer(0)); // the level ends and the players are revived
+        Assert.Equal(3, level.GetCurrentLevel());
+        Assert.True(second.IsAlive());
+        level.RevivePlayers();
+        Assert.Equal(handlers, second.OnItemCollect.GetInvocationList().Length);
+    }
+
+    [Fact]
+    public void RewardItemsComeFromTheNextTierWhenTheFirstIsAllTaken()
+    {
+        LevelManager_CS level = QuietLevel();
+        Dictionary<string, int> owned = (Dictionary<string, int>)GameManager_cs.Instance.powerupManager.Get("player1Powerups");
+        Item_CS[] middle = Content.PowerupData.powerups[1].powerup; // longer than the commonest tier, tried next
+        foreach (Item_CS item in middle) owned[item.name] = 1;
+        for (int i = 0; i < 30; i++) level.powerupSpawner.SpawnPowerup(Vector3.zero);
+        Assert.Equal(60, Pickups.Length);
+        Assert.DoesNotContain(Pickups, p => middle.Any(i => i.GetName() == p.GetName()));
+    }
+
+    [Fact]
+    public void ANullEntryInTheRewardDataIsSkipped()
+    {
+        QuietLevel();
+        Content.PowerupData.powerups[0].powerup = Content.PowerupData.powerups[0].powerup.Append(null).ToArray();
+        GameManager_cs.Instance.powerupManager.Init(); // as on each scene load
+        Assert.All(AllItems.Where(i => i != null), i => Assert.False(GameManager_cs.Instance.powerupManager.itemAlreadyPicked(i)));
+    }
+
     // ---- the credits
 
     [Fact]
@@ -199,6 +270,26 @@ public class GateTests : LevelTestBase
         Assert.Equal(before[1], multipliers()[1], 4);
         EngineHost.Run(0.7f);
         Assert.Equal(before[1] + 1f, multipliers()[1], 4);
+    }
+
+    [Fact]
+    public void PrimalRagesBonusIsClearedForTheNextLevel()
+    {
+        LevelManager_CS level = QuietLevel();
+        Player_CS player = level.GetPlayer(0);
+        Item_CS rage = Give(player, "PrimalRage");
+        BulletAt(player.transform.position);
+        Assert.Equal(0.1f, rage.getStatMultiplier(Stats.Attack), 4);
+
+        level.BossDefeated(new Vector3(5f, 0, 0));
+        EngineHost.Run(6f);
+        CollectReward(player);
+        Assert.Equal(3, level.GetCurrentLevel());
+        Assert.True(RunUntil(() => LevelManager_CS.Instance != level && LevelManager_CS.Instance != null, 20f));
+        EngineHost.Run(1f);
+        Assert.Contains(rage, LevelManager_CS.Instance.GetPlayer(0).GetItems());
+        Assert.Equal(0f, rage.getStatMultiplier(Stats.Attack));
+        Assert.Equal(0f, rage.getStatMultiplier(Stats.Health));
     }
 
     [Fact]
@@ -354,5 +445,43 @@ public class GateTests : LevelTestBase
         Assert.True(player.GetAssistedAim());
         Assert.True(RunUntil(() => Object.FindObjectsOfType<Projectile_CS>().Any(s => s.GetComponent<Rigidbody2D>().velocity.y > 1f), 0.5f));
         Assert.True(RunUntil(() => enemy == null, 2f));
+    }
+
+    [Fact]
+    public void TheLaserShotsDoubleBeamsFanOutFromTheMainOne()
+    {
+        LevelManager_CS level = QuietLevel();
+        Player_CS player = level.GetPlayer(0);
+        Item_CS laser = Give(player, "LaserShot");
+        Vector3 p = player.spawnPoint.position;
+        Base_Enemy_CS ahead = PlaceEnemy(p + new Vector3(6f, 0, 0));
+        Base_Enemy_CS above = PlaceEnemy(p + Quaternion.AngleAxis(10f, Vector3.forward) * new Vector3(6f, 0, 0));
+        player.Set("doubleShotChance", 1f);
+        laser.modules[0].LaunchLaserShot(player.getWeapon(), player.spawnPoint, 7f);
+        Assert.Equal(13f, ahead.Life); // once, by the main beam
+        Assert.Equal(13f, above.Life); // by the beam turned 10 degrees up
+    }
+
+    [Fact]
+    public void InCoopEachPlayersShotsFollowItsOwnAssistedAim()
+    {
+        LevelManager_CS level = QuietLevel(coop: true);
+        Player_CS first = level.GetPlayer(0), second = level.GetPlayer(1);
+        Give(second, "AssistedAim");
+        Base_Enemy_CS enemy = PlaceEnemy((first.spawnPoint.position + second.spawnPoint.position) / 2 + new Vector3(4f, 0, 0));
+        enemy.SetLife(100000);
+        InputScript.Hold(0, "Fire");
+        InputScript.Hold(1, "Fire");
+        bool[] turned = new bool[2];
+        for (int f = 0; f < 120; f++)
+        {
+            EngineHost.Step();
+            foreach (Projectile_CS s in Object.FindObjectsOfType<Projectile_CS>().Where(s => s.gameObject.activeInHierarchy && Mathf.Abs(s.GetComponent<Rigidbody2D>().velocity.y) > 1f))
+            {
+                turned[s.GetPlayerIndex()] = true;
+            }
+        }
+        Assert.False(turned[0]); // the first player has no assisted aim
+        Assert.True(turned[1]);
     }
 }

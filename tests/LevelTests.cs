@@ -486,4 +486,22 @@ public class LevelTests : LevelTestBase
         Assert.False(level.GetPaused());
         Assert.Equal(1f, Time.timeScale);
     }
+
+    [Fact]
+    public void InCoopTheSecondPlayersDualCoilHitsForItsOwner()
+    {
+        LevelManager_CS level = QuietLevel(coop: true);
+        Player_CS second = level.GetPlayer(1);
+        Weapon_CS prefab = Content.PowerupData.weapons.SelectMany(w => w.weapon).First(w => w is DualCoil_CS);
+        Weapon_CS coil = Object.Instantiate(prefab, second.transform);
+        coil.name = prefab.name;
+        second.collectingWeapon(coil);
+        Base_Enemy_CS enemy = PlaceEnemy(second.spawnPoint.position + new Vector3(3f, 0, 0));
+        enemy.SetLife(100000);
+        InputScript.Hold(1, "Fire");
+        EngineHost.Run(0.5f);
+        Assert.True(enemy.Life < 100000f);
+        Assert.True(second.GetParadoxPercentage() > 0f); // its hits charge its own paradox meter
+        Assert.Equal(0f, level.GetPlayer(0).GetParadoxPercentage());
+    }
 }

@@ -263,6 +263,55 @@ public class VarietyTests : IDisposable
         Assert.Equal(second, _player.getWeapon2().GetName());
     }
 
+    /// <summary>With every weapon of the commonest tier held, a drop that starts there comes from the next tier,
+    /// which is shorter.</summary>
+    [Fact]
+    public void WeaponDropsComeFromTheNextTierWhenTheFirstIsAllHeld()
+    {
+        Weapon_CS[] common = Content.PowerupData.weapons[0].weapon;
+        foreach (Weapon_CS w in common) GameManager_cs.Instance.powerupManager.sobstituteWeapon(null, w, 0);
+        for (int i = 0; i < 40; i++) LevelManager_CS.Instance.powerupSpawner.SpawnWeapon(Vector3.zero);
+        EngineHost.Step();
+        Assert.Equal(40, Live<CollectiblePowerUp_CS>().Length);
+        Assert.DoesNotContain(Live<CollectiblePowerUp_CS>(), d => common.Any(w => w.GetName() == d.GetName()));
+    }
+
+    /// <summary>The shocker's chain starts on the enemy its shot hit and jumps to the next one, without hitting the
+    /// first one again on the way out.</summary>
+    [Fact]
+    public void TheShockersChainLeavesTheFirstEnemyWithTheShotsHitOnly()
+    {
+        _player.transform.position = new Vector3(-4f, 0, 0);
+        Base_Enemy_CS first = Target(new Vector3(-1.5f, 0, 0));
+        Base_Enemy_CS next = Target(new Vector3(-1.5f, 2.5f, 0));
+        Weapon_CS prefab = Droppable.First(w => w is Shocker_CS);
+        Weapon_CS weapon = UnityEngine.Object.Instantiate(prefab, _player.transform);
+        weapon.name = prefab.name;
+        _player.collectingWeapon(weapon);
+        InputScript.Press(0, "Fire");
+        for (int f = 0; f < 60 && next.Life == 1000f; f++) EngineHost.Step();
+        float hit = 1000f - next.Life; // the chain deals the shot's damage
+        Assert.True(hit > 0f, "the chain did not reach the next enemy");
+        Assert.Equal(1000f - hit, first.Life);
+    }
+
+    /// <summary>The dual coil's firing sound stops when fire is released.</summary>
+    [Fact]
+    public void TheDualCoilsSoundStopsOnRelease()
+    {
+        Weapon_CS prefab = Droppable.First(w => w is DualCoil_CS);
+        Weapon_CS weapon = UnityEngine.Object.Instantiate(prefab, _player.transform);
+        weapon.name = prefab.name;
+        _player.collectingWeapon(weapon);
+        AudioSource sound = (AudioSource)SoundManager_cs.Instance.Get("machinegunSource");
+        InputScript.Hold(0, "Fire");
+        EngineHost.Run(0.5f);
+        Assert.True(sound.isPlaying);
+        InputScript.Release(0, "Fire");
+        EngineHost.Run(1f);
+        Assert.False(sound.isPlaying);
+    }
+
     void Collect(CollectiblePowerUp_CS drop)
     {
         EngineHost.Run(2.2f);
