@@ -208,6 +208,7 @@ public class ChipSlot_CS : MonoBehaviour, ISelectHandler, IDeselectHandler, ICan
 
         _innerText.text = "EMPTY";
         _chipName.text = string.Empty;
+        _chipLevel.text = string.Empty;
         _priceRow.gameObject.SetActive(false);
 
         SoundManager_cs.Instance.Buy();

@@ -64,9 +64,8 @@ public class ColorManager_CS : MonoBehaviour
     public void buyConfirmed()
     {
         unlocked[selectedColor] = true;
-        // This records the unlock through the chip slot store under the colour index, not through
-        // a colour-specific call.
-        GameManager_cs.Instance.dataManager.UnlockChipSlot(selectedColor);
+        // Recorded in the colour store that Start reads back.
+        GameManager_cs.Instance.dataManager.UnlockColor(selectedColor);
         GameManager_cs.Instance.dataManager.AddMoney(-prices[selectedColor]);
 
         CheckLock();

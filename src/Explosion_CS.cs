@@ -33,8 +33,8 @@ public class Explosion_CS : MonoBehaviour {
         }
         if (_animator)
         {
-            // Uses the clip count of layer 0 as the delay in seconds, not a clip duration.
-            Invoke("EndExplosion", _animator.GetCurrentAnimatorClipInfo(0).Length);
+            // Returns to the pool once the current state of layer 0 has played through.
+            Invoke("EndExplosion", _animator.GetCurrentAnimatorStateInfo(0).length);
         }
         if (_type != ExplosionType.SmallEnemyExplosion && _type != ExplosionType.SmallGreen)
         {

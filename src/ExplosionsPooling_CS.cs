@@ -288,7 +288,7 @@ public class ExplosionsPooling_CS : MonoBehaviour {
         return explo;
     }
     /// <summary>
-    /// This overload maps only SmallGreen and MediumGreen; BigExplosionNoFlash is not handled here.
+    /// Maps the same three types as the overload above.
     /// </summary>
     private static Explosion_CS InstantiateNewExplosion(ExplosionType explosion, int playerKiller) {
         Explosion_CS expl = null;
@@ -296,6 +296,8 @@ public class ExplosionsPooling_CS : MonoBehaviour {
             expl = _smallExplosionGreenPrefab;
         } else if(explosion == ExplosionType.MediumGreen) {
             expl = _mediumExplosionGreenPrefab;
+        } else if(explosion == ExplosionType.BigExplosionNoFlash) {
+            expl = _bigExplosionNoFlashPrefab;
         }
 
         var explo = Instantiate(expl);

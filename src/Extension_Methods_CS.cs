@@ -214,16 +214,17 @@ public static class Extension_Methods_CS {
     }
 
     /// <summary>
-    /// Divides by 1000 until under 1000 and appends the suffix for that step count. For example,
-    /// 1,234,567 gives 1.23M and 999 gives 999. Values under 1000 are truncated to an integer, not
-    /// rounded.
+    /// Divides by 1000 until it shows under 1000 and appends the suffix for that step count. For
+    /// example, 1,234,567 gives 1.23M and 999 gives 999. Values under 1000 are truncated to an
+    /// integer, not rounded.
     /// </summary>
     public static string getStringWithSymbol(this double d) {
         if(symbolsSet == false) {
             SetSymbols();
         }
         int i = 0;
-        while(d >= 1000) {
+        // Compared as N2 will show it, so 999,999 steps up to 1.00M rather than showing 1,000.00K.
+        while(Math.Round(d, 2, MidpointRounding.AwayFromZero) >= 1000) {
             d /= 1000;
             i++;
         }

@@ -23,12 +23,14 @@ public class BossPreview_GO_CS : MonoBehaviour, UnityEngine.EventSystems.ISelect
     }
 
     /// <summary>
-    /// Only ever turns the selector on; Deselect is the only way to turn it off.
+    /// Only ever turns the selector on; Deselect is the only way to turn it off. The busted marker
+    /// shows a boss already beaten.
     /// </summary>
     public void Set(int idx, int credits, bool busted, bool selected = false)
     {
         _idx = idx;
         _credits.text = credits.ToString();
+        _busted.SetActive(busted);
 
         if (selected)
             _selector.SetActive(true);
@@ -92,9 +94,11 @@ public class GameOverPanel_CS : MonoBehaviour
         if (GameManager_cs.Instance.GetPlayer2Active())
             _player2 = LevelManager_CS.Instance.rewiredManager.players[1];
 
-        // Each slot gets its array index, which later indexes _bossesData in SetDescription.
+        // Each slot gets its array index, which later indexes _bossesData in SetDescription. The
+        // slots start at the first level, 2, so slot i holds the boss of level i + 2, beaten once
+        // the run is past that level.
         for (int i = 0; i < _bossesData.Length; i++)
-            _bossesData[i].slot.Set(i, _bossesData[i].prefab.Coins, i < LevelManager_CS.Instance.GetCurrentLevel() ? true : false);
+            _bossesData[i].slot.Set(i, _bossesData[i].prefab.Coins, i + 2 < LevelManager_CS.Instance.GetCurrentLevel() ? true : false);
 
         OnControllerChange(0, LevelManager_CS.Instance.rewiredManager.GetPlayerControllerType(0));
     }

@@ -64,5 +64,7 @@ public class GameOverStats_CS : MonoBehaviour
         int parstecs = (int)(min + 3.2f * LevelManager_CS.Instance.GetCurrentLevel());
 
         text1.text = $"{killed} enemies\n{min} minutes\n{shot} bullets\n{credits} credits\n{parstecs} parsecs";
+        text2.text = text1.text;
+        move = true;
     }
 }

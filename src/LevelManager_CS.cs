@@ -365,6 +365,12 @@ public class LevelManager_CS : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        // The controller event is static: a level left behind must not keep pausing through it.
+        Rewired.ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+    }
+
     public void ShowDemoEnd()
     {
         // Setting _levelEnd blocks pausing for the rest of the demo ending.

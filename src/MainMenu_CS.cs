@@ -129,8 +129,8 @@ public class MainMenu_CS : UIPanel_CS
 
     public void OnSoloButtonClick()
     {
-        // The solo path unsubscribes the controller events before loading; the co-op path does
-        // not.
+        // The solo path unsubscribes the controller events before loading; OnDestroy releases them
+        // on every other way out.
         ReInput.ControllerConnectedEvent -= OnControllerChange;
         ReInput.ControllerDisconnectedEvent -= OnControllerChange;
         GameManager_cs.Instance.SetPlayer2Active(false);
@@ -282,6 +282,13 @@ public class MainMenu_CS : UIPanel_CS
     public void OnExitButtonClick()
     {
         Application.Quit();
+    }
+
+    void OnDestroy()
+    {
+        // The controller events are static and outlive this menu.
+        ReInput.ControllerConnectedEvent -= OnControllerChange;
+        ReInput.ControllerDisconnectedEvent -= OnControllerChange;
     }
 
 }

@@ -278,11 +278,11 @@ public class SoundManager_cs : MonoBehaviour
     {
         if (enable)
         {
-            _musicSource.mute = true;
+            _musicSource.mute = false;
         }
         else
         {
-            _musicSource.mute = false;
+            _musicSource.mute = true;
         }
     }
 
@@ -290,11 +290,11 @@ public class SoundManager_cs : MonoBehaviour
     {
         if (enable)
         {
-            _effectsSource.mute = true;
+            _effectsSource.mute = false;
         }
         else
         {
-            _effectsSource.mute = false;
+            _effectsSource.mute = true;
         }
     }
 
@@ -529,7 +529,8 @@ public class SoundManager_cs : MonoBehaviour
             AudioSource[] sources = GetComponents<AudioSource>();
             foreach (var source in sources)
             {
-                if (source != _effectsSource)
+                // The pause theme source just added plays on.
+                if (source != _effectsSource && source != _tempMainThemeAS)
                 {
                     source.Pause();
                 }
@@ -821,7 +822,7 @@ public class SoundManager_cs : MonoBehaviour
 
     public void StopFlamethrowerBoss()
     {
-        if (flamethrowerBossSource.isPlaying)
+        if (flamethrowerBossSource.isPlaying || IsInvoking("StartFlamethrowerBossLoop"))
         {
             PlaySFX(flamethrowerEndClip);
             flamethrowerBossSource.Stop();
@@ -1074,11 +1075,13 @@ public class SoundManager_cs : MonoBehaviour
 
     public void BonesMachinegunStop()
     {
-        if (bossesMachinegunSource.isPlaying)
+        if (bossesMachinegunSource.isPlaying || IsInvoking("BonesMachinegunLoop"))
         {
             bossesMachinegunSource.clip = null;
             bossesMachinegunSource.Stop();
             PlaySFX(AngryBonesMachinegunStopClip);
+            // Cancels a loop that is still waiting, in case the gun stops during its start clip.
+            CancelInvoke("BonesMachinegunLoop");
         }
     }
 
@@ -1102,11 +1105,12 @@ public class SoundManager_cs : MonoBehaviour
 
     public void ShadowGatlingStop()
     {
-        if (bossesMachinegunSource.isPlaying)
+        if (bossesMachinegunSource.isPlaying || IsInvoking("ShadowGatlingLoop"))
         {
             bossesMachinegunSource.clip = null;
             bossesMachinegunSource.Stop();
             PlaySFX(shadowGatlingStopClips[Random.Range(0, shadowGatlingStopClips.Length)]);
+            CancelInvoke("ShadowGatlingLoop");
         }
     }
 

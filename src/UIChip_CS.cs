@@ -61,9 +61,9 @@ public class UIChip_CS : MonoBehaviour
 
         type = tp;
         level = lv;
-        // power is never reset, so calling setChip twice on the same instance adds the new stats
-        // to the old total.
-        power += lv;
+        // power restarts from this chip's level, so a second setChip on the same instance does not
+        // add to the old total.
+        power = lv;
 
         healt = hp;
         power += hp;

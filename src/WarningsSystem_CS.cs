@@ -45,8 +45,13 @@ public class WarningsSystem_CS : MonoBehaviour
             ac.warning = Instantiate(_warningPrefab);
             // Loops forever (-1) as a yoyo fade; it stops only when the marker is destroyed.
             ac.warning.GetComponent<SpriteRenderer>().DOFade(0, 0.3f).SetEase(Ease.InFlash).SetLoops(-1, LoopType.Yoyo);
-            ac.coroutine = StartCoroutine(AlertOnTarget(renderer, ac.warning));
+            // Added before the coroutine starts, since for a renderer already on screen it ends at
+            // once and removes the entry with the marker; a coroutine still running is then stored
+            // in the entry.
             _targets.Add(renderer,ac);
+            ac.coroutine = StartCoroutine(AlertOnTarget(renderer, ac.warning));
+            if (_targets.ContainsKey(renderer))
+                _targets[renderer] = ac;
         }
     }
 

@@ -47,6 +47,11 @@ public static class XenoPrefs
     /// Guards Load so the file is read only once; ReLoad is the only way to read it again.
     /// </summary>
     private static bool prepared = false;
+    /// <summary>
+    /// Set while Load decrypts the file and left set when that throws, so Save keeps a file it
+    /// could not read rather than writing the empty lists over it.
+    /// </summary>
+    private static bool unreadable = false;
 
     private static List<int> int_Values = new List<int>();
     private static List<string> int_Names = new List<string>();
@@ -69,6 +74,7 @@ public static class XenoPrefs
         string_Values = new List<string>();
         string_Names = new List<string>();
         prepared = false;
+        unreadable = false;
         Load();
     }
 
@@ -96,9 +102,11 @@ public static class XenoPrefs
         string[] temp = File.ReadAllLines(PathToSave + "/" + Filename);   //the data dump from the savefile
         
         // Every line is one Base64 cipher text; a wrong password or a damaged line throws here and
-        // stops the load.
+        // stops the load, with unreadable still set.
+        unreadable = true;
         for (int i = 0; i < temp.Length; i++) //decrypt all the entries
             temp[i] = Decrypt(temp[i]);
+        unreadable = false;
 
         string act = string.Empty;      //variable type currently loaded
 
@@ -262,12 +270,12 @@ public static class XenoPrefs
     }
 
     /// <summary>
-    /// Does nothing if Load never ran, so an untouched store never overwrites the file with an
-    /// empty one.
+    /// Does nothing if Load never ran or could not read the file, so an untouched store or a failed
+    /// load never overwrites the file with an empty one.
     /// </summary>
     public static void Save()       //save all the data to a file which is encrypted with pas password
     {
-        if (!prepared) //Check if data has been loaded, if not cut the operation
+        if (!prepared || unreadable) //Check if data has been loaded, if not cut the operation
             return;
 
         // Each name and value is encrypted on its own line, so the line order matches what Load

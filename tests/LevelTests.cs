@@ -95,6 +95,29 @@ public class LevelTests : LevelTestBase
         Assert.Null(Object.FindObjectOfType<TutorialManager_CS>());
     }
 
+    [Fact]
+    public void Job04_AfterCoopAndARetryOnlyTheLiveLevelHearsTheControllerEvents()
+    {
+        Program.Boot();
+        InputScript.Joystick(true);
+        PlayFromTheMenu("Coop");
+        LevelManager_CS level = LevelManager_CS.Instance;
+        Assert.True(RunUntil(() => level.GetPlayer(1).IsPlayable, 4f));
+        level.Restart();
+        Assert.True(RunUntil(() => LevelManager_CS.Instance != level && LevelManager_CS.Instance != null, 2f));
+        level = LevelManager_CS.Instance;
+        Assert.True(RunUntil(() => level.GetPlayer(1).IsPlayable, 4f));
+
+        InputScript.Joystick(false);
+        EngineHost.Run(0.2f);
+        Assert.True(level.GetPaused());
+        foreach (string name in new[] { "ControllerConnectedEvent", "ControllerDisconnectedEvent" })
+        {
+            Delegate handlers = (Delegate)typeof(ReInput).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            Assert.All(handlers?.GetInvocationList() ?? new Delegate[0], h => Assert.Same(level, h.Target));
+        }
+    }
+
     // ---- job 9
 
     [Fact]
@@ -237,6 +260,37 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
+    public void Job11_AnExplosionForAPlayerComesOfEveryTypeAndLastsItsAnimation()
+    {
+        QuietLevel();
+        Explosion_CS explosion = ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash, 0);
+        Assert.Equal(ExplosionType.BigExplosionNoFlash, explosion.Type);
+        EngineHost.Step();
+        Assert.False(explosion.gameObject.activeSelf); // its placeholder animation has no length
+
+        explosion.GetComponent<Animator>().Set("_stateLength", 0.5f);
+        Assert.Same(explosion, ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash, 0));
+        EngineHost.Run(0.4f);
+        Assert.True(explosion.gameObject.activeSelf);
+        EngineHost.Run(0.2f);
+        Assert.False(explosion.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Rule_AWarningAskedForAnEnemyAlreadyOnScreenIsDroppedAtOnce()
+    {
+        QuietLevel();
+        Base_Enemy_CS enemy = PlaceEnemy(new Vector3(3f, 0, 0));
+        EngineHost.Step();
+        Assert.True(enemy.GetRenderer().isVisible);
+
+        WarningsSystem_CS.Instance.SetWarningOnTarget(enemy.GetRenderer());
+        EngineHost.Step();
+        Assert.Empty((System.Collections.IDictionary)WarningsSystem_CS.Instance.Get("_targets"));
+        Assert.Null(GameObject.Find("Warning(Clone)"));
+    }
+
+    [Fact]
     public void Job11_AShieldedEnemyTakesNoDamageUntilItsShieldBreaks()
     {
         LevelManager_CS level = QuietLevel();
@@ -315,6 +369,26 @@ public class LevelTests : LevelTestBase
         Assert.True(RunUntil(() => Selected == "Garage", 5f), Selected);
     }
 
+    [Fact]
+    public void Job12_TheStatsScrollAndTheBossesOfLevelsPassedShowBusted()
+    {
+        LevelManager_CS level = QuietLevel();
+        level.LevelEnd(); // as after the first boss: the next level
+        Assert.True(RunUntil(() => LevelManager_CS.Instance != level && LevelManager_CS.Instance != null, 20f));
+        level = LevelManager_CS.Instance;
+        Assert.True(RunUntil(() => level.GetPlayer(0).IsPlayable, 4f));
+        Assert.Equal(3, level.GetCurrentLevel());
+        Kill(level.GetPlayer(0));
+        Assert.True(RunUntil(() => Alpha("GameOverPanel") == 1f, 6f));
+
+        BossPreview_GO_CS[] slots = Object.FindObjectsOfType<BossPreview_GO_CS>().OrderBy(b => (int)b.Get("_idx")).ToArray();
+        Assert.Equal(new[] { true, false, false, false, false }, slots.Select(b => ((GameObject)b.Get("_busted")).activeSelf));
+        Transform stats = GameObject.Find("Stats1").transform;
+        float x = stats.localPosition.x;
+        EngineHost.Run(1f);
+        Assert.Equal(x - 5f, stats.localPosition.x, 1);
+    }
+
     // ---- job 15
 
     /// <summary>The quiet level with the level's boss brought in (the waves' end after 85 s is job 10's test).</summary>
@@ -359,6 +433,29 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
+    public void Job15_ABossGunStoppedDuringItsStartClipDoesNotLoopAfterwards()
+    {
+        Program.Boot();
+        SoundManager_cs sound = SoundManager_cs.Instance;
+        AudioSource flame = (AudioSource)sound.Get("flamethrowerBossSource");
+        AudioSource guns = (AudioSource)sound.Get("bossesMachinegunSource");
+        sound.StartFlamethrowerBoss();
+        sound.BonesMachinegunStart();
+        EngineHost.Run(0.5f);
+        sound.StopFlamethrowerBoss();
+        sound.BonesMachinegunStop();
+        EngineHost.Run(1f);
+        Assert.False(flame.isPlaying);
+        Assert.False(guns.isPlaying);
+
+        sound.ShadowGatlingStart();
+        EngineHost.Run(0.5f);
+        sound.ShadowGatlingStop();
+        EngineHost.Run(1f);
+        Assert.False(guns.isPlaying);
+    }
+
+    [Fact]
     public void Job15_CancelOnTheDemoEndGoesBackToTheMenu()
     {
         LevelManager_CS level = QuietLevel();
@@ -400,6 +497,17 @@ public class LevelTests : LevelTestBase
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0f, Alpha("Pause"));
         Assert.True(SoundManager_cs.Instance.GetComponentsInChildren<AudioSource>().Any(s => s.isPlaying && s.clip.name.Contains("Track")));
+    }
+
+    [Fact]
+    public void Job16_ThePauseThemePlaysWithTheMusicOnTheSoundManager()
+    {
+        QuietLevel();
+        SoundManager_cs sound = SoundManager_cs.Instance;
+        sound.Set("_musicSource", sound.gameObject.AddComponent<AudioSource>()); // where its source loops look for it
+        Press("Pause");
+        EngineHost.Run(0.2f);
+        Assert.True(((AudioSource)sound.Get("_tempMainThemeAS")).isPlaying);
     }
 
     [Fact]

@@ -61,6 +61,24 @@ public class MenuTests : IDisposable
         Do("select Garage\nwait 0.5\npress UISubmit\nwait 0.5");
     }
 
+    /// <summary>The car colour carousel, which no scene holds: three colours, the first free, the others 1000 each.</summary>
+    private static ColorManager_CS Colours()
+    {
+        GameObject go = Builder.Obj("Colours", (Transform)null, true);
+        Image[] cars = new Image[3];
+        RectTransform[] targets = new RectTransform[3];
+        GameObject[] locks = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            cars[i] = Builder.Obj("Car" + i, go, true).Add<Image>();
+            targets[i] = Builder.Obj("Target" + i, go, true).GetComponent<RectTransform>();
+            locks[i] = Builder.Obj("Lock" + i, go, true);
+        }
+        return go.Add<ColorManager_CS>("cars", cars, "carContent", go.GetComponent<RectTransform>(), "targets", targets,
+            "colors", new[] { Color.white, Color.red, Color.yellow }, "prices", new[] { 0, 1000, 1000 }, "locks", locks,
+            "confirmPanel", Builder.Obj("Confirm", go, true), "playText", Builder.Obj("PlayText", go, true).Add<Text>());
+    }
+
     // ---- the jobs
 
     [Fact]
@@ -287,6 +305,53 @@ public class MenuTests : IDisposable
         Assert.Equal(0f, Alpha("ConfirmPanel"));
         Assert.Equal(4, Data.GetChipTypeForIdx(0));
         Assert.Equal(5000 - 3422, Data.GetMoney());
+    }
+
+    [Fact]
+    public void MusicAndEffectsTurnOffAndOnAgain()
+    {
+        Boot();
+        SoundManager_cs sound = SoundManager_cs.Instance;
+        sound.EnableMusic(false);
+        sound.EnableEffects(false);
+        Assert.True(Get<AudioSource>("Music").mute);
+        Assert.True(Effects.mute);
+
+        sound.EnableMusic(true);
+        sound.EnableEffects(true);
+        Assert.False(Get<AudioSource>("Music").mute);
+        sound.ButtonClick();
+        Assert.Equal("_buttonClick", LastSound);
+    }
+
+    [Fact]
+    public void AShopChipSetAgainIsPricedByItsNewStatsAlone()
+    {
+        SaveOffer(new[] { 4, 1, 2, 0, 2, 0 }, new[] { 1, 2, 0, 3, 0, 2 });
+        Boot();
+        UIChip_CS chip = GameObject.Find("ChipShop").GetComponentsInChildren<UIChip_CS>()[1];
+        chip.setChip(4, 1, 2, 0, 2, 0, true);
+
+        Assert.Equal(3422, chip.GetPrice());
+        Assert.Equal("Lv. 3", chip.levelText);
+    }
+
+    [Fact]
+    public void ABoughtCarColourIsStillUnlockedOnTheNextStart()
+    {
+        MyPlayerPrefs_CS.SetInt("moneysave01", 5000);
+        Boot();
+        ColorManager_CS colours = Colours();
+        EngineHost.Step();
+        colours.Set("selectedColor", 2);
+        colours.buyConfirmed();
+        Assert.Equal(4000, Data.GetMoney());
+        Assert.False(Data.GetChipSlotUnlocked(2));
+
+        ColorManager_CS again = Colours();
+        EngineHost.Step();
+        Assert.False(again.locks[2].activeSelf);
+        Assert.True(again.locks[1].activeSelf);
     }
 
     [Fact]

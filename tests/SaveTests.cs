@@ -33,4 +33,31 @@ public class SaveTests
             Directory.SetCurrentDirectory(old);
         }
     }
+
+    [Fact]
+    public void ASaveFileThatCannotBeReadIsNotOverwrittenWithEmptyData()
+    {
+        string old = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("save").FullName);
+        try
+        {
+            XenoPrefs.ReLoad();
+            MyPlayerPrefs_CS.SetInt("Money", 1234);
+            MyPlayerPrefs_CS.Save();
+            string file = Path.Combine(XenoSaver.GetPath(), XenoSaver.GetFilename());
+            string[] lines = File.ReadAllLines(file);
+            lines[1] = "damaged";
+            File.WriteAllLines(file, lines);
+            string saved = File.ReadAllText(file);
+
+            Assert.ThrowsAny<Exception>(() => XenoPrefs.ReLoad());
+            MyPlayerPrefs_CS.Save();
+
+            Assert.Equal(saved, File.ReadAllText(file));
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(old);
+        }
+    }
 }

@@ -6,8 +6,16 @@ namespace UnityEngine
     {
     }
 
-    public struct AnimatorClipInfo
+    public struct AnimatorStateInfo
     {
+        private readonly float _length;
+
+        internal AnimatorStateInfo(float length)
+        {
+            _length = length;
+        }
+
+        public float length => _length;
     }
 
     public class Animator : Behaviour
@@ -16,6 +24,7 @@ namespace UnityEngine
         private string _stateName;
         private int _layer;
         private float _normalizedTime;
+        private float _stateLength = 0f;
 
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
@@ -37,10 +46,10 @@ namespace UnityEngine
             _normalizedTime = normalizedTime;
         }
 
-        // No clip is playing.
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        // The current state's length in seconds: _stateLength, set by the host or a test (0 when unset).
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorClipInfo[0];
+            return new AnimatorStateInfo(_stateLength);
         }
     }
 }
