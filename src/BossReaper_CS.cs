@@ -77,23 +77,23 @@ public class BossReaper_CS : Boss_CS
 	{
 		if (!attacking)
 		{
-			base.transform.position = Vector3.SmoothDamp(base.transform.position, nextPos, ref speed, 1.3f);
+			transform.position = Vector3.SmoothDamp(transform.position, nextPos, ref speed, 1.3f);
 		}
 		if (homingFlameThrower && targetPlayer != null)
 		{
 			// The flamethrower stays above the nearest player, 0.9 above the top of the box and
 			// 0.4 to the left.
-			base.transform.position = Vector3.SmoothDamp(base.transform.position, new Vector3(targetPlayer.transform.position.x - 0.4f, maximumMovement.y + 0.9f, base.transform.position.z), ref speed, 1.2f);
+			transform.position = Vector3.SmoothDamp(transform.position, new Vector3(targetPlayer.transform.position.x - 0.4f, maximumMovement.y + 0.9f, transform.position.z), ref speed, 1.2f);
 		}
 		if (homingCharge && targetPlayer != null)
 		{
-			base.transform.position = Vector3.SmoothDamp(base.transform.position, new Vector3(nextPos.x, targetPlayer.transform.position.y, base.transform.position.z), ref speed, 1.3f);
+			transform.position = Vector3.SmoothDamp(transform.position, new Vector3(nextPos.x, targetPlayer.transform.position.y, transform.position.z), ref speed, 1.3f);
 		}
 		if (charging)
 		{
-			if (base.transform.position.x < minimumMovement.x - 5f)
+			if (transform.position.x < minimumMovement.x - 5f)
 			{
-				base.transform.position = new Vector3(maximumMovement.x + 6f, base.transform.position.y, base.transform.position.z);
+				transform.position = new Vector3(maximumMovement.x + 6f, transform.position.y, transform.position.z);
 				ChargeEnd();
 			}
 			else
@@ -101,25 +101,25 @@ public class BossReaper_CS : Boss_CS
 				body.AddForce(new Vector2(0f - chargeForce, 0f) * Time.deltaTime);
 			}
 		}
-		bool flag = false;
+		bool gatlingFiring = false;
 		// Indices 0, 1 and 4 are the machine guns; the loop sound stops only when none of them is
 		// firing.
 		if (weaponsHealth[0] > 0f && weapons[0].GetComponent<MachineGun_eWeapon_CS>().Shooting)
 		{
 			SoundManager_cs.Instance.ShadowGatlingStart();
-			flag = true;
+			gatlingFiring = true;
 		}
 		if (weaponsHealth[1] > 0f && weapons[1].GetComponent<MachineGun_eWeapon_CS>().Shooting)
 		{
 			SoundManager_cs.Instance.ShadowGatlingStart();
-			flag = true;
+			gatlingFiring = true;
 		}
 		if (weaponsHealth[4] > 0f && weapons[4].GetComponent<MachineGun_eWeapon_CS>().Shooting)
 		{
 			SoundManager_cs.Instance.ShadowGatlingStart();
-			flag = true;
+			gatlingFiring = true;
 		}
-		if (!flag)
+		if (!gatlingFiring)
 		{
 			SoundManager_cs.Instance.ShadowGatlingStop();
 		}
@@ -127,12 +127,12 @@ public class BossReaper_CS : Boss_CS
 
 	public void NewRandomPos()
 	{
-		nextPos = new Vector3(Random.Range(maximumMovement.x * 0.25f, maximumMovement.x + 0.2f), Random.Range(minimumMovement.y, maximumMovement.y), base.transform.position.z);
+		nextPos = new Vector3(Random.Range(maximumMovement.x * 0.25f, maximumMovement.x + 0.2f), Random.Range(minimumMovement.y, maximumMovement.y), transform.position.z);
 		// Once the player is level with or behind the boss, the boss targets the player's position
 		// instead.
-		if (base.transform.position.x <= LevelManager_CS.Instance.GetNearestPlayer(base.transform.position).transform.position.x)
+		if (transform.position.x <= LevelManager_CS.Instance.GetNearestPlayer(transform.position).transform.position.x)
 		{
-			nextPos = LevelManager_CS.Instance.GetNearestPlayer(base.transform.position).transform.position;
+			nextPos = LevelManager_CS.Instance.GetNearestPlayer(transform.position).transform.position;
 		}
 	}
 
@@ -150,8 +150,7 @@ public class BossReaper_CS : Boss_CS
 			{
 				return;
 			}
-			int num = Random.Range(0, 100);
-			if (((float)num < weaponAttackChance || (attackingWeapons == 0 && i == weapons.Length - 1)) && weaponsHealth[i] > 0f)
+			if ((Random.Range(0, 100) < weaponAttackChance || (attackingWeapons == 0 && i == weapons.Length - 1)) && weaponsHealth[i] > 0f)
 			{
 				ShotWeapon(i);
 			}
@@ -210,7 +209,7 @@ public class BossReaper_CS : Boss_CS
 	public void AttackFlame()
 	{
 		homingFlameThrower = true;
-		targetPlayer = LevelManager_CS.Instance.GetNearestPlayer(base.transform.position);
+		targetPlayer = LevelManager_CS.Instance.GetNearestPlayer(transform.position);
 		Invoke("StopHoming", 3f);
 	}
 
@@ -250,7 +249,7 @@ public class BossReaper_CS : Boss_CS
 	public void AttackCharge()
 	{
 		attackCharge = true;
-		targetPlayer = LevelManager_CS.Instance.GetNearestPlayer(base.transform.position);
+		targetPlayer = LevelManager_CS.Instance.GetNearestPlayer(transform.position);
 		homingCharge = true;
 		Invoke("StartCharge", 3.25f);
 	}
@@ -287,7 +286,7 @@ public class BossReaper_CS : Boss_CS
 				{
 					Explosion_CS explosion = ExplosionsPooling_CS.GetExplosion(EnemySize.Medium);
 					explosion.transform.position = weaponsSprites[i].transform.position;
-					Object.Destroy(weaponsSprites[i].gameObject);
+					Destroy(weaponsSprites[i].gameObject);
 					// Each destroyed gun raises the firing chance by 5 points, from 25.
 					weaponAttackChance += 5f;
 				}
@@ -301,20 +300,19 @@ public class BossReaper_CS : Boss_CS
 
 	public virtual float getHpPercentage()
 	{
-		float num = actualHp;
-		float num2 = maxHp;
-		float[] array = weaponsHealth;
-		foreach (float num3 in array)
+		float health = actualHp;
+		float maxHealth = maxHp;
+		foreach (float weaponHealth in weaponsHealth)
 		{
 			// A gun with negative health adds nothing, but its full maximum still counts toward
 			// the total, so destroyed guns lower the percentage.
-			if (num3 >= 0f)
+			if (weaponHealth >= 0f)
 			{
-				num += num3;
+				health += weaponHealth;
 			}
-			num2 += weaponsMaxHealth;
+			maxHealth += weaponsMaxHealth;
 		}
-		return num / num2;
+		return health / maxHealth;
 	}
 
 	protected override void OnDestroy()
