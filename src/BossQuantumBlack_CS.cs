@@ -131,24 +131,24 @@ public class BossQuantumBlack_CS : Boss_CS
 		{
 			if (!attacking)
 			{
-				base.transform.position = Vector3.SmoothDamp(base.transform.position, nextPos, ref speed, 0.02f);
+				transform.position = Vector3.SmoothDamp(transform.position, nextPos, ref speed, 0.02f);
 			}
 			else
 			{
-				base.transform.position = Vector3.SmoothDamp(base.transform.position, new Vector3(maximumMovement.x - 1.5f, 0f, base.transform.position.z), ref speed, 0.2f);
+				transform.position = Vector3.SmoothDamp(transform.position, new Vector3(maximumMovement.x - 1.5f, 0f, transform.position.z), ref speed, 0.2f);
 			}
 		}
 		else
 		{
 			if (!attacking)
 			{
-				base.transform.position = Vector3.SmoothDamp(base.transform.position, nextPos, ref speed, 0.9f);
+				transform.position = Vector3.SmoothDamp(transform.position, nextPos, ref speed, 0.9f);
 			}
 			if (charging)
 			{
 				// The charge runs until the boss is 6 units past the left edge; each pass launches
 				// a new wave until ChargesToLaunch waves are done.
-				if (base.transform.position.x < minimumMovement.x - 6f)
+				if (transform.position.x < minimumMovement.x - 6f)
 				{
 					if (chargesAmount < ChargesToLaunch)
 					{
@@ -163,7 +163,7 @@ public class BossQuantumBlack_CS : Boss_CS
 				}
 				// A second wave without the boss is launched once per pass, when the boss crosses
 				// x = 0.
-				if (!secondLaunched && base.transform.position.x < 0f)
+				if (!secondLaunched && transform.position.x < 0f)
 				{
 					secondLaunched = true;
 					ChargeLaunch(false);
@@ -171,7 +171,7 @@ public class BossQuantumBlack_CS : Boss_CS
 			}
 			if (attackingCircular)
 			{
-				base.transform.position = Vector3.SmoothDamp(base.transform.position, new Vector3(maximumMovement.x - 2.5f, 0f, base.transform.position.z), ref speed, 0.9f);
+				transform.position = Vector3.SmoothDamp(transform.position, new Vector3(maximumMovement.x - 2.5f, 0f, transform.position.z), ref speed, 0.9f);
 			}
 		}
 	}
@@ -180,7 +180,7 @@ public class BossQuantumBlack_CS : Boss_CS
 	{
 		// Targets stay in the right part of the screen, from 15% of the maximum x up to the
 		// maximum.
-		nextPos = new Vector3(Random.Range(maximumMovement.x * 0.15f, maximumMovement.x), Random.Range(minimumMovement.y, maximumMovement.y), base.transform.position.z);
+		nextPos = new Vector3(Random.Range(maximumMovement.x * 0.15f, maximumMovement.x), Random.Range(minimumMovement.y, maximumMovement.y), transform.position.z);
 	}
 
 	public void AttackRoulette()
@@ -204,11 +204,11 @@ public class BossQuantumBlack_CS : Boss_CS
 			// s.
 			if (paradox1 != null)
 			{
-				Object.Destroy(paradox1.gameObject);
+				Destroy(paradox1.gameObject);
 			}
 			if (paradox2 != null)
 			{
-				Object.Destroy(paradox2.gameObject);
+				Destroy(paradox2.gameObject);
 			}
 			CancelInvoke("NewRandomPos");
 			InvokeRepeating("NewRandomPos", 0f, 0.82f);
@@ -372,9 +372,9 @@ public class BossQuantumBlack_CS : Boss_CS
 	/// </summary>
 	public void AttackParadoxAttack()
 	{
-		int num = Random.Range(0, 3);
+		int attacker = Random.Range(0, 3);
 		attacking = false;
-		switch (num)
+		switch (attacker)
 		{
 		case 0:
 			Invoke("SetAttacking", 0.3f);
@@ -425,15 +425,15 @@ public class BossQuantumBlack_CS : Boss_CS
 	{
 		if (n == 1)
 		{
-			paradox1 = Object.Instantiate(paradoxAttackPref, base.transform.parent).GetComponent<QuantumParadoxAttack_CS>();
+			paradox1 = Instantiate(paradoxAttackPref, transform.parent).GetComponent<QuantumParadoxAttack_CS>();
 			paradox1.SetWeapon(n);
-			paradox1.transform.position = base.transform.position;
+			paradox1.transform.position = transform.position;
 		}
 		else
 		{
-			paradox2 = Object.Instantiate(paradoxAttackPref, base.transform.parent).GetComponent<QuantumParadoxAttack_CS>();
+			paradox2 = Instantiate(paradoxAttackPref, transform.parent).GetComponent<QuantumParadoxAttack_CS>();
 			paradox2.SetWeapon(n);
-			paradox2.transform.position = base.transform.position;
+			paradox2.transform.position = transform.position;
 		}
 	}
 
@@ -500,7 +500,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		lastFree = chargeFree;
 		chargeQuantum = chargeFree;
 		// Lane height: the range from minimum y minus 4 up to maximum y, divided by 7 slots.
-		float num = (maximumMovement.y - (minimumMovement.y - 4f)) / (float)chargeSlots;
+		float laneHeight = (maximumMovement.y - (minimumMovement.y - 4f)) / chargeSlots;
 		// Without the quantum flag, chargeQuantum equals chargeFree, so every non-empty lane gets
 		// a decoy and the boss does not move.
 		if (addQuantum)
@@ -520,7 +520,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		{
 			// Each lane gets its own random offset of up to 1 unit in x, so the spawns are
 			// staggered.
-			float num2 = Random.Range(-1f, 1f);
+			float offsetX = Random.Range(-1f, 1f);
 			if (i == chargeFree)
 			{
 				continue;
@@ -532,15 +532,15 @@ public class BossQuantumBlack_CS : Boss_CS
 				_ghost.Stop();
 				// Lane i is placed at maximum y minus (i - 1) lane heights, so lane 0 sits one
 				// lane above the top.
-				base.transform.position = new Vector3(maximumMovement.x + 6f + num2, maximumMovement.y - (float)(i - 1) * num, base.transform.position.z);
+				transform.position = new Vector3(maximumMovement.x + 6f + offsetX, maximumMovement.y - (i - 1) * laneHeight, transform.position.z);
 				body.velocity = new Vector2(-15f, 0f);
 				_ghost.Play();
 			}
 			else
 			{
-				GameObject obj = Object.Instantiate(paradoxChargePref, base.transform.parent);
-				obj.transform.position = new Vector3(maximumMovement.x + 6f + num2, maximumMovement.y - (float)(i - 1) * num, base.transform.position.z);
-				obj.GetComponent<Base_Enemy_CS>().Move();
+				GameObject decoy = Instantiate(paradoxChargePref, transform.parent);
+				decoy.transform.position = new Vector3(maximumMovement.x + 6f + offsetX, maximumMovement.y - (i - 1) * laneHeight, transform.position.z);
+				decoy.GetComponent<Base_Enemy_CS>().Move();
 			}
 		}
 		chargesAmount++;
@@ -552,7 +552,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		_ghost.Stop();
 		// The boss is parked just off the right edge at y = 0; normal movement then brings it
 		// back.
-		base.transform.position = new Vector3(maximumMovement.x + 6f, 0f, base.transform.position.z);
+		transform.position = new Vector3(maximumMovement.x + 6f, 0f, transform.position.z);
 		_ghost.Play();
 		body.velocity = Vector2.zero;
 		attacking = false;
@@ -577,9 +577,9 @@ public class BossQuantumBlack_CS : Boss_CS
 				// The ring step 360 / circularAmount is integer division: 360 / 40 = 9 degrees.
 				// Odd waves are shifted by half a step (4.5 degrees) so consecutive rings
 				// interleave.
-				bullet.transform.rotation = Quaternion.Euler(0f, 0f, 360 / circularAmount * ((float)j + 0.5f * (float)(shotCircWaves % 2)));
+				bullet.transform.rotation = Quaternion.Euler(0f, 0f, 360 / circularAmount * (j + 0.5f * (shotCircWaves % 2)));
 				// Bullets start 1 unit out along their heading, not at the boss center.
-				bullet.transform.position = base.transform.position + bullet.transform.right * 1f;
+				bullet.transform.position = transform.position + bullet.transform.right * 1f;
 				bullet.Shoot();
 			}
 		}
@@ -629,13 +629,13 @@ public class BossQuantumBlack_CS : Boss_CS
 	private void OnExplode2(EnemyBullet_CS b)
 	{
 		// These bullets are instantiated rather than pooled, and each is destroyed after 10 s.
-		EnemyBullet_CS enemyBullet_CS = Object.Instantiate(rotatingBullet, b.transform.position, b.transform.rotation);
-		Object.Destroy(enemyBullet_CS.gameObject, 10f);
-		enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
-		enemyBullet_CS.Shoot();
+		EnemyBullet_CS bullet = Instantiate(rotatingBullet, b.transform.position, b.transform.rotation);
+		Destroy(bullet.gameObject, 10f);
+		bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
+		bullet.Shoot();
 		// Dictionary.Add throws if the same bullet is added twice.
-		_newBulletsContainer.Add(enemyBullet_CS, container);
-		enemyBullet_CS.transform.SetParent(container);
+		_newBulletsContainer.Add(bullet, container);
+		bullet.transform.SetParent(container);
 	}
 
 	private void Set_a3_fragBullet(EnemyBullet_CS b)
@@ -649,12 +649,12 @@ public class BossQuantumBlack_CS : Boss_CS
 		// Four bullets at 0, 90, 180 and 270 degrees.
 		for (int i = 0; i < 4; i++)
 		{
-			EnemyBullet_CS enemyBullet_CS = Object.Instantiate(postAtomicBullet, b.transform.position, Quaternion.AngleAxis(90 * i, new Vector3(0f, 0f, 1f)));
-			Object.Destroy(enemyBullet_CS.gameObject, 10f);
-			enemyBullet_CS.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
-			enemyBullet_CS.Shoot();
-			_newBulletsContainer.Add(enemyBullet_CS, container);
-			enemyBullet_CS.transform.SetParent(container);
+			EnemyBullet_CS bullet = Instantiate(postAtomicBullet, b.transform.position, Quaternion.AngleAxis(90 * i, new Vector3(0f, 0f, 1f)));
+			Destroy(bullet.gameObject, 10f);
+			bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
+			bullet.Shoot();
+			_newBulletsContainer.Add(bullet, container);
+			bullet.transform.SetParent(container);
 		}
 	}
 
