@@ -51,7 +51,7 @@ public class DoubleFragmentation_CS : EnemyBullet_CS
         _fragmentsVelocity_1 = fragmentsVelocity;
     }
 
-    public void SetFirstFrag(float fragmentationTime, int fragments, int shoots, float shootsInterval, float fragmentsPower, float fragmentsVelocity)
+    public void SetSecondFrag(float fragmentationTime, int fragments, int shoots, float shootsInterval, float fragmentsPower, float fragmentsVelocity)
     {
         _fragmentationTime_2 = fragmentationTime;
         _fragments_2 = fragments;
