@@ -421,11 +421,11 @@ public class BossShadow_CS : Boss_CS
     public void LaunchGhost()
     {
         // Move is called before the position is set, so it must not depend on the spawn point.
-        ShadowGhost_CS pref = Instantiate(ghostPref, transform.parent);
-        pref.Move();
+        ShadowGhost_CS ghost = Instantiate(ghostPref, transform.parent);
+        ghost.Move();
         // Ghosts spawn 6 units past the right edge, at a height up to half a unit outside the
         // movement box.
-        pref.transform.position = new Vector3(maximumMovement.x + 6f,
+        ghost.transform.position = new Vector3(maximumMovement.x + 6f,
             Random.Range(minimumMovement.y - 0.5f, maximumMovement.y + 0.5f),
             0f);
 
