@@ -379,8 +379,8 @@ public class Wraith_CS : Boss_CS
         _laterGunBullets[_lateralGun_cycles].Add(b);
         b.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
 
-        LateralGunBullet ajuda = new LateralGunBullet(b, _lateralGun_cycles);
-        _a3_lateralGunBulletsDic.Add(b, ajuda);
+        LateralGunBullet lateralBullet = new LateralGunBullet(b, _lateralGun_cycles);
+        _a3_lateralGunBulletsDic.Add(b, lateralBullet);
 
         // Each cycle pushes its bullets further out: cycle 0 moves one third of a unit, cycle 1
         // two thirds, cycle 2 a full unit along the bullet's right.
@@ -408,7 +408,7 @@ public class Wraith_CS : Boss_CS
         {
             if (b != null)
             {
-                MachineGun_eWeapon_CS machine = (MachineGun_eWeapon_CS)Instantiate(_lateralGun_defragMachine, _lateralBulletsContainer);
+                MachineGun_eWeapon_CS machine = Instantiate(_lateralGun_defragMachine, _lateralBulletsContainer);
                 machine.transform.position = b.transform.position;
                 machine.transform.rotation = b.transform.rotation;
                 machineguns.Add(machine);
@@ -828,17 +828,17 @@ public class Wraith_CS : Boss_CS
     Dictionary<EnemyBullet_CS, Transform> _newBulletsContainer = new Dictionary<EnemyBullet_CS, Transform>();
     private void OnExplode(EnemyBullet_CS b)
     {
-        EnemyBullet_CS j = Instantiate(_a6_newBullet, b.transform.position, b.transform.rotation);
+        EnemyBullet_CS newBullet = Instantiate(_a6_newBullet, b.transform.position, b.transform.rotation);
         // The spawned bullet always dies after ten seconds, matching the wait before its container
         // is destroyed.
-        Destroy(j.gameObject, 10);
+        Destroy(newBullet.gameObject, 10);
 
         Transform _container = new GameObject("Container").transform;
-        _container.transform.position = j.transform.position;
-        _newBulletsContainer.Add(j, _container);
+        _container.transform.position = newBullet.transform.position;
+        _newBulletsContainer.Add(newBullet, _container);
 
-        j.transform.SetParent(_container);
-        StartCoroutine(ShootNewBullet(j));
+        newBullet.transform.SetParent(_container);
+        StartCoroutine(ShootNewBullet(newBullet));
     }
     IEnumerator ShootNewBullet(EnemyBullet_CS newBullet)
     {
