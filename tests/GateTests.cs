@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Job 18, behind the demo gate: the tests call LevelManager_CS.BossDefeated themselves (nothing in the program does).
+// What lies behind the demo gate: the tests call LevelManager_CS.BossDefeated themselves (nothing in the program does).
 public class GateTests : LevelTestBase
 {
     private static IEnumerable<Item_CS> AllItems => Content.PowerupData.powerups.Concat(Content.PowerupData.helpers).SelectMany(t => t.powerup);
@@ -29,7 +29,7 @@ public class GateTests : LevelTestBase
     /// <summary>An enemy bullet from the pool left still at a point for two frames.</summary>
     private static EnemyBullet_CS BulletAt(Vector3 position)
     {
-        EnemyBullet_CS bullet = BulletsPooling_CS.GetBullet((EnemyBullet_CS)SmallEnemyPrefab.Get("_bulletPrefab"));
+        EnemyBullet_CS bullet = BulletsPooling_CS.GetBullet(SmallBulletPrefab);
         bullet.transform.position = position;
         bullet.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         EngineHost.Step();

@@ -46,7 +46,7 @@ public class LevelTests : LevelTestBase
         Assert.False(player.IsAlive());
     }
 
-    // ---- job 4
+    // ---- starting a game
 
     /// <summary>From the title menu: Play, then Solo or Co-op, as the start command would.</summary>
     private static void PlayFromTheMenu(string mode)
@@ -63,7 +63,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job04_SoloOpensTheLevelWithOnePlayerWhoFliesInAndBecomesPlayable()
+    public void SoloOpensTheLevelWithOnePlayerWhoFliesInAndBecomesPlayable()
     {
         Program.Boot();
         GameManager_cs.Instance.dataManager.SetFirstTutorialDone();
@@ -82,7 +82,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job04_CoopWithAJoystickOpensTheLevelWithTwoPlayers()
+    public void CoopWithAJoystickOpensTheLevelWithTwoPlayers()
     {
         Program.Boot();
         InputScript.Joystick(true);
@@ -96,7 +96,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job04_AfterCoopAndARetryOnlyTheLiveLevelHearsTheControllerEvents()
+    public void AfterCoopAndARetryOnlyTheLiveLevelHearsTheControllerEvents()
     {
         Program.Boot();
         InputScript.Joystick(true);
@@ -118,10 +118,10 @@ public class LevelTests : LevelTestBase
         }
     }
 
-    // ---- job 9
+    // ---- the tutorial
 
     [Fact]
-    public void Job09_TheFirstSoloRunPlaysTheTutorialSavesItsFlagAndLoadsTheLevel_ALaterRunSkipsIt()
+    public void TheFirstSoloRunPlaysTheTutorialSavesItsFlagAndLoadsTheLevel_ALaterRunSkipsIt()
     {
         EngineHost.ThrowErrors = false; // BlackParadox_CS.OnDestroy looks for its light among children already gone
         LevelManager_CS level = StartLevel(tutorialDone: false);
@@ -175,10 +175,10 @@ public class LevelTests : LevelTestBase
         Assert.True(LevelManager_CS.Instance.GetPlayer(0).IsPlayable);
     }
 
-    // ---- job 10
+    // ---- the level and its waves
 
     [Fact]
-    public void Job10_WavesByLevelMeteorsHazardCargoAndAfter85SecondsTheBoss()
+    public void WavesByLevelMeteorsHazardCargoAndAfter85SecondsTheBoss()
     {
         LevelManager_CS level = StartLevel();
         level.GetPlayer(0).SetInvincible();
@@ -224,7 +224,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job10_AWavesControllerWithTheDefaultDicePicksWaves()
+    public void AWavesControllerWithTheDefaultDicePicksWaves()
     {
         QuietLevel();
         WavesController_CS scene = Object.FindObjectOfType<WavesController_CS>();
@@ -238,7 +238,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job10_FromLevel4TheCargoWaitsWhileABigAndTwoMediumWavesLeaveNoRoom()
+    public void FromLevel4TheCargoWaitsWhileABigAndTwoMediumWavesLeaveNoRoom()
     {
         QuietLevel();
         WavesController_CS waves = Object.FindObjectOfType<WavesController_CS>();
@@ -259,7 +259,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job10_ACargoCarrierLetsOutItsLevelPlusOneEnemiesAnAttack()
+    public void ACargoCarrierLetsOutItsLevelPlusOneEnemiesAnAttack()
     {
         QuietLevel();
         GameManager_cs.Instance.currentLevel = 0; // one an attack, where a carrier that is not cargo lets out three
@@ -275,10 +275,10 @@ public class LevelTests : LevelTestBase
         Assert.Equal(1, ((Transform)carrier.Get("_spawnedEnemiesContainer")).childCount);
     }
 
-    // ---- job 11
+    // ---- moving, firing and kills
 
     [Fact]
-    public void Job11_ThePlayerMovesInsideTheScreenAndItsShotsKillAnEnemyForCoins()
+    public void ThePlayerMovesInsideTheScreenAndItsShotsKillAnEnemyForCoins()
     {
         LevelManager_CS level = QuietLevel();
         Player_CS player = level.GetPlayer(0);
@@ -312,7 +312,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job11_AnExplosionForAPlayerComesOfEveryTypeAndLastsItsAnimation()
+    public void AnExplosionForAPlayerComesOfEveryTypeAndLastsItsAnimation()
     {
         QuietLevel();
         Explosion_CS explosion = ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash, 0);
@@ -329,7 +329,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Rule_AWarningAskedForAnEnemyAlreadyOnScreenIsDroppedAtOnce()
+    public void AWarningAskedForAnEnemyAlreadyOnScreenIsDroppedAtOnce()
     {
         QuietLevel();
         Base_Enemy_CS enemy = PlaceEnemy(new Vector3(3f, 0, 0));
@@ -343,7 +343,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job11_AShieldedEnemyTakesNoDamageUntilItsShieldBreaks()
+    public void AShieldedEnemyTakesNoDamageUntilItsShieldBreaks()
     {
         LevelManager_CS level = QuietLevel();
         Base_Enemy_CS enemy = PlaceEnemy(new Vector3(3f, 0, 0), shielded: true);
@@ -359,10 +359,10 @@ public class LevelTests : LevelTestBase
         Assert.True(RunUntil(() => enemy == null || enemy.Life < 20f, 1f));
     }
 
-    // ---- job 12
+    // ---- damage and game over
 
     [Fact]
-    public void Rule_BulletsAndContactHurtTheShieldFirstThenHealthWithInvulnerabilityBetween()
+    public void BulletsAndContactHurtTheShieldFirstThenHealthWithInvulnerabilityBetween()
     {
         LevelManager_CS level = QuietLevel();
         Player_CS player = level.GetPlayer(0);
@@ -390,7 +390,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job12_DeathShowsTheStatsAndRetryReloadsTheLevel()
+    public void DeathShowsTheStatsAndRetryReloadsTheLevel()
     {
         LevelManager_CS level = QuietLevel();
         Kill(level.GetPlayer(0));
@@ -408,7 +408,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job12_MenuGoesThroughTheLoadingScreenToTheMenuWithTheGarageFocused()
+    public void MenuGoesThroughTheLoadingScreenToTheMenuWithTheGarageFocused()
     {
         LevelManager_CS level = QuietLevel();
         Kill(level.GetPlayer(0));
@@ -422,7 +422,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job12_TheStatsScrollAndTheBossesOfLevelsPassedShowBusted()
+    public void TheStatsScrollAndTheBossesOfLevelsPassedShowBusted()
     {
         LevelManager_CS level = QuietLevel();
         level.LevelEnd(); // as after the first boss: the next level
@@ -441,9 +441,9 @@ public class LevelTests : LevelTestBase
         Assert.Equal(x - 5f, stats.localPosition.x, 1);
     }
 
-    // ---- job 15
+    // ---- the boss and the demo end
 
-    /// <summary>The quiet level with the level's boss brought in (the waves' end after 85 s is job 10's test).</summary>
+    /// <summary>The quiet level with the level's boss brought in (the waves' end after 85 s has its own test).</summary>
     private static BossReaper_CS Boss(LevelManager_CS level)
     {
         level.GetPlayer(0).SetInvincible();
@@ -453,7 +453,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job15_TheBossHasItsBarAttacksTakesDamageAndPaysAtDeathThenTheDemoEndOpensTheStore()
+    public void TheBossHasItsBarAttacksTakesDamageAndPaysAtDeathThenTheDemoEndOpensTheStore()
     {
         LevelManager_CS level = QuietLevel();
         BossReaper_CS boss = Boss(level);
@@ -487,7 +487,7 @@ public class LevelTests : LevelTestBase
     /// <summary>With its last gun shot down the body attacks while the other guns still fire; after a body attack
     /// the roulette runs on: guns fire or the body attacks again, time after time.</summary>
     [Fact]
-    public void Job15_TheBossKeepsAttackingAfterABodyAttack()
+    public void TheBossKeepsAttackingAfterABodyAttack()
     {
         LevelManager_CS level = QuietLevel();
         BossReaper_CS boss = Boss(level);
@@ -502,7 +502,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job15_ABossGunStoppedDuringItsStartClipDoesNotLoopAfterwards()
+    public void ABossGunStoppedDuringItsStartClipDoesNotLoopAfterwards()
     {
         Program.Boot();
         SoundManager_cs sound = SoundManager_cs.Instance;
@@ -525,7 +525,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job15_CancelOnTheDemoEndGoesBackToTheMenu()
+    public void CancelOnTheDemoEndGoesBackToTheMenu()
     {
         LevelManager_CS level = QuietLevel();
         BossReaper_CS boss = Boss(level);
@@ -536,10 +536,10 @@ public class LevelTests : LevelTestBase
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)BuildScene.CarSelect, 15f));
     }
 
-    // ---- job 16
+    // ---- pause
 
     [Fact]
-    public void Job16_PauseStopsTimeAndMusicShowsTheItemsAndResumes()
+    public void PauseStopsTimeAndMusicShowsTheItemsAndResumes()
     {
         LevelManager_CS level = QuietLevel();
         Player_CS player = level.GetPlayer(0);
@@ -569,7 +569,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job16_ThePauseThemePlaysWithTheMusicOnTheSoundManager()
+    public void ThePauseThemePlaysWithTheMusicOnTheSoundManager()
     {
         QuietLevel();
         SoundManager_cs sound = SoundManager_cs.Instance;
@@ -580,7 +580,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Job16_ExitFromThePauseGoesToTheMenu()
+    public void ExitFromThePauseGoesToTheMenu()
     {
         LevelManager_CS level = QuietLevel();
         Press("Pause");
@@ -591,10 +591,10 @@ public class LevelTests : LevelTestBase
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().buildIndex == (int)BuildScene.CarSelect, 15f));
     }
 
-    // ---- job 17
+    // ---- controller hints and rumble
 
     [Fact]
-    public void Job17_AJoystickSwitchesTheHudHintsAndHitsRumbleOnlyWhenEnabled()
+    public void AJoystickSwitchesTheHudHintsAndHitsRumbleOnlyWhenEnabled()
     {
         LevelManager_CS level = QuietLevel();
         Player_CS player = level.GetPlayer(0);
@@ -625,7 +625,7 @@ public class LevelTests : LevelTestBase
     // ---- the rules
 
     [Fact]
-    public void Rule_InCoopTheGameIsOverOnlyOnceBothPlayersAreDead()
+    public void InCoopTheGameIsOverOnlyOnceBothPlayersAreDead()
     {
         LevelManager_CS level = QuietLevel(coop: true);
         Kill(level.GetPlayer(0));
@@ -640,7 +640,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Rule_AKillPaysCoinsAClearingDoesNot()
+    public void AKillPaysCoinsAClearingDoesNot()
     {
         QuietLevel();
         DataManager_CS data = GameManager_cs.Instance.dataManager;
@@ -654,7 +654,7 @@ public class LevelTests : LevelTestBase
     }
 
     [Fact]
-    public void Rule_PauseIsRefusedOnceTheLevelHasEnded()
+    public void PauseIsRefusedOnceTheLevelHasEnded()
     {
         LevelManager_CS level = QuietLevel();
         level.ShowDemoEnd();

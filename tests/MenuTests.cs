@@ -79,7 +79,7 @@ public class MenuTests : IDisposable
             "confirmPanel", Builder.Obj("Confirm", go, true), "playText", Builder.Obj("PlayText", go, true).Add<Text>());
     }
 
-    // ---- the jobs
+    // ---- what the player does
 
     [Fact]
     public void BootRaisesTheFiveButtonsAndSelectsPlay()
