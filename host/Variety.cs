@@ -1,4 +1,4 @@
-// The level's variety (issue 9): the waves, enemies, weapons and bullets, the player's weapons and the bosses,
+// The level's variety: the waves, enemies, weapons and bullets, the player's weapons and the bosses,
 // each as a prefab in the Resources or data asset where the game's code looks for it.
 public static class Variety
 {
