@@ -404,7 +404,7 @@ public static class Content
         Linear_eBullet_CS bullet = Bullet("ReaperBullet", BulletType_E.b_small_e_small, 7f);
         Base_eWeapon_CS[] guns = new Base_eWeapon_CS[5];
         SpriteRenderer[] sprites = new SpriteRenderer[5];
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < guns.Length; i++)
         {
             sprites[i] = Gfx(go, "GunSprite" + i);
             // The top and bottom machine guns spray outwards, 25 degrees off the boss's line.

@@ -218,7 +218,7 @@ public static class MenuScene
         GameObject slotChip = ChipPrefab("SlotChip");
         int[] prices = { 0, 0, 5000, 10000, 20000, 40000 };
         ChipSlot_CS[] chipSlots = new ChipSlot_CS[6];
-        for (int i = 0; i < 6; i++) chipSlots[i] = Slot(slotsGo, i, prices[i], slotChip, slots);
+        for (int i = 0; i < chipSlots.Length; i++) chipSlots[i] = Slot(slotsGo, i, prices[i], slotChip, slots);
 
         // The confirm panel for replacing an equipped chip
         GameObject confirm = Group("ConfirmPanel", slotsGo);

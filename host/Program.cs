@@ -30,7 +30,7 @@ public static class Program
         EngineHost.RegisterScene((int)BuildScene.CarSelect, "Menu", MenuScene.Build);
         EngineHost.RegisterScene((int)BuildScene.GameLevel, "GameLevel", LevelScene.Build);
         EngineHost.RegisterScene((int)BuildScene.LoadingScene, "LoadingScene", LoadingScene.Build);
-        EngineHost.LoadScene(0);
+        EngineHost.LoadScene((int)BuildScene.CarSelect);
     }
 
     public static void RunScript(TextReader input)

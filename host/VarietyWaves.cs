@@ -377,7 +377,7 @@ public static class VarietyWaves
         ParadoxCharge = Foe<QuantumParadoxCharge_CS>("V_ParadoxCharge", 30, EnemySize.Medium, Gun, SmallShot);
         ParadoxCharge.gameObject.Add<Linear_Enemy_CS>("_direction", new Vector3(-15f, 0, 0));
         ParadoxAttack = Foe<QuantumParadoxAttack_CS>("V_ParadoxAttack", 60, EnemySize.Medium, Gun, SmallShot);
-        ParadoxAttack.Set("sprite", (SpriteRenderer)ParadoxAttack.GetRenderer(), "coll", ParadoxAttack.GetComponent<Collider2D>(),
+        ParadoxAttack.Set("sprite", ParadoxAttack.GetRenderer(), "coll", ParadoxAttack.GetComponent<Collider2D>(),
             "possibleWeapons", new Base_eWeapon_CS[] { Gun, MachineGun("V_ParadoxMachineGun", MediumShot, 6), EWeapon<ShotgunNWay_eWeapon_CS>("V_ParadoxShotgun", MediumShot, "_projectiles", 5, "_maxAngle", 30f) });
     }
 }
