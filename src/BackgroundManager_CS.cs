@@ -152,8 +152,7 @@ public class BackgroundManager_CS : MonoBehaviour
 
     public void SpawnCloud()
     {
-        GameObject cloud = null;
-        cloud = Instantiate(cloudsPref, transform);
+        GameObject cloud = Instantiate(cloudsPref, transform);
 
         cloud.GetComponent<BackgroundItem_CS>().Init();
         cloud.transform.position = new Vector3(LevelManager_CS.Instance.MaxScreenPosition.x * 2, 0, 0) + new Vector3(0, NextFloat(cloudsRandomY.x, cloudsRandomY.y), 0);
@@ -165,9 +164,7 @@ public class BackgroundManager_CS : MonoBehaviour
 
     public void SpawnCelestialBody()
     {
-        int spawned = 0;
-        
-        spawned = random.Next(0, mediumBodiesPref.Length);
+        int spawned = random.Next(0, mediumBodiesPref.Length);
 
         // Avoids repeating the last body by taking the next index, wrapping to 0 past the end.
         if (spawned == latestSpawned)
@@ -194,12 +191,12 @@ public class BackgroundManager_CS : MonoBehaviour
 
     public void ShootingStars()
     {
-        float random = NextFloat(0f, 1f);
+        float roll = NextFloat(0f, 1f);
 
         float time = 0;
 
         // About a 3% chance of a shower: 35 stars 0.16 s apart, roughly 5.6 s in total.
-        if (random < 0.03f)
+        if (roll < 0.03f)
         {
             for (int i = 0; i < 35; i++)
             {
@@ -218,8 +215,8 @@ public class BackgroundManager_CS : MonoBehaviour
 
     public void ShootStar()
     {
-        GameObject shootStar_var = Instantiate(shootingStar, bgItem.transform);
-        shootStar_var.transform.position = new Vector3(NextFloat(LevelManager_CS.Instance.MinScreenPosition.x + 0.5f, LevelManager_CS.Instance.MaxScreenPosition.x - 0.5f), 
+        GameObject star = Instantiate(shootingStar, bgItem.transform);
+        star.transform.position = new Vector3(NextFloat(LevelManager_CS.Instance.MinScreenPosition.x + 0.5f, LevelManager_CS.Instance.MaxScreenPosition.x - 0.5f), 
                                                              NextFloat(LevelManager_CS.Instance.MinScreenPosition.y + 0.5f, LevelManager_CS.Instance.MaxScreenPosition.y - 0.5f), 0);
     }
 
@@ -236,8 +233,7 @@ public class BackgroundManager_CS : MonoBehaviour
     public float NextFloat(float min, float max)
     {
         // Scales the seeded [0, 1) double into [min, max).
-        double val = (random.NextDouble() * (max - min) + min);
-        return (float)val;
+        return (float)(random.NextDouble() * (max - min) + min);
     }
 
     public void StopKinetics()
