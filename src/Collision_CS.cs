@@ -23,7 +23,7 @@ public class Collision_CS : MonoBehaviour {
     void EndCollision ()
     {
         // Only stores if still active, so an object already disabled is not pooled twice.
-        if (this.gameObject.activeSelf)
+        if (gameObject.activeSelf)
         {
             ExplosionsPooling_CS.StoreCollision(this);
         }

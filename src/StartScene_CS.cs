@@ -15,11 +15,11 @@ public class StartScene_CS : MonoBehaviour
             _instance = this;
         }else
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
             return;
         }
 
-        DontDestroyOnLoad(this.gameObject);
+        DontDestroyOnLoad(gameObject);
         SceneManager.LoadScene("Menu");
     }
 }

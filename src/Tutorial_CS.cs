@@ -33,7 +33,7 @@ public class Tutorial_CS : MonoBehaviour {
 			// Marked done right away, so it shows only once even if quit early.
 			GameManager_cs.Instance.dataManager.SetFirstTutorialDone();
 		}else{
-			this.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 		}
 	}
 	
@@ -48,7 +48,7 @@ public class Tutorial_CS : MonoBehaviour {
 				if (tut.alpha <= 0) {
 					// Time resumes only once the fade-out reaches zero.
 					Time.timeScale = 1;
-					this.gameObject.SetActive (false);
+					gameObject.SetActive (false);
 				}
 			}
 		}
