@@ -106,7 +106,7 @@ public class Credits_CS : MonoBehaviour
 
     private void SpawnMeteors()
     {
-        var y = Instantiate(_meteorWave);
+        Instantiate(_meteorWave);
     }
 
     /// <summary>

@@ -168,9 +168,7 @@ public class DataManager_CS : MonoBehaviour {
     public bool GetFirstTutorialDone()
     {
         // Any nonzero value counts as done, unlike the unlock flags, which need exactly 1.
-        bool b = MyPlayerPrefs_CS.GetInt("TutorialDone" + slotString) == 0 ? false : true;
-
-        return b;
+        return MyPlayerPrefs_CS.GetInt("TutorialDone" + slotString) == 0 ? false : true;
     }
 
     public void SetFirstTutorialDone()
@@ -184,9 +182,7 @@ public class DataManager_CS : MonoBehaviour {
     {
         // A missing key reads as died = true, so a fresh slot reports the player as dead.
         if (!MyPlayerPrefs_CS.HasKey("PlayerDied" + slotString)) return true;
-        bool b = MyPlayerPrefs_CS.GetInt("PlayerDied" + slotString) == 1;
-
-        return b;
+        return MyPlayerPrefs_CS.GetInt("PlayerDied" + slotString) == 1;
     }
 
     public void SetPlayerDied(bool b)

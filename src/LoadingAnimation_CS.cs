@@ -132,7 +132,7 @@ public class LoadingAnimation_CS : MonoBehaviour
 		GUI_Manager_CS.Instance.FadeOut(Color.white, 1);
 		// Rumble climbs from its current value to 0.7 over 8 seconds; skipping the warp kills this
 		// tween.
-		_ = _tweener = DOTween.To(GetVibration, SetVibration, 0.7f, 8f).SetEase(Ease.InQuad);
+		_tweener = DOTween.To(GetVibration, SetVibration, 0.7f, 8f).SetEase(Ease.InQuad);
 
 		_animator.gameObject.SetActive(true);
 		_loadingProcess = SceneManager.LoadSceneAsync((int)GameManager.nextScene);
