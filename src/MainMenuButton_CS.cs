@@ -17,13 +17,13 @@ public class MainMenuButton_CS : MonoBehaviour
     Image _buttonImage;
     Text _text;
 
-    Color __deselectedColor;
+    Color _deselectedColor;
 
     void Awake()
     {
         _buttonImage = GetComponent<Image>();
         _text = GetComponentInChildren<Text>();
-        __deselectedColor = _text.color;
+        _deselectedColor = _text.color;
 
         if (_selectedAtStart)
         {
@@ -47,7 +47,7 @@ public class MainMenuButton_CS : MonoBehaviour
     {
         _buttonImage.sprite = _deselected;
         _text.fontSize = 65;
-        _text.color = __deselectedColor;
+        _text.color = _deselectedColor;
         transform.DOKill();
         transform.localScale = Vector3.one;
     }

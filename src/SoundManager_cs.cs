@@ -1184,7 +1184,7 @@ public class SoundManager_cs : MonoBehaviour
     }
     #endregion
 
-    void OnSceneLoaded(Scene scene, LoadSceneMode arg1)
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         // Clears the pause flag on load, so the music routines' WaitWhile cannot stay stuck after
         // leaving a paused scene. The low-pass filter is also released.

@@ -52,12 +52,12 @@ public class TutorialManager_CS : MonoBehaviour
         float distance = 0;
         // Sums the path length frame by frame, so moving back and forth counts too; the step ends
         // after 5 units of total travel.
-        Vector3 _lastPlayerPosition = _player.transform.position;
+        Vector3 lastPlayerPosition = _player.transform.position;
 
         while (distance < 5)
         {
-            distance += (_player.transform.position - _lastPlayerPosition).magnitude;
-            _lastPlayerPosition = _player.transform.position;
+            distance += (_player.transform.position - lastPlayerPosition).magnitude;
+            lastPlayerPosition = _player.transform.position;
             yield return new WaitForEndOfFrame();
         }
 
