@@ -270,19 +270,19 @@ public class ExplosionsPooling_CS : MonoBehaviour {
 
     /// <summary>
     /// Only SmallGreen, MediumGreen and BigExplosionNoFlash map to a prefab. Any other type leaves
-    /// expl null before Instantiate.
+    /// prefab null before Instantiate.
     /// </summary>
     private static Explosion_CS InstantiateNewExplosion(ExplosionType explosion) {
-        Explosion_CS expl = null;
+        Explosion_CS prefab = null;
         if(explosion == ExplosionType.SmallGreen) {
-            expl = _smallExplosionGreenPrefab;
+            prefab = _smallExplosionGreenPrefab;
         } else if(explosion == ExplosionType.MediumGreen) {
-            expl = _mediumExplosionGreenPrefab;
+            prefab = _mediumExplosionGreenPrefab;
         } else if(explosion == ExplosionType.BigExplosionNoFlash) {
-            expl = _bigExplosionNoFlashPrefab;
+            prefab = _bigExplosionNoFlashPrefab;
         }
 
-        var explo = Instantiate(expl);
+        var explo = Instantiate(prefab);
         explo.gameObject.SetActive(true);
         explo.transform.SetParent(_storedExplosions);
         return explo;
@@ -291,16 +291,16 @@ public class ExplosionsPooling_CS : MonoBehaviour {
     /// Maps the same three types as the overload above.
     /// </summary>
     private static Explosion_CS InstantiateNewExplosion(ExplosionType explosion, int playerKiller) {
-        Explosion_CS expl = null;
+        Explosion_CS prefab = null;
         if(explosion == ExplosionType.SmallGreen) {
-            expl = _smallExplosionGreenPrefab;
+            prefab = _smallExplosionGreenPrefab;
         } else if(explosion == ExplosionType.MediumGreen) {
-            expl = _mediumExplosionGreenPrefab;
+            prefab = _mediumExplosionGreenPrefab;
         } else if(explosion == ExplosionType.BigExplosionNoFlash) {
-            expl = _bigExplosionNoFlashPrefab;
+            prefab = _bigExplosionNoFlashPrefab;
         }
 
-        var explo = Instantiate(expl);
+        var explo = Instantiate(prefab);
         explo.SetVibrationTarget(playerKiller);
         explo.gameObject.SetActive(true);
         explo.transform.SetParent(_storedExplosions);
@@ -330,18 +330,18 @@ public class ExplosionsPooling_CS : MonoBehaviour {
     /// active state.
     /// </summary>
     private static Collision_CS InstantiateNewCollision(CollisionType color) {
-        Collision_CS cl = null;
+        Collision_CS prefab = null;
         if(color == CollisionType.Violet) {
-            cl = _collisionVioletPrefab;
+            prefab = _collisionVioletPrefab;
         } else if(color == CollisionType.Red) {
-            cl = _collisionRedPrefab;
+            prefab = _collisionRedPrefab;
         } else if(color == CollisionType.Green) {
-            cl = _collisionGreenPrefab;
+            prefab = _collisionGreenPrefab;
         } else if(color == CollisionType.Missile) {
-            cl = _collisionMissilePrefab;
+            prefab = _collisionMissilePrefab;
         }
 
-        var collision = Instantiate(cl);
+        var collision = Instantiate(prefab);
         collision.transform.SetParent(_storedExplosions);
         return collision;
     }
