@@ -61,23 +61,23 @@ public class PowerupSpawner_CS : MonoBehaviour
             #region check
             // A roll in 0..99: 82 and up (18%) starts at the top tier, 52..81 (30%) at the middle,
             // below 52 (52%) at the lowest.
-            int rangle = Random.Range(0, 100);
+            int rarityRoll = Random.Range(0, 100);
 
             CollectiblePowerUp_CS powerUp = Instantiate(pref, targetParent);
 
-            Weapon_CS obj;
+            Weapon_CS weapon;
             #endregion
 
             #region choosing weapon
-            if (rangle >= 82)
-                obj = PickWeapon(TopFirst);
-            else if (rangle >= 52)
-                obj = PickWeapon(MiddleFirst);
+            if (rarityRoll >= 82)
+                weapon = PickWeapon(TopFirst);
+            else if (rarityRoll >= 52)
+                weapon = PickWeapon(MiddleFirst);
             else
-                obj = PickWeapon(LowFirst);
+                weapon = PickWeapon(LowFirst);
             #endregion
 
-            powerUp.SetWeapon(obj);
+            powerUp.SetWeapon(weapon);
 
             powerUp.transform.position = pos;
 
@@ -112,7 +112,7 @@ public class PowerupSpawner_CS : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             #region checks
-            int rangle = Random.Range(0, 100);
+            int rarityRoll = Random.Range(0, 100);
 
             CollectiblePowerUp_CS powerUp = Instantiate(pref, targetParent);
 
@@ -121,40 +121,40 @@ public class PowerupSpawner_CS : MonoBehaviour
             int roll = Random.Range(0, 100);
             chest = (roll >= 60);
 
-            Item_CS obj;
+            Item_CS item;
             #endregion
 
             if (!chest)
             {
                 #region bonus items
                 // Power-ups: 90 and up (10%) top tier, 55..89 (35%) middle, below 55 (55%) lowest.
-                if (rangle >= 90)
-                    obj = PickItem(t => data.powerups[t].powerup, TopFirst, lastItem, lastItem2, true);
-                else if (rangle >= 55)
-                    obj = PickItem(t => data.powerups[t].powerup, MiddleFirst, lastItem, lastItem2, true);
+                if (rarityRoll >= 90)
+                    item = PickItem(t => data.powerups[t].powerup, TopFirst, lastItem, lastItem2, true);
+                else if (rarityRoll >= 55)
+                    item = PickItem(t => data.powerups[t].powerup, MiddleFirst, lastItem, lastItem2, true);
                 else
-                    obj = PickItem(t => data.powerups[t].powerup, LowFirst, lastItem, lastItem2, true);
+                    item = PickItem(t => data.powerups[t].powerup, LowFirst, lastItem, lastItem2, true);
                 #endregion
             }
             else
             {
                 #region helpers
                 // Helpers: 86 and up (14%) top tier, 60..85 (26%) middle, below 60 (60%) lowest.
-                if (rangle >= 86)
-                    obj = PickItem(t => data.helpers[t].powerup, TopFirst, lastItem, lastItem2, true);
-                else if (rangle >= 60)
-                    obj = PickItem(t => data.helpers[t].powerup, MiddleFirst, lastItem, lastItem2, true);
+                if (rarityRoll >= 86)
+                    item = PickItem(t => data.helpers[t].powerup, TopFirst, lastItem, lastItem2, true);
+                else if (rarityRoll >= 60)
+                    item = PickItem(t => data.helpers[t].powerup, MiddleFirst, lastItem, lastItem2, true);
                 else
-                    obj = PickItem(t => data.helpers[t].powerup, LowFirst, lastItem, lastItem2, true);
+                    item = PickItem(t => data.helpers[t].powerup, LowFirst, lastItem, lastItem2, true);
                 #endregion
             }
 
             if (i == 0)
-                lastItem = obj.name;
+                lastItem = item.name;
             if (i == 1)
-                lastItem2 = obj.name;
+                lastItem2 = item.name;
 
-            powerUp.SetItem(obj, chest);
+            powerUp.SetItem(item, chest);
 
             // Registers the spawned pickup with the manager before it is moved into place.
             manager.itemSpawned(powerUp);
@@ -165,7 +165,7 @@ public class PowerupSpawner_CS : MonoBehaviour
             // These targets are centred on the world origin, not on position, so the choices
             // always fan out around the origin; with amount 3 they lie 120 degrees apart.
             Vector3 end = Vector3.zero + new Vector3(3 * Mathf.Cos(theta), 3 * Mathf.Sin(theta), 0);
-            Debug.Log(obj.name + " spawned");
+            Debug.Log(item.name + " spawned");
             powerUp.transform.DOMove(end, 1.8f).SetEase(Ease.OutQuad);
         }
     }
@@ -182,20 +182,20 @@ public class PowerupSpawner_CS : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             #region check
-            int rangle = Random.Range(0, 100);
+            int rarityRoll = Random.Range(0, 100);
 
-            Weapon_CS obj;
+            Weapon_CS weapon;
             #endregion
             #region choosing weapon
-            if (rangle >= 82)
-                obj = PickWeapon(TopFirst);
-            else if (rangle >= 52)
-                obj = PickWeapon(MiddleFirst);
+            if (rarityRoll >= 82)
+                weapon = PickWeapon(TopFirst);
+            else if (rarityRoll >= 52)
+                weapon = PickWeapon(MiddleFirst);
             else
-                obj = PickWeapon(LowFirst);
+                weapon = PickWeapon(LowFirst);
             #endregion
 
-            Debug.Log(obj.GetName() + " spawned");
+            Debug.Log(weapon.GetName() + " spawned");
         }
     }
 
@@ -208,40 +208,40 @@ public class PowerupSpawner_CS : MonoBehaviour
         for (int i = 0; i < amount; i++)
         {
             #region checks
-            int rangle = Random.Range(0, 100);
+            int rarityRoll = Random.Range(0, 100);
 
             int roll = Random.Range(0, 100);
             chest = (roll >= 60);
 
-            Item_CS obj;
+            Item_CS item;
             #endregion
             if (!chest)
             {
                 #region bonus items
-                if (rangle >= 90)
-                    obj = PickItem(t => data.powerups[t].powerup, TopFirst, lastItem, null, false);
-                else if (rangle >= 55)
-                    obj = PickItem(t => data.powerups[t].powerup, MiddleFirst, lastItem, null, false);
+                if (rarityRoll >= 90)
+                    item = PickItem(t => data.powerups[t].powerup, TopFirst, lastItem, null, false);
+                else if (rarityRoll >= 55)
+                    item = PickItem(t => data.powerups[t].powerup, MiddleFirst, lastItem, null, false);
                 else
-                    obj = PickItem(t => data.powerups[t].powerup, LowFirst, lastItem, null, false);
+                    item = PickItem(t => data.powerups[t].powerup, LowFirst, lastItem, null, false);
                 #endregion
             }
             else
             {
                 #region helpers
-                if (rangle >= 86)
-                    obj = PickItem(t => data.helpers[t].powerup, TopFirst, lastItem, null, false);
-                else if (rangle >= 60)
-                    obj = PickItem(t => data.helpers[t].powerup, MiddleFirst, lastItem, null, false, "dafuq");
+                if (rarityRoll >= 86)
+                    item = PickItem(t => data.helpers[t].powerup, TopFirst, lastItem, null, false);
+                else if (rarityRoll >= 60)
+                    item = PickItem(t => data.helpers[t].powerup, MiddleFirst, lastItem, null, false, "dafuq");
                 else
-                    obj = PickItem(t => data.helpers[t].powerup, LowFirst, lastItem, null, false);
+                    item = PickItem(t => data.helpers[t].powerup, LowFirst, lastItem, null, false);
                 #endregion
             }
 
             if (i == 0)
-                lastItem = obj.name;
+                lastItem = item.name;
 
-            Debug.Log(obj.name + " spawned");
+            Debug.Log(item.name + " spawned");
         }
     }
 
