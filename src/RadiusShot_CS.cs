@@ -55,8 +55,8 @@ public class RadiusShot_CS : Weapon_CS
             if (!gameObject.CompareTag("DroneWeapon"))
             {
                 // The lower bound of 0.001 means a rear-shot chance of zero never fires.
-                float rearShotChance = Random.Range(0.001f, 1f);
-                if (rearShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
+                float rearShot = Random.Range(0.001f, 1f);
+                if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
                 {
                     // Adds 180 to the z of a direction vector, not to an angle, so the offset is
                     // about 180 degrees plus that small z value.
@@ -91,7 +91,7 @@ public class RadiusShot_CS : Weapon_CS
         p.Shoot(25f);
         for (int i = -_bullets / 2; i < 0; i++)
         {
-            Quaternion rotation = spawnPoint.rotation * Quaternion.AngleAxis(i * (_spreadAngle / (float)_bullets) + angle, Vector3.forward);
+            Quaternion rotation = spawnPoint.rotation * Quaternion.AngleAxis(i * (_spreadAngle / _bullets) + angle, Vector3.forward);
             Projectile_CS prb = InstantiateProjectile(spawnPoint.position);
             prb.Rotate(rotation);
             prb.gameObject.SetActive(true);
@@ -99,7 +99,7 @@ public class RadiusShot_CS : Weapon_CS
         }
         for (int i = 1; i <= _bullets / 2; i++)
         {
-            Quaternion rotation = spawnPoint.rotation * Quaternion.AngleAxis(i * (_spreadAngle / (float)_bullets) + angle, Vector3.forward);
+            Quaternion rotation = spawnPoint.rotation * Quaternion.AngleAxis(i * (_spreadAngle / _bullets) + angle, Vector3.forward);
             Projectile_CS prb = InstantiateProjectile(spawnPoint.position);
             prb.Rotate(rotation);
             prb.gameObject.SetActive(true);

@@ -73,18 +73,18 @@ public class RailGun_CS : Weapon_CS
                 ExplodeShot(0f);
                 if (!gameObject.CompareTag("DroneWeapon"))
                 {
-                    float rearShotChance = Random.Range(0.001f, 1f);
-                    float doubleShotChance = Random.Range(0.001f, 1f);
-                    if (rearShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance() && doubleShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
+                    float rearShot = Random.Range(0.001f, 1f);
+                    float doubleShot = Random.Range(0.001f, 1f);
+                    if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance() && doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
                     {
                         ExplodeShot(170f);
                         ExplodeShot(190f);
                     }
-                    if (rearShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
+                    if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
                     {
                         ExplodeShot(180f);
                     }
-                    if (doubleShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
+                    if (doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
                     {
                         ExplodeShot(10f);
                         ExplodeShot(-10f);
@@ -151,14 +151,14 @@ public class RailGun_CS : Weapon_CS
         {
             player.PlayerShoot();
         }
-        RailGunProjectile_CS rb = (RailGunProjectile_CS)InstantiateProjectile(spawnPoint.transform.position);
-        rb.Rotate(spawnPoint.rotation * Quaternion.AngleAxis(angle, Vector3.forward));
-        rb.ShootRailGun(spawnPoint);
+        RailGunProjectile_CS shot = (RailGunProjectile_CS)InstantiateProjectile(spawnPoint.transform.position);
+        shot.Rotate(spawnPoint.rotation * Quaternion.AngleAxis(angle, Vector3.forward));
+        shot.ShootRailGun(spawnPoint);
 
         // The tag is set after ShootRailGun, so any code in that call sees the pooled object's old
         // tag.
-        if (gameObject.CompareTag("DroneWeapon")) rb.tag = "DroneBullet";
-        else rb.tag = "PlayerBullet";
+        if (gameObject.CompareTag("DroneWeapon")) shot.tag = "DroneBullet";
+        else shot.tag = "PlayerBullet";
 
         _chargingCooldown = 0;
         chargingParticle.Stop();

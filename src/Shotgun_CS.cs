@@ -19,22 +19,22 @@ public class Shotgun_CS : Weapon_CS
             ShotgunFire();
 
             // Both rolls happen even for drones, though only players use them.
-            float rearShotChance = Random.Range(0.001f, 1f);
-            float doubleShotChance = Random.Range(0.001f, 1f);
+            float rearShot = Random.Range(0.001f, 1f);
+            float doubleShot = Random.Range(0.001f, 1f);
             if (!gameObject.CompareTag("DroneWeapon"))
             {
                 // If both rolls succeed, the extras are the rear pair, the rear blast and the
                 // forward pair, which is five more blasts.
-                if (rearShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance() && doubleShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
+                if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance() && doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
                 {
                     ShotgunFire(180 - _spread * 2);
                     ShotgunFire(180 + _spread * 2);
                 }
-                if (rearShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
+                if (rearShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetRearShotChance())
                 {
                     ShotgunFire(180);                    
                 }                
-                if (doubleShotChance <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
+                if (doubleShot <= LevelManager_CS.Instance.GetPlayer(_playerIdx).GetDoubleShotChance())
                 {
                     ShotgunFire(_spread * 2);
                     ShotgunFire(-_spread * 2);
