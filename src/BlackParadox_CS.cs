@@ -114,7 +114,7 @@ public class BlackParadox_CS : MonoBehaviour
                 
             }
             else if (_target.transform.position.y < minimumMovement.y ||
-                    _target.transform.transform.position.y > maximumMovement.y ||
+                    _target.transform.position.y > maximumMovement.y ||
                     _target.transform.position.x < transform.position.x)
             {
                 _enemy = null;

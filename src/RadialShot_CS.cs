@@ -37,15 +37,15 @@ public class RadialShot_CS : ItemModule_CS {
             if (weapon.GetType() == typeof(Shotgun_CS)) {
                 ((Shotgun_CS)weapon).ShotgunRadiatingRage((i * (360f / _shotsNumber)));
             }else if (weapon.GetType() == typeof(Flamethrower_CS)) {
-                FlamethrowerProjectile_CS proje = (FlamethrowerProjectile_CS)weapon.InstantiateProjectile(weapon.GetSpawnPoint().transform.position);
-                proje.isFromRadiatingRage = true;
-                ((FlamethrowerProjectile_CS)proje).ActivateFlame(weapon, (i * (360f / _shotsNumber)), 1f);
+                FlamethrowerProjectile_CS flame = (FlamethrowerProjectile_CS)weapon.InstantiateProjectile(weapon.GetSpawnPoint().transform.position);
+                flame.isFromRadiatingRage = true;
+                flame.ActivateFlame(weapon, (i * (360f / _shotsNumber)), 1f);
             }else if(weapon.GetType() == typeof(Swarm_CS)){
                 ((Swarm_CS)weapon).SwarmRadiatingRage((i * (360f / _shotsNumber)));
             }else if(weapon.GetType() == typeof(RailGun_CS)){
-                var projec = (RailGunProjectile_CS)weapon.InstantiateProjectile(weapon.GetSpawnPoint().transform.position);
-                projec.Rotate(Quaternion.Euler(0,0, i * (360f / _shotsNumber)));
-                projec.ShootRailGun(weapon.GetSpawnPoint());
+                var railShot = (RailGunProjectile_CS)weapon.InstantiateProjectile(weapon.GetSpawnPoint().transform.position);
+                railShot.Rotate(Quaternion.Euler(0,0, i * (360f / _shotsNumber)));
+                railShot.ShootRailGun(weapon.GetSpawnPoint());
             }else if(weapon.GetType() == typeof(Helix_CS)){
                 ((Helix_CS)weapon).HelixRadiatingRage(i * (360f / _shotsNumber));
             }else if(weapon.GetType() == typeof(DartsPunk_CS)){

@@ -20,7 +20,7 @@ public class Shell_CS : MonoBehaviour
 
         // The angle is a whole number of degrees from 90 to 109, so the casing flies roughly
         // straight up, leaning slightly left.
-        Vector2 force = (Quaternion.Euler(0, 0, (int)Random.Range(90, 110)) * Vector2.right) * Random.Range(2.5f, 4f);
+        Vector2 force = (Quaternion.Euler(0, 0, Random.Range(90, 110)) * Vector2.right) * Random.Range(2.5f, 4f);
 
         rb.AddForce(force, ForceMode2D.Impulse);
         rb.AddTorque(Random.Range(1f, 2f), ForceMode2D.Impulse);
