@@ -180,7 +180,7 @@ public class Player_CS : MonoBehaviour
 		OnPlayerDamage += damageEffects;
 		OnItemCollect += calculateStats;
 		OnItemCollect += ItemCollected;
-		OnItemCollect += GetAxisymmetric;
+		OnItemCollect += CalculateAxisymmetric;
 		OnItemCollect += CalculateCheatShell;
 		OnItemCollect += CalculateExtraChoice;
 		OnItemCollect += CalculateAssistedAim;
@@ -189,7 +189,7 @@ public class Player_CS : MonoBehaviour
 		OnWeaponCollect += WeaponCollected;
 
 		ItemCollected();
-		GetAxisymmetric();
+		CalculateAxisymmetric();
 		CalculateCheatShell();
 		CalculateExtraChoice();
 		CalculateAssistedAim();
@@ -450,10 +450,10 @@ public class Player_CS : MonoBehaviour
 	//aggiusta i valori di ciò che può raccogliere il giocatore seguendo il valore impostato nel pickup (stat modifier)
 	public void calculateStats()
     {
-		float newBaseHealth = 1;
-		float newBaseAttack = 1;
-		float newBaseSpeed = 1;
-		float newBaseAttackSpeed = 1;
+		float healthMultiplier = 1;
+		float attackMultiplier = 1;
+		float speedMultiplier = 1;
+		float attackSpeedMultiplier = 1;
 		dodge = 0;
 		doubleShotChance = 0;
 		missileChance = 0;
@@ -461,18 +461,18 @@ public class Player_CS : MonoBehaviour
 		foreach (Item_CS item in items)
 		{
 			
-			newBaseHealth += item.getStatMultiplier(Stats.Health);
-			newBaseAttack += item.getStatMultiplier(Stats.Attack);
-			newBaseSpeed += item.getStatMultiplier(Stats.Speed);
-			newBaseAttackSpeed += item.getStatMultiplier(Stats.AttackSpeed);
+			healthMultiplier += item.getStatMultiplier(Stats.Health);
+			attackMultiplier += item.getStatMultiplier(Stats.Attack);
+			speedMultiplier += item.getStatMultiplier(Stats.Speed);
+			attackSpeedMultiplier += item.getStatMultiplier(Stats.AttackSpeed);
 		}
 
 		foreach (Chip_CS chip in chips)
         {
-			newBaseHealth += chip.GetHpModifier();
-			newBaseAttack += chip.GetAttackModifier();
-			newBaseSpeed += chip.GetSpeedModifier();
-			newBaseAttackSpeed += chip.GetAttackSpeedModifier();
+			healthMultiplier += chip.GetHpModifier();
+			attackMultiplier += chip.GetAttackModifier();
+			speedMultiplier += chip.GetSpeedModifier();
+			attackSpeedMultiplier += chip.GetAttackSpeedModifier();
 			dodge += chip.getDodge();
 			doubleShotChance += chip.getDoubleShotChance();
 			missileChance += chip.getMissileChance();
@@ -483,7 +483,7 @@ public class Player_CS : MonoBehaviour
 		float oldmax = maxHealth;
 		// Stat multipliers start at 1 and add each item and chip modifier, so two items of +0.25
 		// health give maxHealth = baseHealth * 1.5.
-		maxHealth = baseHealth * newBaseHealth;
+		maxHealth = baseHealth * healthMultiplier;
 		// Current health moves by the same amount max health changed, so a raise of 10 to max adds
 		// 10 to current health instead of rescaling the percentage.
 		actualHealth += (maxHealth - oldmax);
@@ -491,9 +491,9 @@ public class Player_CS : MonoBehaviour
 		// recalculating stats never kills the player.
 		if (actualHealth <= 0)
 			actualHealth = 1;
-		actualAttack = baseAttack * newBaseAttack;
-		actualSpeed = baseSpeed * newBaseSpeed;
-		actualAttackSpeed = baseAttackSpeed * newBaseAttackSpeed;
+		actualAttack = baseAttack * attackMultiplier;
+		actualSpeed = baseSpeed * speedMultiplier;
+		actualAttackSpeed = baseAttackSpeed * attackSpeedMultiplier;
 
 		
 		_weapon.updateStats();
@@ -592,7 +592,7 @@ public class Player_CS : MonoBehaviour
 			item.EnemyContact(enemy);
 		}
 	}
-	public void GetAxisymmetric()
+	public void CalculateAxisymmetric()
 	{
 		foreach (Item_CS item in items)
 		{
@@ -645,15 +645,15 @@ public class Player_CS : MonoBehaviour
 			// every allowed roll.
 			if (r <= missileChance)
 			{
-				GameObject g = Instantiate(missilePrefab, transform.parent);
-				g.transform.position = transform.position;
+				GameObject missile = Instantiate(missilePrefab, transform.parent);
+				missile.transform.position = transform.position;
 				float angle = Random.Range(0, 360);
-				g.transform.rotation = Quaternion.AngleAxis(angle, g.transform.forward);
+				missile.transform.rotation = Quaternion.AngleAxis(angle, missile.transform.forward);
 
 
-				g.GetComponent<Projectile_CS>().SetPlayerIndex(idx);
-				g.GetComponent<Projectile_CS>().updateStats(actualAttack * 2);
-				g.GetComponent<Projectile_CS>().Shoot();
+				missile.GetComponent<Projectile_CS>().SetPlayerIndex(idx);
+				missile.GetComponent<Projectile_CS>().updateStats(actualAttack * 2);
+				missile.GetComponent<Projectile_CS>().Shoot();
 			}
 			GameManager_cs.Instance.dataManager.AddShotBullets();
 			// Shots are counted only when a missile roll is allowed, not on every shot.
@@ -803,7 +803,7 @@ public class Player_CS : MonoBehaviour
 			OnPlayerDamage -= damageEffects;
 			OnItemCollect -= calculateStats;
 			OnItemCollect -= ItemCollected;
-			OnItemCollect -= GetAxisymmetric;
+			OnItemCollect -= CalculateAxisymmetric;
 			OnItemCollect -= CalculateCheatShell;
 			OnItemCollect -= CalculateExtraChoice;
 			OnItemCollect -= CalculateAssistedAim;
@@ -866,7 +866,7 @@ public class Player_CS : MonoBehaviour
 			OnPlayerDamage += damageEffects;
 			OnItemCollect += calculateStats;
 			OnItemCollect += ItemCollected;
-			OnItemCollect += GetAxisymmetric;
+			OnItemCollect += CalculateAxisymmetric;
 			OnItemCollect += CalculateCheatShell;
 			OnItemCollect += CalculateExtraChoice;
 			OnItemCollect += CalculateAssistedAim;
@@ -987,16 +987,16 @@ public class Player_CS : MonoBehaviour
 
 	public void ShineWeapon()
     {
-		WeaponShineController_CS wp = _weapon.GetComponent<WeaponShineController_CS>();
-		if(wp != null)
-			wp.Shine(true);
+		WeaponShineController_CS shine = _weapon.GetComponent<WeaponShineController_CS>();
+		if(shine != null)
+			shine.Shine(true);
 	}
 
 	public void StopShineWeapon()
     {
-		WeaponShineController_CS wp = _weapon.GetComponent<WeaponShineController_CS>();
-		if (wp != null)
-			wp.StopShine();
+		WeaponShineController_CS shine = _weapon.GetComponent<WeaponShineController_CS>();
+		if (shine != null)
+			shine.StopShine();
 	}
 
 	//******************** setter getter***************************
