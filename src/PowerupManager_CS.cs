@@ -484,17 +484,17 @@ public class PowerupManager_CS : MonoBehaviour
             }
         }
         
-        foreach(KeyValuePair<string, int> it in player1Weapons)
+        foreach(KeyValuePair<string, int> pair in player1Weapons)
         {
-            if(it.Value >= 1)
+            if(pair.Value >= 1)
             {
-                Weapon_CS tmp = Instantiate(_allWeapons[it.Key], LevelManager_CS.Instance.GetPlayer(0).transform);
+                Weapon_CS weapon = Instantiate(_allWeapons[pair.Key], LevelManager_CS.Instance.GetPlayer(0).transform);
                 // Strips the "(Clone)" suffix so the instance name matches the dictionary keys
                 // used for later lookups.
-                tmp.name = tmp.name.Replace("(Clone)", string.Empty);
-                LevelManager_CS.Instance.GetPlayer(0).ReCollectingWeapon(tmp);
+                weapon.name = weapon.name.Replace("(Clone)", string.Empty);
+                LevelManager_CS.Instance.GetPlayer(0).ReCollectingWeapon(weapon);
                 LevelManager_CS.Instance.GetPlayer(0).SwitschWeapons();
-                Debug.Log(tmp.GetName() + " assegnato con successo al player 1");
+                Debug.Log(weapon.GetName() + " assegnato con successo al player 1");
             }
         }
 
@@ -513,15 +513,15 @@ public class PowerupManager_CS : MonoBehaviour
 
         if(player2Weapons != null)
         {
-            foreach (KeyValuePair<string, int> it in player2Weapons)
+            foreach (KeyValuePair<string, int> pair in player2Weapons)
             {
-                if (it.Value >= 1)
+                if (pair.Value >= 1)
                 {
-                    Weapon_CS tmp = Instantiate(_allWeapons[it.Key], LevelManager_CS.Instance.GetPlayer(1).transform);
-                    tmp.name = tmp.name.Replace("(Clone)", string.Empty);
-                    LevelManager_CS.Instance.GetPlayer(1).ReCollectingWeapon(tmp);
+                    Weapon_CS weapon = Instantiate(_allWeapons[pair.Key], LevelManager_CS.Instance.GetPlayer(1).transform);
+                    weapon.name = weapon.name.Replace("(Clone)", string.Empty);
+                    LevelManager_CS.Instance.GetPlayer(1).ReCollectingWeapon(weapon);
                     LevelManager_CS.Instance.GetPlayer(1).SwitschWeapons();
-                    Debug.Log(tmp.GetName() + " assegnato con successo al player 2");
+                    Debug.Log(weapon.GetName() + " assegnato con successo al player 2");
                 }
             }
         }
@@ -529,7 +529,7 @@ public class PowerupManager_CS : MonoBehaviour
 
     }
 
-    private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         Init();
     }
