@@ -63,27 +63,27 @@ public class RepairDrone_CS : MonoBehaviour {
 
     public void NewRandomPos()
     {
-        float value1 = Random.Range(0f, 1.0f);
-        if(value1 > 0.5f)
+        float signX = Random.Range(0f, 1.0f);
+        if(signX > 0.5f)
         {
-            value1 = 1.0f;
+            signX = 1.0f;
         }
         else
         {
-            value1 = -1.0f;
+            signX = -1.0f;
         }
-        float value2 = Random.Range(0f, 1.0f);
-        if (value2 > 0.5f)
+        float signY = Random.Range(0f, 1.0f);
+        if (signY > 0.5f)
         {
-            value2 = 1.0f;
+            signY = 1.0f;
         }
         else
         {
-            value2 = -1.0f;
+            signY = -1.0f;
         }
         // Offset is 0.6 to 1.65 units on each axis with a random sign, so the drone never hovers
         // directly on the player.
-        nextPos = new Vector3(Random.Range(0.6f, 1.65f) * value1, Random.Range(0.6f, 1.65f)*value2, transform.position.z);
+        nextPos = new Vector3(Random.Range(0.6f, 1.65f) * signX, Random.Range(0.6f, 1.65f)*signY, transform.position.z);
     }
     public void SetPlayer(int n)
     {

@@ -64,20 +64,20 @@ public class RewiredManager_CS : MonoBehaviour
         #region Player 1 control type check
         // Raises the change event only on a real switch between keyboard and joystick; other
         // controller types leave the stored state alone.
-        Controller tempC = players[0].controllers.GetLastActiveController();
-        if (tempC != null)
+        Controller lastController = players[0].controllers.GetLastActiveController();
+        if (lastController != null)
         {
-            if (tempC.type == ControllerType.Keyboard && !_player0_isKeyboard)
+            if (lastController.type == ControllerType.Keyboard && !_player0_isKeyboard)
             {
                 _player0_isKeyboard = true;
                 if (OnPlayer_ControllerChange != null)
-                    OnPlayer_ControllerChange(0, tempC.type);
+                    OnPlayer_ControllerChange(0, lastController.type);
             }
-            else if (tempC.type == ControllerType.Joystick && _player0_isKeyboard)
+            else if (lastController.type == ControllerType.Joystick && _player0_isKeyboard)
             {
                 _player0_isKeyboard = false;
                 if (OnPlayer_ControllerChange != null)
-                    OnPlayer_ControllerChange(0, tempC.type);
+                    OnPlayer_ControllerChange(0, lastController.type);
             }
         }
         #endregion
@@ -85,20 +85,20 @@ public class RewiredManager_CS : MonoBehaviour
         #region Player 2 control type check
         if (GameManager_cs.Instance.GetPlayer2Active())
         {
-            tempC = players[1].controllers.GetLastActiveController();
-            if (tempC != null)
+            lastController = players[1].controllers.GetLastActiveController();
+            if (lastController != null)
             {
-                if (tempC.type == ControllerType.Keyboard && !_player1_isKeyboard)
+                if (lastController.type == ControllerType.Keyboard && !_player1_isKeyboard)
                 {
                     _player1_isKeyboard = true;
                     if (OnPlayer_ControllerChange != null)
-                        OnPlayer_ControllerChange(1, tempC.type);
+                        OnPlayer_ControllerChange(1, lastController.type);
                 }
-                else if (tempC.type == ControllerType.Joystick && _player1_isKeyboard)
+                else if (lastController.type == ControllerType.Joystick && _player1_isKeyboard)
                 {
                     _player1_isKeyboard = false;
                     if (OnPlayer_ControllerChange != null)
-                        OnPlayer_ControllerChange(1, tempC.type);
+                        OnPlayer_ControllerChange(1, lastController.type);
                 }
             }    
         }

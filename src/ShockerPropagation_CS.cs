@@ -58,18 +58,18 @@ public class ShockerPropagation_CS : MonoBehaviour
             startPosition = _startCollider.bounds.center;
         }
         
-        // Fills at most 100 colliders. Shuffling only the first s makes the choice random among
+        // Fills at most 100 colliders. Shuffling only the found ones makes the choice random among
         // those found.
-        int s = Physics2D.OverlapCircleNonAlloc(startPosition, _radius, _colliders, _mask);
+        int found = Physics2D.OverlapCircleNonAlloc(startPosition, _radius, _colliders, _mask);
 
 
-        _colliders.Shuffle(s);
+        _colliders.Shuffle(found);
 
         // With three or more nearby, both the current and the previous enemy are skipped, so the
         // chain does not bounce back. The loop keeps the last valid match.
-        if (s > 2)
+        if (found > 2)
         {
-            for (int i = 0; i < s; i++)
+            for (int i = 0; i < found; i++)
             {
 
                 if (!_colliders[i].CompareTag("Enemy") || _colliders[i].Equals(_startCollider) || _colliders[i].Equals(_lastCollider))
@@ -93,9 +93,9 @@ public class ShockerPropagation_CS : MonoBehaviour
             }
         }
 
-        else if (s > 1)
+        else if (found > 1)
         {
-            for (int i = 0; i < s; i++)
+            for (int i = 0; i < found; i++)
             {
                 if (!_colliders[i].CompareTag("Enemy") || _colliders[i].Equals(_startCollider))
                 {
@@ -155,11 +155,11 @@ public class ShockerPropagation_CS : MonoBehaviour
 
     private void DamageEnemy(Collider2D collider)
     {
-        IDestructible_CS des = collider.GetComponentInObjectOrParent<IDestructible_CS>();
+        IDestructible_CS destructible = collider.GetComponentInObjectOrParent<IDestructible_CS>();
         // Skips enemies already at 0 life, so overlapping hits do not damage dead enemies.
-        if (des != null && des.Life > 0)
+        if (destructible != null && destructible.Life > 0)
         {
-            des.DecreaseLife(_damage, _playerIdx);
+            destructible.DecreaseLife(_damage, _playerIdx);
         }
     }
 
