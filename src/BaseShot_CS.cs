@@ -9,8 +9,8 @@ public class BaseShot_CS : ItemModule_CS
     {
         if (LevelManager_CS.Instance.GetPlayer(playerIdx).IsAlive())
         {
-            float v1 = weapon.GetProjectile().GetVelocity();
-            LaunchBaseShot(weapon, weapon.GetSpawnPoint().rotation, v1, cheatShell, 0);
+            float velocity = weapon.GetProjectile().GetVelocity();
+            LaunchBaseShot(weapon, weapon.GetSpawnPoint().rotation, velocity, cheatShell, 0);
             
             // Drone weapons only fire the main shot and never roll for extras.
             if (!weapon.gameObject.CompareTag("DroneWeapon"))
@@ -23,17 +23,17 @@ public class BaseShot_CS : ItemModule_CS
                 // shots in all.
                 if (r1 <= LevelManager_CS.Instance.GetPlayer(playerIdx).GetRearShotChance() && r2 <= LevelManager_CS.Instance.GetPlayer(playerIdx).GetDoubleShotChance())
                 {
-                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 170), v1);
-                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 190), v1);
+                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 170), velocity);
+                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 190), velocity);
                 }
                 if (r1 <= LevelManager_CS.Instance.GetPlayer(playerIdx).GetRearShotChance())
                 {
-                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 180), v1);
+                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 180), velocity);
                 }
                 if (r2 <= LevelManager_CS.Instance.GetPlayer(playerIdx).GetDoubleShotChance())
                 {
-                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 10), v1);
-                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z - 10), v1);
+                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z + 10), velocity);
+                    LaunchBaseShot(weapon, Quaternion.Euler(0, 0, weapon.GetSpawnPoint().rotation.eulerAngles.z - 10), velocity);
                 }
             }
         }

@@ -20,12 +20,12 @@ public class CounterAOE_CS : ItemModule_CS {
 
     public override void playerDamageTaken() {
 	// The explosion plays on every hit; only the AOE waits for the cooldown.
-	Explosion_CS go = ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash);
-	go.transform.position = transform.position;
+	Explosion_CS explosion = ExplosionsPooling_CS.GetExplosionOfType(ExplosionType.BigExplosionNoFlash);
+	explosion.transform.position = transform.position;
 
 	if (elapsedTime <= 0) {
 	    elapsedTime = timeBetweenCounters;
-	    item.LaunchAOE(go.transform.position,playerIdx);
+	    item.LaunchAOE(explosion.transform.position,playerIdx);
 	}
     }
 

@@ -60,24 +60,24 @@ public class FragShotProjectile_CS : Projectile_CS
         yield return new WaitForEndOfFrame();
         for (int i = 0; i < 4; i++)
         {
-            var go = ProjectilePooling_CS.GetBullet(baseProj);
-            go.transform.position = _spawnPoint;
-            go.transform.rotation = Quaternion.identity;
-            go.SetPlayerIndex(_playerIdx);
-            go.gameObject.tag = "PlayerBullet";
+            var fragment = ProjectilePooling_CS.GetBullet(baseProj);
+            fragment.transform.position = _spawnPoint;
+            fragment.transform.rotation = Quaternion.identity;
+            fragment.SetPlayerIndex(_playerIdx);
+            fragment.gameObject.tag = "PlayerBullet";
             if (_hitEnemy != null)
             {
                 // Fragments skip the enemy that was hit so they don't all strike it again where
                 // they spawn.
-                go.ExcludeEnemy(_hitEnemy.gameObject.GetInstanceID());
+                fragment.ExcludeEnemy(_hitEnemy.gameObject.GetInstanceID());
             }
             // Random direction from 1 to 364 degrees for each fragment.
-            go.Rotate(Quaternion.Euler(0, 0, Random.Range(1, 365)));
+            fragment.Rotate(Quaternion.Euler(0, 0, Random.Range(1, 365)));
             // Fragments keep their own base stats unless the player's attack is above 1.
             if (attack > 1)
-                go.updateStats(attack);
+                fragment.updateStats(attack);
 
-            go.Shoot(0f);
+            fragment.Shoot(0f);
 
         }
 
