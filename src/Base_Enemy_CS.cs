@@ -23,7 +23,7 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
 
     protected Base_eWeapon_CS _weapon;
 
-    Tweener _a;
+    Tweener _flashTween;
     float _invisibleTime = 0, _destroyTimeIfInvisible = 1;
     bool _invisible, _spawned, _dead;
 
@@ -246,7 +246,7 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
 
     void Flash()
     {
-        if(_canFlash && _a == null)
+        if(_canFlash && _flashTween == null)
         {
             // A per-instance flash material is created only when the renderer is not already using
             // one.
@@ -255,7 +255,7 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
                 _renderer.material = new Material(Resources.Load<Material>("FlashMaterialDamage"));
             }
             _renderer.material.SetColor("_FlashColor", Color.red);
-            _a = DOTween.To(() => { return GetMaterial(_renderer.material); },
+            _flashTween = DOTween.To(() => { return GetMaterial(_renderer.material); },
                 (v) => { SetMaterial(_renderer.material, v); },
                 .35f, .15f).SetLoops(-1, type: LoopType.Yoyo).SetEase(Ease.InOutSine);
 
@@ -273,12 +273,12 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
     }
 
     /// <summary>
-    /// Expects _a to be set; Kill on a null tween is DOTween's extension and tolerates null.
+    /// Expects _flashTween to be set; Kill on a null tween is DOTween's extension and tolerates null.
     /// </summary>
     void StopAnimation()
     {
-        _a.Kill(true);
-        _a = null;
+        _flashTween.Kill(true);
+        _flashTween = null;
         _renderer.material.SetFloat("_FlashAmount", 0);
     }
 }

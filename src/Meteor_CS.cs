@@ -18,7 +18,7 @@ public class Meteor_CS : MonoBehaviour, IDestructible_CS {
 
     float _energy = 0;
 
-    Tweener _a;
+    Tweener _flashTween;
 
     public bool IsVisible { get { return _renderer.isVisible; } }
     public float Life { get { return _energy; } }
@@ -171,8 +171,8 @@ public class Meteor_CS : MonoBehaviour, IDestructible_CS {
         StopCoroutine("FlashRoutine");
         // Kill(true) completes the tween first; the amount is then forced to 0 so the meteor ends
         // unflashed.
-        _a.Kill(true);
-        _a = null;
+        _flashTween.Kill(true);
+        _flashTween = null;
         _renderer.material.SetFloat("_FlashAmount", 0);
     }
 
@@ -182,9 +182,9 @@ public class Meteor_CS : MonoBehaviour, IDestructible_CS {
         {
             // The tween loops forever between the current value and .4, so only one is created
             // until StopAnimation clears it.
-            if (_a == null)
+            if (_flashTween == null)
             {
-                _a = DOTween.To(() => { return GetMaterial(_renderer.material); },
+                _flashTween = DOTween.To(() => { return GetMaterial(_renderer.material); },
                    (v) => { SetMaterial(_renderer.material, v); },
                    .4f, .1f).SetLoops(-1, type: LoopType.Yoyo).SetEase(Ease.InOutSine);
             }
