@@ -51,12 +51,12 @@ public class B2_mid_Wave_CS : Base_Wave_CS
         enemy.transform.position = _camera.ViewportToWorldPoint(new Vector3(-0.4f, yPos, 10f));
 
         // Arrives near x 0.15, e.g. with _randomizeViewPos.x = 0.05 anywhere from 0.10 to 0.20.
-        Vector3 arrivePosickle = _camera.ViewportToWorldPoint(new Vector3(0.15f + Random.Range(-_randomizeViewPos.x, _randomizeViewPos.x), yPos, 10f));
+        Vector3 arrivePosition = _camera.ViewportToWorldPoint(new Vector3(0.15f + Random.Range(-_randomizeViewPos.x, _randomizeViewPos.x), yPos, 10f));
         
         enemy.Move();
 
         // The tween waits 1 second before starting, then the enemy drifts and exits.
-        enemy.transform.DOMove(arrivePosickle, _timeOfAnimation).SetEase(Ease.OutQuad).OnComplete(()=> { MoveAbit(enemy);}).SetDelay(1f);
+        enemy.transform.DOMove(arrivePosition, _timeOfAnimation).SetEase(Ease.OutQuad).OnComplete(()=> { MoveAbit(enemy);}).SetDelay(1f);
 
         OnEnemySpawn(enemy);
 
@@ -70,10 +70,10 @@ public class B2_mid_Wave_CS : Base_Wave_CS
     {
         // Drifts by up to one unit in x and y over 5 seconds, then leaves past the right edge at a
         // random height.
-        Vector3 finallPos = Random.insideUnitSphere * 1f;
-        finallPos.z = 0f;
+        Vector3 offset = Random.insideUnitSphere * 1f;
+        offset.z = 0f;
 
-        enemy.transform.DOMove(finallPos, 5f).SetRelative().OnComplete(()=> {enemy.transform.DOMove(_camera.ViewportToWorldPoint(new Vector3(1.2f, Random.value, 10f)), _timeOfAnimation).SetDelay(1f); });
+        enemy.transform.DOMove(offset, 5f).SetRelative().OnComplete(()=> {enemy.transform.DOMove(_camera.ViewportToWorldPoint(new Vector3(1.2f, Random.value, 10f)), _timeOfAnimation).SetDelay(1f); });
     }
 
     IEnumerator Fire(Base_Mid_Enemy_CS enemy)
