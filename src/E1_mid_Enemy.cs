@@ -42,7 +42,7 @@ public class E1_mid_Enemy : Base_Mid_Enemy_CS
                 _weapon.Fire();
                 // The bottom copy inverts its sinusoidal bullets so that they mirror the top
                 // stream; its bullets must carry Sinusoide_eBullet_CS.
-                _weapon1Bottom.Fire(OnFireTop);
+                _weapon1Bottom.Fire(OnFireBottom);
             }
             else
             {
@@ -52,7 +52,7 @@ public class E1_mid_Enemy : Base_Mid_Enemy_CS
         }
     }
 
-    private void OnFireTop(EnemyBullet_CS bullet)
+    private void OnFireBottom(EnemyBullet_CS bullet)
     {
         bullet.GetComponent<Sinusoide_eBullet_CS>().SetInverse(true);
     }

@@ -45,7 +45,7 @@ public class E2_mid_Enemy : Base_Mid_Enemy_CS
             if (weapon == 0)
             {
                 _weapon.Fire();
-                _weapon1Bottom.Fire(OnFireTop);
+                _weapon1Bottom.Fire(OnFireBottom);
             }
             else
             {
@@ -57,7 +57,7 @@ public class E2_mid_Enemy : Base_Mid_Enemy_CS
         }
     }
 
-    private void OnFireTop(EnemyBullet_CS bullet)
+    private void OnFireBottom(EnemyBullet_CS bullet)
     {
         bullet.GetComponent<Sinusoide_eBullet_CS>().SetInverse(false);
     }
