@@ -25,13 +25,13 @@ public class E1_big_Enemy : Base_Mid_Enemy_CS {
         Init();
         _weapon.transform.position = _spawnpoint.transform.position;
         _gun1Top = _weapon.GetComponent<MachineGun_eWeapon_CS>();
-        _gun1Bottom = (MachineGun_eWeapon_CS)Instantiate(_weapon1BottomPrefab, _bottomSpawn);
+        _gun1Bottom = Instantiate(_weapon1BottomPrefab, _bottomSpawn);
         _gun1Bottom.transform.position = _bottomSpawn.position;
         // The first bottom gun takes the spawn point's rotation, and the second is aimed along the
         // spawn point's right direction.
         _gun1Bottom.transform.localRotation = Quaternion.identity;
         _gun2Top = _weapon2.GetComponent<MachineGun_eWeapon_CS>();
-        _gun2Bottom = (MachineGun_eWeapon_CS)Instantiate(_weapon2BottomPrefab, _bottomSpawn);
+        _gun2Bottom = Instantiate(_weapon2BottomPrefab, _bottomSpawn);
         _gun2Bottom.transform.position = _bottomSpawn.position;
         _gun2Bottom.transform.right = _bottomSpawn.right;
 

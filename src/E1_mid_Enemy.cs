@@ -28,7 +28,7 @@ public class E1_mid_Enemy : Base_Mid_Enemy_CS
         _weapon1Bottom.transform.localRotation = Quaternion.identity;
 
         _gun2Top = _weapon2.GetComponent<MachineGun_eWeapon_CS>();
-        _weapon2Bottom = (MachineGun_eWeapon_CS) Instantiate(_weapon2BottomPrefab, _bottomSpawn);
+        _weapon2Bottom = Instantiate(_weapon2BottomPrefab, _bottomSpawn);
         _weapon2Bottom.transform.position = _bottomSpawn.transform.position;
         _weapon2Bottom.transform.localRotation = Quaternion.identity;
     }

@@ -31,7 +31,7 @@ public class E2_mid_Enemy : Base_Mid_Enemy_CS
         _weapon1Bottom.transform.Rotate(0, 0, 50);
         
         _gun2Top = _weapon2.GetComponent<MachineGun_eWeapon_CS>();
-        _weapon2Bottom = (Base_eWeapon_CS) Instantiate(_weapon2BottomPrefab, _bottomSpawn);
+        _weapon2Bottom = Instantiate(_weapon2BottomPrefab, _bottomSpawn);
         _weapon2Bottom.transform.localPosition = Vector2.zero;
         
         // The curve mover starts only after every weapon is in place.
