@@ -29,7 +29,7 @@ public class F1_mid_Enemy : Base_Mid_Enemy_CS
     /// <summary>
     /// The setup callback is ignored; both weapons fire with their defaults.
     /// </summary>
-    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> bullet)
+    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> setFunc)
     {
         if (_renderer.isVisible)
         {

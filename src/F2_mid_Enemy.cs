@@ -24,7 +24,7 @@ public class F2_mid_Enemy : Base_Mid_Enemy_CS
         _linear.Move();
     }
 
-    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> bullet)
+    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> setFunc)
     {
         if (_renderer.isVisible)
         {

@@ -24,7 +24,7 @@ public class G1_mid_Enemy : Base_Mid_Enemy_CS {
 	/// <summary>
 	/// Only the laser fires, whatever the index.
 	/// </summary>
-	public override void Shoot(int weapon, Action<EnemyBullet_CS> bullet) {
+	public override void Shoot(int weapon, Action<EnemyBullet_CS> setFunc) {
 		if(_renderer.isVisible) {
 			_weapon.Fire();
 		}

@@ -43,7 +43,7 @@ public class H1_big_Enemy : Base_Mid_Enemy_CS {
         _random.Move();
     }
 
-    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> bullet) {
+    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> setFunc) {
         // Ignores new orders while a spawn wave is still running.
         if (_shooting) { return; }
 

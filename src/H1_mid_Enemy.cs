@@ -23,7 +23,7 @@ public class H1_mid_Enemy : Base_Mid_Enemy_CS
     /// <summary>
     /// This needs a second weapon prefab, otherwise index 1 hits a null weapon.
     /// </summary>
-    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> bullet)
+    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> setFunc)
     {
         if (_renderer.isVisible)
         {

@@ -43,7 +43,7 @@ public class H2_mid_Enemy : Base_Mid_Enemy_CS {
 
     }
 
-    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> bullet)
+    public override void Shoot(int weapon, System.Action<EnemyBullet_CS> setFunc)
     {
         // While a spawn routine runs, both weapons are ignored, so attacks never overlap.
         if (_shooting)
