@@ -255,19 +255,19 @@ public abstract class Base_Enemy_CS : MonoBehaviour, IDestructible_CS
                 _renderer.material = new Material(Resources.Load<Material>("FlashMaterialDamage"));
             }
             _renderer.material.SetColor("_FlashColor", Color.red);
-            _flashTween = DOTween.To(() => { return GetMaterial(_renderer.material); },
-                (v) => { SetMaterial(_renderer.material, v); },
+            _flashTween = DOTween.To(() => { return GetFlashAmount(_renderer.material); },
+                (v) => { SetFlashAmount(_renderer.material, v); },
                 .35f, .15f).SetLoops(-1, type: LoopType.Yoyo).SetEase(Ease.InOutSine);
 
         }
     }
 
-    void SetMaterial(Material m, float value)
+    void SetFlashAmount(Material m, float value)
     {
         m.SetFloat("_FlashAmount", value);
     }
 
-    float GetMaterial(Material m)
+    float GetFlashAmount(Material m)
     {
         return m.GetFloat("_FlashAmount");
     }

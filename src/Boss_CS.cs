@@ -11,7 +11,7 @@ using System;
 public class Boss_CS : MonoBehaviour, IDestructible_CS
 {
     protected bool _invincible = true;
-    private Tween _a;
+    private Tween _flashTween;
 
     [SerializeField]
     protected float maxHp;
@@ -127,8 +127,8 @@ public class Boss_CS : MonoBehaviour, IDestructible_CS
     void StopAnimation()
     {
         StopCoroutine("FlashRoutine");
-        _a?.Kill(true);
-        _a = null;
+        _flashTween?.Kill(true);
+        _flashTween = null;
         mainRenderer.material.SetFloat("_FlashAmount", 0);
     }
 
@@ -146,7 +146,7 @@ public class Boss_CS : MonoBehaviour, IDestructible_CS
     {
         if (_canFlash)
         {
-            if (_a == null)
+            if (_flashTween == null)
             {
                 // Some attacks may swap the material, so the flash material is loaded again when
                 // the renderer does not carry it.
@@ -158,7 +158,7 @@ public class Boss_CS : MonoBehaviour, IDestructible_CS
                 mainRenderer.material.SetColor("_FlashColor", Color.red);
                 // Loops _FlashAmount between its current value and 0.35 every 0.15 s until
                 // StopAnimation kills the tween.
-                _a = DOTween.To(() => GetMaterial(mainRenderer.material), v => SetMaterial(mainRenderer.material, v), 0.35f, 0.15f)
+                _flashTween = DOTween.To(() => GetFlashAmount(mainRenderer.material), v => SetFlashAmount(mainRenderer.material, v), 0.35f, 0.15f)
                 .SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
             }
             yield return new WaitForSeconds(0.13f);
@@ -166,12 +166,12 @@ public class Boss_CS : MonoBehaviour, IDestructible_CS
 
     }
 
-    void SetMaterial(Material m, float value)
+    void SetFlashAmount(Material m, float value)
     {
         m.SetFloat("_FlashAmount", value);
     }
 
-    float GetMaterial(Material m)
+    float GetFlashAmount(Material m)
     {
         return m.GetFloat("_FlashAmount");
     }

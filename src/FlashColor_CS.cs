@@ -27,7 +27,7 @@ public class FlashColor_CS : MonoBehaviour
         {
             // Accessing renderer.material gives this renderer its own material instance, so the
             // flash does not affect other sprites.
-            _tween = DOTween.To(() => { return GetMaterial(_renderer.material); }, (v) => { SetMaterial(_renderer.material, v); }, _maxValue, _flashTime)
+            _tween = DOTween.To(() => { return GetFlashAmount(_renderer.material); }, (v) => { SetFlashAmount(_renderer.material, v); }, _maxValue, _flashTime)
             .SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
         }
         CancelInvoke("StopFlash");
@@ -35,12 +35,12 @@ public class FlashColor_CS : MonoBehaviour
         
     }
 
-    void SetMaterial(Material m, float value) 
+    void SetFlashAmount(Material m, float value) 
     {
         m.SetFloat("_FlashAmount", value);
     }
 
-    float GetMaterial(Material m) 
+    float GetFlashAmount(Material m) 
     {
         return m.GetFloat("_FlashAmount");
     }

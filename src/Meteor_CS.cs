@@ -184,8 +184,8 @@ public class Meteor_CS : MonoBehaviour, IDestructible_CS {
             // until StopAnimation clears it.
             if (_flashTween == null)
             {
-                _flashTween = DOTween.To(() => { return GetMaterial(_renderer.material); },
-                   (v) => { SetMaterial(_renderer.material, v); },
+                _flashTween = DOTween.To(() => { return GetFlashAmount(_renderer.material); },
+                   (v) => { SetFlashAmount(_renderer.material, v); },
                    .4f, .1f).SetLoops(-1, type: LoopType.Yoyo).SetEase(Ease.InOutSine);
             }
 
@@ -193,12 +193,12 @@ public class Meteor_CS : MonoBehaviour, IDestructible_CS {
         }
     }
 
-    void SetMaterial(Material m, float value)
+    void SetFlashAmount(Material m, float value)
     {
         m.SetFloat("_FlashAmount", value);
     }
 
-    float GetMaterial(Material m)
+    float GetFlashAmount(Material m)
     {
         return m.GetFloat("_FlashAmount");
     }
