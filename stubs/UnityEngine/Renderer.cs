@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public bool isVisible => _visible;
 
-        // The half size of what the renderer draws; a blank placeholder is one unit wide.
+        // The size of what the renderer draws; a blank placeholder is one unit wide.
         internal virtual Vector2 Size => Vector2.one;
 
         public Bounds bounds
