@@ -618,7 +618,7 @@ public class BossQuantumBlack_CS : Boss_CS
 
 	private void firstExplode2(EnemyBullet_CS b)
 	{
-		container.transform.position = b.transform.position;
+		container.position = b.transform.position;
 	}
 
 	private void OnLastBullet2(EnemyBullet_CS b)
@@ -631,7 +631,7 @@ public class BossQuantumBlack_CS : Boss_CS
 		// These bullets are instantiated rather than pooled, and each is destroyed after 10 s.
 		EnemyBullet_CS bullet = Instantiate(rotatingBullet, b.transform.position, b.transform.rotation);
 		Destroy(bullet.gameObject, 10f);
-		bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
+		bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(true);
 		bullet.Shoot();
 		// Dictionary.Add throws if the same bullet is added twice.
 		_newBulletsContainer.Add(bullet, container);
@@ -645,13 +645,13 @@ public class BossQuantumBlack_CS : Boss_CS
 
 	private void OnLastBullet3(EnemyBullet_CS b)
 	{
-		container.transform.position = b.transform.position;
+		container.position = b.transform.position;
 		// Four bullets at 0, 90, 180 and 270 degrees.
 		for (int i = 0; i < 4; i++)
 		{
 			EnemyBullet_CS bullet = Instantiate(postAtomicBullet, b.transform.position, Quaternion.AngleAxis(90 * i, new Vector3(0f, 0f, 1f)));
 			Destroy(bullet.gameObject, 10f);
-			bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(force: true);
+			bullet.GetComponent<FragShot_eBullet_CS>().ForceExplodeOutScreen(true);
 			bullet.Shoot();
 			_newBulletsContainer.Add(bullet, container);
 			bullet.transform.SetParent(container);
@@ -665,6 +665,6 @@ public class BossQuantumBlack_CS : Boss_CS
 
 	private void Set_A3_SinBullet(EnemyBullet_CS b)
 	{
-		b.GetComponent<Sinusoide_eBullet_CS>().SetInverse(inverse: true);
+		b.GetComponent<Sinusoide_eBullet_CS>().SetInverse(true);
 	}
 }

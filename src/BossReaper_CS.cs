@@ -228,7 +228,7 @@ public class BossReaper_CS : Boss_CS
 
 	public void StartDamage()
 	{
-		flameArea.gameObject.SetActive(value: true);
+		flameArea.SetActive(true);
 		Invoke("EndFlaming", 2.5f);
 	}
 
@@ -236,7 +236,7 @@ public class BossReaper_CS : Boss_CS
 	{
 		flameParticle.Stop();
 		SoundManager_cs.Instance.StopFlamethrowerBoss();
-		flameArea.gameObject.SetActive(value: false);
+		flameArea.SetActive(false);
 		Invoke("EndAttackFlame", 0.5f);
 	}
 
